@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Old script, isn't used anymore..
+/// </summary>
+public class SaveBikeChanges : MonoBehaviour {
+}
