@@ -1,0 +1,16 @@
+// What the player's build settings and Resources folder would hold: the game's scenes and prefabs.
+using UnityEngine;
+
+namespace Play
+{
+	public static class Game
+	{
+		public const string FirstScene = "splash";
+
+		public static void Register()
+		{
+			Prefabs.Register();
+			Host.RegisterScene("splash", SplashScene.Build);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+// The start: does the Unity player's part for the game in src/. It registers the game's scenes and
+// prefabs, loads the first scene, then reads one command a line from standard input until "quit"
+// or the end of input (see README for the commands).
+using System;
+
+namespace Play
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Player player = new Player(Console.Out);
+			player.Start(null);
+			string line;
+			while (!player.HasQuit && (line = Console.ReadLine()) != null)
+			{
+				player.Run(line);
+			}
+			return 0;
+		}
+	}
+}

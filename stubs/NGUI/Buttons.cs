@@ -1,0 +1,286 @@
+// Stand-in for NGUI, written for this project: the interactive components (UIButtonColor,
+// UIButton, UIButtonScale, UIButtonMessage, UIEventTrigger, UIToggle, UISlider). They react to
+// the OnHover/OnPress/OnClick messages that UICamera sends.
+using System.Collections.Generic;
+using UnityEngine;
+
+// Tints the widget on tweenTarget by state: defaultColor (the widget's own color when first
+// used), hover, pressed or disabledColor, tweened over duration seconds.
+public class UIButtonColor : MonoBehaviour
+{
+	public enum State { Normal, Hover, Pressed, Disabled }
+
+	public GameObject tweenTarget;
+	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
+	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+	public Color disabledColor = Color.grey;
+	public float duration = 0.2f;
+
+	protected State mState = State.Normal;
+	protected bool mInitDone;
+	Color mDefaultColor = Color.white;
+	TweenColor mTween;
+
+	public State state { get { return mState; } set { SetState(value, false); } }
+	public Color defaultColor { get { Init(); return mDefaultColor; } set { Init(); mDefaultColor = value; } }
+	public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
+
+	protected virtual void Awake() { if (tweenTarget == null) tweenTarget = gameObject; }
+	protected virtual void Start() { Init(); }
+
+	protected void Init()
+	{
+		if (mInitDone) return;
+		mInitDone = true;
+		if (tweenTarget == null) tweenTarget = gameObject;
+		UIWidget w = tweenTarget.GetComponent<UIWidget>();
+		if (w != null) mDefaultColor = w.color;
+	}
+
+	protected virtual void OnEnable()
+	{
+		State wanted = isEnabled ? State.Normal : State.Disabled;
+		if (mInitDone && mState != wanted) SetState(wanted, true);
+	}
+	protected virtual void OnDisable() { if (mInitDone && mState != State.Normal) SetState(State.Normal, true); }
+
+	protected virtual void OnHover(bool isOver) { if (isEnabled) SetState(isOver ? State.Hover : State.Normal, false); }
+	// On release the button goes back to Normal, as on a touch screen.
+	protected virtual void OnPress(bool isPressed) { if (isEnabled) SetState(isPressed ? State.Pressed : State.Normal, false); }
+
+	public virtual void SetState(State state, bool instant)
+	{
+		Init();
+		if (mState == state && !instant) return;
+		mState = state;
+		Color c = state == State.Hover ? hover : state == State.Pressed ? pressed : state == State.Disabled ? disabledColor : mDefaultColor;
+		if (tweenTarget == null) return;
+		UIWidget w = tweenTarget.GetComponent<UIWidget>();
+		if (w == null) return;
+		if (instant || duration <= 0f || !tweenTarget.activeInHierarchy)
+		{
+			if (mTween != null && mTween.enabled) mTween.enabled = false;
+			w.color = c;
+			return;
+		}
+		mTween = UITweener.Begin<TweenColor>(tweenTarget, duration);
+		mTween.from = w.color;
+		mTween.to = c;
+	}
+}
+
+// A button: onClick runs on OnClick while the button is enabled (the behaviour and isEnabled),
+// with UIButton.current set. isEnabled false shows the Disabled state and turns the collider off
+// when there is one; UICamera's taps then no longer reach the object.
+public class UIButton : UIButtonColor
+{
+	public static UIButton current;
+
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+	[SerializeField] bool mIsEnabled = true;
+
+	internal bool acceptsInput { get { return mIsEnabled; } }
+
+	public override bool isEnabled
+	{
+		get
+		{
+			if (!enabled || !mIsEnabled) return false;
+			Collider c = GetComponent<Collider>();
+			return c == null || c.enabled;
+		}
+		set
+		{
+			mIsEnabled = value;
+			Collider c = GetComponent<Collider>();
+			if (c != null) c.enabled = value;
+			SetState(value ? State.Normal : State.Disabled, false);
+		}
+	}
+
+	protected virtual void OnClick()
+	{
+		if (!isEnabled) return;
+		UIButton before = current;
+		current = this;
+		try { EventDelegate.Execute(onClick); }
+		finally { current = before; }
+	}
+}
+
+// Scales tweenTarget (its own transform when unset) by hover or pressed while hovered or pressed.
+public class UIButtonScale : MonoBehaviour
+{
+	public Transform tweenTarget;
+	public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
+	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
+	public float duration = 0.2f;
+
+	Vector3 mScale;
+	bool mInitDone;
+	TweenScale mTween;
+
+	void Start() { Init(); }
+
+	void Init()
+	{
+		if (mInitDone) return;
+		mInitDone = true;
+		if (tweenTarget == null) tweenTarget = transform;
+		mScale = tweenTarget.localScale;
+	}
+
+	void OnDisable()
+	{
+		if (!mInitDone || tweenTarget == null) return;
+		if (mTween != null) mTween.enabled = false;
+		tweenTarget.localScale = mScale;
+	}
+
+	void OnPress(bool isPressed) { if (enabled) { Init(); ScaleTo(isPressed ? Vector3.Scale(mScale, pressed) : mScale); } }
+	void OnHover(bool isOver) { if (enabled) { Init(); ScaleTo(isOver ? Vector3.Scale(mScale, hover) : mScale); } }
+
+	void ScaleTo(Vector3 scale)
+	{
+		if (tweenTarget == null) return;
+		if (duration <= 0f || !tweenTarget.gameObject.activeInHierarchy) { tweenTarget.localScale = scale; return; }
+		mTween = UITweener.Begin<TweenScale>(tweenTarget.gameObject, duration);
+		mTween.from = tweenTarget.localScale;
+		mTween.to = scale;
+	}
+}
+
+// Sends functionName to target (its own object when unset) on the trigger, with this object as
+// the argument.
+public class UIButtonMessage : MonoBehaviour
+{
+	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease }
+
+	public GameObject target;
+	public string functionName;
+	public Trigger trigger = Trigger.OnClick;
+	public bool includeChildren = false;
+
+	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
+	void OnHover(bool isOver) { if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send(); }
+	void OnPress(bool isPressed) { if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send(); }
+
+	void Send()
+	{
+		if (string.IsNullOrEmpty(functionName)) return;
+		GameObject go = target == null ? gameObject : target;
+		if (!includeChildren) { go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); return; }
+		foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+			t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+// Runs its lists on the object's input messages, with UIEventTrigger.current set.
+public class UIEventTrigger : MonoBehaviour
+{
+	public static UIEventTrigger current;
+
+	public List<EventDelegate> onHoverOver = new List<EventDelegate>();
+	public List<EventDelegate> onHoverOut = new List<EventDelegate>();
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnHover(bool isOver) { Run(isOver ? onHoverOver : onHoverOut); }
+	void OnPress(bool isPressed) { Run(isPressed ? onPress : onRelease); }
+	void OnClick() { Run(onClick); }
+
+	void Run(List<EventDelegate> list)
+	{
+		if (!enabled) return;
+		UIEventTrigger before = current;
+		current = this;
+		try { EventDelegate.Execute(list); }
+		finally { current = before; }
+	}
+}
+
+// A check box or, with a non-zero group, a radio button. startsActive is applied at Start, which
+// counts as a change; onChange runs on every change with UIToggle.current set. A click flips it.
+public class UIToggle : MonoBehaviour
+{
+	public static UIToggle current;
+	static readonly List<UIToggle> s_active = new List<UIToggle>();
+
+	public int group = 0;
+	public UIWidget activeSprite;
+	public bool startsActive = false;
+	public bool optionCanBeNone = false;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	bool mIsActive = true;
+	bool mStarted;
+
+	public bool value
+	{
+		get { return mStarted ? mIsActive : startsActive; }
+		set
+		{
+			if (!mStarted) startsActive = value;
+			else if (group == 0 || value || optionCanBeNone) Set(value);
+		}
+	}
+
+	void OnEnable() { if (!s_active.Contains(this)) s_active.Add(this); }
+	void OnDisable() { s_active.Remove(this); }
+
+	void Start()
+	{
+		mIsActive = !startsActive;
+		mStarted = true;
+		Set(startsActive);
+	}
+
+	void OnClick() { if (enabled) value = !value; }
+
+	void Set(bool state)
+	{
+		if (mIsActive == state) return;
+		if (state && group != 0)
+			foreach (UIToggle other in s_active.ToArray())
+				if (other != this && other != null && other.group == group && other.mStarted) other.Set(false);
+		mIsActive = state;
+		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
+		UIToggle before = current;
+		current = this;
+		try { EventDelegate.Execute(onChange); }
+		finally { current = before; }
+	}
+}
+
+// A value from 0 to 1; onChange runs (with UISlider.current set) when it changes while the slider
+// is active and enabled, and once at Start.
+public class UISlider : MonoBehaviour
+{
+	public static UISlider current;
+
+	[SerializeField] float rawValue = 1f;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	public float value
+	{
+		get { return rawValue; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (v == rawValue) return;
+			rawValue = v;
+			if (enabled && gameObject.activeInHierarchy) Changed();
+		}
+	}
+
+	void Start() { Changed(); }
+
+	void Changed()
+	{
+		UISlider before = current;
+		current = this;
+		try { EventDelegate.Execute(onChange); }
+		finally { current = before; }
+	}
+}

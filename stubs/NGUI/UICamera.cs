@@ -1,0 +1,100 @@
+// Stand-in for NGUI, written for this project: UICamera. NGUI's own input loop (raycasts from
+// touches) is not rebuilt: the host delivers a player's UI input with Click and Press, and the
+// messages reach the object as NGUI would send them (OnPress, OnClick) through Notify.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public static UICamera current;
+	public static Camera currentCamera;
+	public static GameObject selectedObject;
+	public static GameObject hoveredObject;
+
+	Camera mCam;
+
+	public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
+
+	// Sends the message to an active object; a missing receiver is no error.
+	public static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// NGUI reaches only objects whose collider is on; UIButton.isEnabled false turns it off. An
+	// object without a collider takes input unless its UIButton is disabled that way.
+	static bool TakesInput(GameObject go)
+	{
+		Collider c = go.GetComponent<Collider>();
+		if (c != null && !c.enabled) return false;
+		UIButton b = go.GetComponent<UIButton>();
+		return b == null || b.acceptsInput;
+	}
+
+	// The UICamera that would see the object: the nearest enabled one above it, else any enabled one.
+	static void SetCurrent(GameObject go)
+	{
+		UICamera cam = null;
+		for (Transform t = go.transform; t != null && cam == null; t = t.parent)
+		{
+			UICamera c = t.GetComponent<UICamera>();
+			if (c != null && c.enabled) cam = c;
+		}
+		if (cam == null)
+			foreach (UICamera c in FindObjectsOfType<UICamera>())
+				if (c.enabled) { cam = c; break; }
+		current = cam;
+		if (cam != null) currentCamera = cam.cachedCamera;
+	}
+
+	static GameObject s_pressed;
+
+	// A tap on an active object (false when it is not): it becomes the selected and hovered object,
+	// then gets OnPress(true), OnClick and OnPress(false). A tap on a disabled button (see
+	// TakesInput) lands but nothing happens, as in the game.
+	public static bool Click(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy) return false;
+		if (!TakesInput(go)) return true;
+		UICamera before = current;
+		SetCurrent(go);
+		try
+		{
+			hoveredObject = go;
+			selectedObject = go;
+			Notify(go, "OnPress", true);
+			Notify(go, "OnClick", null);
+			Notify(go, "OnPress", false);
+		}
+		finally { current = before; }
+		return true;
+	}
+
+	// A touch going down on an active object (it becomes selected and hovered) or coming up (the
+	// selection is cleared); the object gets OnPress(pressed). False when it is not active. A
+	// release reaches the object that took the press even if it was disabled since.
+	public static bool Press(GameObject go, bool pressed)
+	{
+		bool active = go != null && go.activeInHierarchy;
+		if (!pressed)
+		{
+			if (selectedObject == go) selectedObject = null;
+			bool held = s_pressed == go && go != null;
+			if (held) s_pressed = null;
+			if (!active) return false;
+			if (!held && !TakesInput(go)) return true;
+		}
+		else
+		{
+			if (!active) return false;
+			if (!TakesInput(go)) return true;
+			s_pressed = go;
+			selectedObject = go;
+			hoveredObject = go;
+		}
+		UICamera before = current;
+		SetCurrent(go);
+		try { Notify(go, "OnPress", pressed); }
+		finally { current = before; }
+		return true;
+	}
+}
