@@ -33,7 +33,7 @@ namespace Play
 			if (a.Length == 0 || a[0].StartsWith("#")) return;
 			try
 			{
-				Execute(a[0], a.Skip(1).ToArray(), line.Trim().Substring(a[0].Length).Trim());
+				Host.OnMainThread(() => Execute(a[0], a.Skip(1).ToArray(), line.Trim().Substring(a[0].Length).Trim()));
 			}
 			catch (ArgumentException e)
 			{

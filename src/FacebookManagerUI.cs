@@ -35,7 +35,7 @@ public class FacebookManagerUI : MonoBehaviour {
     {
         OnWindowOpened();
 
-        fbLogLabel.text = (lt == LoggingType.LoggingIn) ? fbLogInText : fbLogOutText;
+        fbLogLabel.text = (lt == LoggingType.LogIn) ? fbLogInText : fbLogOutText;
         // The opposite tween is disabled first so the two fades never run at once.
         hideLoggingPanelTween.enabled = false;   
         showLoggingPanelTween.enabled = true;

@@ -1147,7 +1147,7 @@ public class GameplayUI : MonoBehaviour {
 
 		UIButton[] buttons = TransformExtensions.GetAllComponentsInChildren<UIButton>(this.gameObject.transform);
 
-		GameObject bike = GameObject.Find("Bike");
+		GameObject bike = GameObject.Find("Bike root");
 		if(bike != null)
 		{
 			bikeControl = bike.GetComponent<BikeControl>();

@@ -416,7 +416,7 @@ public class LevelManager : MonoBehaviour
 				
 				
 			if (tweenTimeToZeroAfterDeath)
-			Singleton<TimeManager>.Instance.TweenStopTime(gameObject, "timeTweeningComplete");
+			Singleton<TimeManager>.Instance.TweenStopTime(gameObject, "TimeTweeningComplete");
 			else
 				StartCoroutine(RestartWithDelay(restartDelay));
 	
@@ -447,7 +447,7 @@ public class LevelManager : MonoBehaviour
 			LevelFailed();
 			
 			if (tweenTimeToZeroAfterDeath)
-				Singleton<TimeManager>.Instance.TweenStopTime(gameObject, "timeTweeningComplete");
+				Singleton<TimeManager>.Instance.TweenStopTime(gameObject, "TimeTweeningComplete");
 			else
 				StartCoroutine(RestartWithDelay(restartDelay));
 		}

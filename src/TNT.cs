@@ -64,6 +64,7 @@ public class TNT : MonoBehaviour, IActivatable, IResettable {
 	#region Event functions
 	
 	void OnEnable() {
+		cachedDestructible = transform.gameObject.GetComponent<Destructible>();
 		cachedDestructible.Destroyed += OnDestroyed;
 		cachedDestructible.Damaged += OnDamaged;
 	}

@@ -222,13 +222,9 @@ public class TriggeredEvent : ScriptableObject
  
 	}
 	
-	/// <summary>
-	/// The parent argument is not kept; both the field and the parameter end up null.
-	/// </summary>
 	public TriggeredEvent init(TriggerEvent TEParent)
 	{
-        this.TEParent = null;
-		TEParent = null;
+        this.TEParent = TEParent;
 		
 		// New events default to DISABLE. This only takes effect while the event is not yet dirty.
 		this.eventType = TriggerEvent.EVENTTYPE.DISABLE;

@@ -47,8 +47,8 @@ public class UIWindowManager : Singleton<UIWindowManager>
 
 	public override void Initialize()
 	{
-		m_notificationWindowPool = PoolManager.Instance.InitializePoolFromPrefab (NOTIFICATIONWINDOWPOOLID, notificationWindowPrefab, INITIALNOTIFICATIONWINDOWPOOLSIZE);
-		m_confirmationWindowPool = PoolManager.Instance.InitializePoolFromPrefab (CONFIRMATIONWINDOWPOOLID, confirmationWindowPrefab, INITIALCONFIRMATIONWINDOWPOOLSIZE);
+		m_notificationWindowPool = PoolManager.Instance.InitializePoolFromPrefab (NOTIFICATIONWINDOWPOOLID, notificationWindowPrefab, INITIALNOTIFICATIONWINDOWPOOLSIZE, false);
+		m_confirmationWindowPool = PoolManager.Instance.InitializePoolFromPrefab (CONFIRMATIONWINDOWPOOLID, confirmationWindowPrefab, INITIALCONFIRMATIONWINDOWPOOLSIZE, false);
 		// One shared list is handed to every window, so any close goes through OnUIWindowClosed.
 		m_onUIWindowClosed = new List<EventDelegate> () { new EventDelegate (OnUIWindowClosed) };
 
@@ -90,7 +90,7 @@ public class UIWindowManager : Singleton<UIWindowManager>
 
 		NotificationWindow window = notificationWindowObject.GetComponent<NotificationWindow> ();
 		m_visibleUIWindows.Push (window);
-		window.Show (title, description, onDismissed);
+		window.Show (title, description, onDismissed, null, m_onUIWindowClosed);
 		window.SetDepth (IncrementTopMostWindowDepth ());
 	}
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -44,12 +45,39 @@ namespace UnityEngine
 		{
 			int index = Application.s_scenes.FindIndex(s => s.Key == name);
 			if (index < 0) throw new ArgumentException("No scene named " + name);
-			Application.LoadNow(index);
+			s_scheduler.Run(() => Application.LoadNow(index));
 		}
 
 		public static void Frames(int count)
 		{
-			for (int i = 0; i < count && !Application.s_hasQuit; i++) World.Frame(FrameStep);
+			for (int i = 0; i < count && !Application.s_hasQuit; i++) s_scheduler.Run(() => World.Frame(FrameStep));
+		}
+
+		// Runs the player's own work (input handed to the game between frames) on the main thread.
+		public static void OnMainThread(Action action) { s_scheduler.Run(action); }
+
+		// The game's code runs as a task on this scheduler, so task continuations it schedules
+		// (ContinueWith) run on the frame loop after the frame, as on the player's main thread.
+		static readonly FrameScheduler s_scheduler = new FrameScheduler();
+		class FrameScheduler : TaskScheduler
+		{
+			readonly List<Task> m_queue = new List<Task>();
+			protected override void QueueTask(Task task) { lock (m_queue) m_queue.Add(task); }
+			protected override bool TryExecuteTaskInline(Task task, bool wasQueued) { return TryExecuteTask(task); }
+			protected override IEnumerable<Task> GetScheduledTasks() { lock (m_queue) return m_queue.ToList(); }
+			public void Run(Action action)
+			{
+				Task frame = new Task(action);
+				frame.RunSynchronously(this);
+				for (int round = 0; round < 100; round++)
+				{
+					List<Task> ready;
+					lock (m_queue) { ready = m_queue.ToList(); m_queue.Clear(); }
+					if (ready.Count == 0) break;
+					foreach (Task t in ready) TryExecuteTask(t);
+				}
+				if (frame.IsFaulted) throw frame.Exception.InnerException;
+			}
 		}
 
 		public static bool HasQuit { get { return Application.s_hasQuit; } }
