@@ -12,4 +12,11 @@ public static class MethodExtensionForMonoBehaviourTransform {
 			result = child.gameObject.AddComponent<T>();
 		return result;
 	}
+
+	public static T GetOrAddComponent<T>(this GameObject go) where T : Component {
+		T result = go.GetComponent<T>();
+		if (result == null)
+			result = go.AddComponent<T>();
+		return result;
+	}
 }

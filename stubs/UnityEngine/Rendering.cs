@@ -272,6 +272,7 @@ namespace UnityEngine
 		public void Clear() { m_emitted = 0; }
 		public void Emit(int count) { m_emitted += count; }
 		public void Simulate(float t) { time += t; }
+		public void Simulate(float t, bool withChildren, bool restart) { time = restart ? t : time + t; }
 	}
 	public class ParticleSystemRenderer : Renderer { }
 	public class ParticleEmitter : Component { public bool emit; }
@@ -347,6 +348,7 @@ namespace UnityEngine
 		public void Play(string stateName, int layer) { currentState = stateName; }
 		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
 		public static int StringToHash(string name) { return name.GetHashCode(); }
+		public void Update(float deltaTime) { }
 	}
 
 	public class AudioClip : Object

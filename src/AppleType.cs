@@ -1,0 +1,5 @@
+public enum AppleType
+{
+	Normal,
+	GoldenApple
+}

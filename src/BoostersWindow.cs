@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BoostersWindow : MonoBehaviour
+{
+	public void Show(bool show)
+	{
+		gameObject.SetActive(show);
+	}
+}

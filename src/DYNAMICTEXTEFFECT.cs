@@ -1,0 +1,7 @@
+public enum DYNAMICTEXTEFFECT
+{
+	none,
+	shadow,
+	outline,
+	shadowAndOutline
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something a level restart returns to its starting state.
+/// </summary>
+public interface IResettable
+{
+	void Reset();
+}
