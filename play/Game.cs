@@ -10,7 +10,9 @@ namespace Play
 		public static void Register()
 		{
 			Prefabs.Register();
-			Host.RegisterScene("splash", SplashScene.Build);
+			Vehicles.Register();
+			SplashScene.Register();
+			GarageScene.Register();
 		}
 	}
 }

@@ -1,5 +1,5 @@
-// The prefabs the game loads by name (Singleton's [Prefab] names and Resources.Load), built as
-// assets from the game's own components.
+// The singletons' prefabs the game loads by their [Prefab] names, built as assets from the game's
+// own components.
 using UnityEngine;
 
 namespace Play
@@ -20,7 +20,7 @@ namespace Play
 			{
 				gsm.VEHICLEPREFABS = new Transform[VehicleData.amountOfVehicles];
 				for (int i = 0; i < gsm.VEHICLEPREFABS.Length; i++)
-					gsm.VEHICLEPREFABS[i] = Build.Obj(VehicleData.vehicles[i].id).transform;
+					gsm.VEHICLEPREFABS[i] = Host.Prefab(VehicleData.vehicles[i].id).transform;
 				string[] colors = System.Enum.GetNames(typeof(PaintColor));
 				gsm.bikePaintMaterials = new Material[colors.Length];
 				for (int i = 0; i < colors.Length; i++)

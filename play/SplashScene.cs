@@ -5,7 +5,12 @@ namespace Play
 {
 	public static class SplashScene
 	{
-		public static void Build()
+		public static void Register()
+		{
+			Host.RegisterScene("splash", Build);
+		}
+
+		static void Build()
 		{
 			GameObject managers = Play.Build.Obj("Managers");
 			Play.Build.Child<AdManager>(managers, "AdManager");
