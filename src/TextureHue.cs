@@ -224,11 +224,11 @@ public class TextureHue : MonoBehaviour
         }
         else if (color.r < color.g)
         {
-            hsl[0] = (int)Mathf.Round(60f * (color.r - color.g) / (color.b - color.g)) + 240;
+            hsl[0] = (int)Mathf.Round(60f * (color.r - color.g) / (color.b - color.r)) + 240;
         }
         else
         {
-            hsl[0] = (int)Mathf.Round(60f * (color.r - color.g) / (color.b - color.r)) + 240;
+            hsl[0] = (int)Mathf.Round(60f * (color.r - color.g) / (color.b - color.g)) + 240;
         }
         // Lightness is (max + min) / 2 on the 0..255 scale. For (1, 0.5, 0), that is 127.5, which
         // rounds to 128.
