@@ -10,6 +10,7 @@ namespace Play
 		public static void Register()
 		{
 			Prefabs.Register();
+			LoadingScreenPrefab.Register();
 			Vehicles.Register();
 			SplashScene.Register();
 			GarageScene.Register();

@@ -29,7 +29,9 @@ namespace Play
 
 		public void Run(string line)
 		{
-			string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			// Words split at spaces; "double quotes" keep a path with spaces whole.
+			string[] a = System.Text.RegularExpressions.Regex.Matches(line.Trim(), "\"([^\"]*)\"|(\\S+)").Cast<System.Text.RegularExpressions.Match>()
+				.Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToArray();
 			if (a.Length == 0 || a[0].StartsWith("#")) return;
 			try
 			{

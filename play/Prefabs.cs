@@ -1,6 +1,7 @@
 // The singletons' prefabs the game loads by their [Prefab] names, built as assets from the game's
 // own components.
 using UnityEngine;
+using static Play.Build;
 
 namespace Play
 {
@@ -9,14 +10,26 @@ namespace Play
 		public static void Register()
 		{
 			Host.RegisterPrefab("GameStateManager", GameStateManager);
-			Host.RegisterPrefab("LocalSaveService", () => Build.Obj("LocalSaveService").AddComponent<LocalSaveService>().gameObject);
+			Single<LocalSaveService>("LocalSaveService");
+			Single<TimeManager>("TimeManager");
+			Single<PoolManager>("PoolManager");
+			Single<FacebookManager>("FacebookManager");
+			Single<MicroTransactionManager>("MicroTransactionManager");
+			Host.RegisterPrefab("AudioManager", AudioManager);
+			Host.RegisterPrefab("UIWindowManager", UIWindowManager);
 		}
 
-		// VEHICLEPREFABS follow VehicleData's order; bikePaintMaterials follow PaintColor's.
+		static void Single<T>(string name) where T : Component
+		{
+			Host.RegisterPrefab(name, () => Obj(name).AddComponent<T>().gameObject);
+		}
+
+		// VEHICLEPREFABS follow VehicleData's order; bikePaintMaterials follow PaintColor's, named
+		// as BikeControl.SetMaterial finds the paint slots.
 		static GameObject GameStateManager()
 		{
-			GameObject go = Build.Obj("GameStateManager");
-			Build.Add<GameStateManager>(go, gsm =>
+			GameObject go = Obj("GameStateManager");
+			Add<GameStateManager>(go, gsm =>
 			{
 				gsm.VEHICLEPREFABS = new Transform[VehicleData.amountOfVehicles];
 				for (int i = 0; i < gsm.VEHICLEPREFABS.Length; i++)
@@ -24,7 +37,37 @@ namespace Play
 				string[] colors = System.Enum.GetNames(typeof(PaintColor));
 				gsm.bikePaintMaterials = new Material[colors.Length];
 				for (int i = 0; i < colors.Length; i++)
-					gsm.bikePaintMaterials[i] = new Material((Shader)null) { name = colors[i] };
+					gsm.bikePaintMaterials[i] = new Material((Shader)null) { name = "bikebodypaint_" + colors[i] };
+			});
+			return go;
+		}
+
+		// The clips the splash and the garage play.
+		static GameObject AudioManager()
+		{
+			GameObject go = Obj("AudioManager");
+			Add<AudioManager>(go, a =>
+			{
+				a.garageMusicClip = Clip("garageMusicClip");
+				a.buttonClickEnabledClip = Clip("buttonClickEnabledClip");
+				a.buttonClickDisabledClip = Clip("buttonClickDisabledClip");
+				a.upgradeBoughtClip = Clip("upgradeBoughtClip");
+				a.upgradeFitClip = Clip("upgradeFitClip");
+				a.vehicleChangedClip = Clip("vehicleChangedClip");
+				a.paintClickedClip = Clip("paintClickedClip");
+				a.appleClip = Clip("appleClip");
+			});
+			return go;
+		}
+
+		static GameObject UIWindowManager()
+		{
+			GameObject go = Obj("UIWindowManager");
+			Add<UIWindowManager>(go, m =>
+			{
+				m.uiWindowCamera = Child<Camera>(go, "UIWindowCamera");
+				m.notificationWindowPrefab = UIPrefabs.NotificationWindow();
+				m.confirmationWindowPrefab = UIPrefabs.ConfirmationWindow();
 			});
 			return go;
 		}

@@ -1,5 +1,7 @@
 // The first scene, "splash": the intro and the managers placed in it that nothing else creates.
+// The logo tween ends in the title tween, and the title's end loads the garage.
 using UnityEngine;
+using static Play.Build;
 
 namespace Play
 {
@@ -7,13 +9,47 @@ namespace Play
 	{
 		public static void Register()
 		{
-			Host.RegisterScene("splash", Build);
+			Host.RegisterScene("splash", Make);
 		}
 
-		static void Build()
+		static void Make()
 		{
-			GameObject managers = Play.Build.Obj("Managers");
-			Play.Build.Child<AdManager>(managers, "AdManager");
+			GameObject managers = Obj("Managers");
+			Child<AdManager>(managers, "AdManager");
+			Child<ExitGameManager>(managers, "ExitGameManager");
+			Child<MicroTransactionManager>(managers, "MicroTransactionManager");
+			Child<OpenIABEventManager>(managers, "OpenIABEventManager");
+
+			GameObject go = Obj("SplashScreen");
+			SplashScreen splash = Add<SplashScreen>(go, s =>
+			{
+				s.nextSceneName = "garage";
+				s.frozenWindPlayer = Sound(go, "frozenWindPlayer");
+				s.blinkPlayer = Sound(go, "blinkPlayer");
+				s.titlePlayer = Sound(go, "titlePlayer");
+			});
+			GameObject logo = Obj("KuuttiLogo", go);
+			Add<UISprite>(logo);
+			splash.blinkAnimation = Add<UISpriteAnimation>(logo);
+			Add<TweenAlpha>(logo, t => t.onFinished.Add(new EventDelegate(splash, "OnKuuttiLogoTweenFinished")));
+			GameObject title = Obj("GameTitle", go);
+			Add<TweenScale>(title, t => t.enabled = false);
+			splash.gameTitlePlayer = Add<UIPlayTween>(go, p =>
+			{
+				p.tweenTarget = title;
+				p.onFinished.Add(new EventDelegate(splash, "OnGameTitleTweenFinished"));
+			});
+			Add<SplashScreenController>(go, c =>
+			{
+				c.splashScreen = splash;
+				c.progressSlider = Child<UISlider>(go, "ProgressBar");
+				c.labelAnimation = Child<UILabelChange>(go, "Status");
+			});
+		}
+
+		static AudioClipPlayer Sound(GameObject parent, string name)
+		{
+			return Child<AudioClipPlayer>(parent, name, p => p.audioClips.Add(Clip(name)));
 		}
 	}
 }

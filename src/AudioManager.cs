@@ -7,6 +7,7 @@ using UnityEngine;
 /// GameStateManager.volumeChangedFlag is set. The clips are inspector references; a null clip
 /// plays nothing.
 /// </summary>
+[Prefab]
 public class AudioManager : Singleton<AudioManager>
 {
 	#region clips

@@ -44,6 +44,10 @@ public class LoadingScreen : Singleton<LoadingScreen> {
 	public void Hide() {
 		uiRootGo.SetActive(false);
 	}
+
+	void OnLevelWasLoaded(int level) {
+		Hide();
+	}
 	
 	public void Show(AsyncOperation async = null) {
 		Singleton<GameStateManager>.Instance.Save();

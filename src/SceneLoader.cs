@@ -45,6 +45,7 @@ public static class SceneLoader {
   }
 
   private static void OnSceneLoad (SceneLoadEventArgs args) {
+    Singleton<LoadingScreen>.Instance.Show (args.asyncOp);
     if (onSceneLoad != null) {
       // The sender is null because the class is static.
       onSceneLoad (null, args);

@@ -1,0 +1,166 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The splash and garage jobs, run with the start's commands (README, "Jobs: splash and garage").
+	public class GarageTests
+	{
+		const string Buy = "click BuyButton", Confirm = "click BuyVehicleDialog/NormalBuy";
+
+		static Session Garage(params string[] lines)
+		{
+			Session s = new Session();
+			s.Run("frames 101", "click UpgradeButton");
+			s.Run(lines);
+			return s;
+		}
+
+		static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+		static Vehicle Grandpa { get { return Session.State.GetVehicle("vehicle0003"); } }
+
+		[Fact]
+		public void SplashPlaysItsIntroThenOpensTheGarage()
+		{
+			Session s = new Session();
+			Assert.Contains("SplashScreen/Status: Connecting.", s.Run("frames 50", "show"));
+			Assert.Contains("GarageUI/Apples: 600", s.Run("frames 50", "show"));
+			Assert.Equal("garage", Application.loadedLevelName);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void FirstVisitTutorialThenBuyingTheFirstBike()
+		{
+			Session s = Garage();
+			Assert.False(Find<UIButton>("LevelSelectButton").isEnabled);
+			Assert.NotNull(Find<TweenScale>("BuyButton"));
+			Assert.Contains("Not enough apples!", s.Run("click RightArrow", Buy, Confirm, "show"));
+			Assert.Equal(600, Session.State.apples);
+			Assert.Contains("Runturi Grandpa[-] [00FF00]bought!", s.Run("click LeftArrow", Buy, Confirm, "show"));
+			Assert.True(Find<UIButton>("LevelSelectButton").isEnabled);
+			s.Run("quit");
+			Assert.Contains("i\tapples\t100\n", s.Save);
+			Assert.Contains("i\tvehiclevehicle0003owned\t1\n", s.Save);
+			Assert.Contains("i\tvehiclevehicle0004owned\t0\n", s.Save);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void BrowseBikesAndBuyAndFitPartStages()
+		{
+			Session s = Garage(Buy, Confirm);
+			Assert.Contains("BuyVehicleWindow/PriceTag/Apples: 900", s.Run("click RightArrow", "click RightArrow", "click RightArrow", "show"));
+			Assert.Equal(1, Find<GarageStand>("GarageStand").standVehicleIndex);
+			Assert.Contains("UpgradePartWindow/Name: Training brakes", s.Run("click RightArrow", "click SelectBrakes", "frames 30", "show"));
+			Assert.Contains("Training brakes[-] [00FF00]bought & fit!", s.Run("click BuyPartDialog/NormalBuy", "show"));
+			Assert.Contains("UpgradePartWindow/Name: Cheap brakes", s.Run("click PreviousStage", "click PreviousStage", "click FitButton", "show"));
+			s.Run("quit");
+			Assert.Contains("i\tapples\t59\n", s.Save);
+			Assert.Contains("i\tvehiclevehicle0003ownedbrake\t6\n", s.Save);
+			Assert.Contains("i\tvehiclevehicle0003fitbrake\t5\n", s.Save);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void PaintAnOwnedBikeAndPickTheTreeApple()
+		{
+			Session s = Garage(Buy, Confirm, "tap Paint/Red", "click RightArrow", "tap Paint/Blue", "tap TreeApple");
+			AudioSource ui = Singleton<AudioManager>.Instance.GetComponents<AudioSource>()[3];
+			Assert.Equal("buttonClickDisabledClip", ui.playedClips.Last().name);
+			Assert.Contains("GarageUI/Apples: 101", s.Run("show"));
+			s.Run("quit");
+			Assert.Contains("i\tvehiclevehicle0003color\t5\n", s.Save);
+			Assert.Contains("i\tvehiclevehicle0004color\t8\n", s.Save);
+			Assert.Contains("i\tapples\t101\n", s.Save);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void AppleShopAnswersUnpaidInAPooledWindow()
+		{
+			Session s = Garage("click SelectGoldenApples", "frames 30");
+			Assert.Contains("BuyApplesWindow/Tiny/Quantity: 8", s.Run("show"));
+			Assert.Equal("", Find<UILabel>("Tiny/Price").text);
+			Assert.Contains("NotificationWindow(Clone)/Title: Purchase failed!", s.Run("click Tiny", "show"));
+			GameObject window = Host.Find("NotificationWindow(Clone)");
+			s.Run("click OkButton");
+			Assert.False(window.activeSelf);
+			Assert.Contains(window, PoolManager.Instance.GetPool("notification_window_pool").pooledObjects);
+			Assert.Equal(5, Session.State.goldenApples);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void ANewRunShowsTheSavedGarage()
+		{
+			Session first = Garage(Buy, Confirm, "click BuyPartDialog/NormalBuy", "tap Paint/Red", "quit");
+			Session next = new Session(first.DataPath);
+			string shown = next.Run("frames 101", "click UpgradeButton", "show");
+			Assert.Contains("GarageUI/Apples: 59", shown);
+			Assert.Contains("UpgradePartWindow/Name: 90cc engine", shown);
+			Assert.Equal(PaintColor.Red, Grandpa.color);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void BuyConfirmationDialogOffersWhatTheApplesPayForAndChargesOnce()
+		{
+			Garage();
+			BuyConfirmationDialog d = Find<BuyConfirmationDialog>("BuyVehicleDialog");
+			BuyConfirmationDialog.BuyAction got = BuyConfirmationDialog.BuyAction.None;
+			Session.State.apples = 500;
+			Assert.True(d.ConfirmBuy(500, 13, a => got = a));
+			Assert.True(d.normalBuyButton.isEnabled);
+			Assert.False(d.premiumBuyButton.isEnabled);
+			Assert.False(d.ConfirmBuy(501, -1, a => got = a));
+			Assert.False(d.normalBuyButton.isEnabled);
+			Assert.False(d.premiumBuyButtonRootGo.activeSelf);
+			d.ConfirmBuy(200, -1, a => got = a);
+			d.OnNormalBuyClicked();
+			Assert.Equal(BuyConfirmationDialog.BuyAction.Normal, got);
+			got = BuyConfirmationDialog.BuyAction.None;
+			d.OnNormalBuyClicked();
+			Assert.Equal(300, Session.State.apples);
+			Assert.Equal(BuyConfirmationDialog.BuyAction.None, got);
+			d.useAsPartOfGUI = false;
+			Assert.False(d.ConfirmBuy(1, 1, null));
+		}
+
+		[Fact]
+		public void UpgradeUIOffersTheNextStageUpToTheVehiclesMax()
+		{
+			Session s = Garage(Buy, Confirm);
+			UpgradeUI up = Find<UpgradeUI>("UpgradeUI");
+			Assert.Equal(6, up.currentStage);
+			Assert.False(Host.Find("NextStage").activeSelf);
+			Assert.True(Host.Find("PreviousStage").activeSelf);
+			up.OnBuyUpgradePartClicked(BuyConfirmationDialog.BuyAction.Cancel);
+			Assert.Equal(5, Grandpa.ownedEngine);
+			Grandpa.ownedEngine = 10;
+			s.Run("click SelectEngine", "frames 2");
+			Assert.Equal(11, up.currentStage);
+			up.OnBuyUpgradePartClicked(BuyConfirmationDialog.BuyAction.Normal);
+			Assert.Equal(11, Grandpa.fitEngine);
+			Assert.Equal(11, up.currentStage);
+			Grandpa.fitEngine = 9;
+			s.Run("click SelectEngine", "frames 2");
+			Assert.Equal(9, up.currentStage);
+		}
+
+		[Fact]
+		public void UpdateSaveGameClampsStagesToTheModelAndAddsMissingVehicles()
+		{
+			new Session();
+			GameState g = Session.State.saveService.GetNew();
+			g.vehicles.RemoveAt(0);
+			g.vehicles[1].fitEngine = 99;
+			g.vehicles[1].ownedBrake = -3;
+			Session.State.UpdateSaveGame(g);
+			Assert.Equal("vehicle0001", g.vehicles[3].id);
+			Assert.Equal(11, g.vehicles[1].fitEngine);
+			Assert.Equal(5, g.vehicles[1].ownedBrake);
+		}
+	}
+}
