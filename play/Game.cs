@@ -11,9 +11,13 @@ namespace Play
 		{
 			Prefabs.Register();
 			LoadingScreenPrefab.Register();
+			OptionsMenuPrefab.Register();
+			FacebookPrefabs.Register();
 			Vehicles.Register();
 			SplashScene.Register();
 			GarageScene.Register();
+			WorldMapPrefab.Register();
+			LevelScene.Register();
 		}
 	}
 }

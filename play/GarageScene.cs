@@ -43,11 +43,13 @@ namespace Play
 			GameObject ui = Obj("GarageUI");
 			GarageGUI gui = Add<GarageGUI>(ui, g => g.garageStand = stand);
 			// The map button; UpgradeUI finds it by this name to make it blink after the first bike.
-			gui.mapPackButton = Child<UIButton>(ui, "LevelSelectButton");
+			gui.mapPackButton = Button(ui, "LevelSelectButton", gui, "OnLevelSelectButtonClicked");
+			gui.garageCameras = new List<Camera> { Camera.main };
 			AppleLabel(ui, "Apples", AppleType.Normal);
 			AppleLabel(ui, "GoldenApples", AppleType.GoldenApple);
 			UpgradeUI upgrade = UpgradeScreen(gui, stand);
 			Button(ui, "UpgradeButton", upgrade, "Show");
+			Button(ui, "OptionsButton", Singleton<OptionsMenu>.Instance, "show");
 
 			// With no bike owned, the map and exit buttons wait for the blinking buy button.
 			Child<GarageInit>(null, "Init", g =>

@@ -1,5 +1,6 @@
 // The singletons' prefabs the game loads by their [Prefab] names, built as assets from the game's
 // own components.
+using System.Reflection;
 using UnityEngine;
 using static Play.Build;
 
@@ -13,7 +14,6 @@ namespace Play
 			Single<LocalSaveService>("LocalSaveService");
 			Single<TimeManager>("TimeManager");
 			Single<PoolManager>("PoolManager");
-			Single<FacebookManager>("FacebookManager");
 			Single<MicroTransactionManager>("MicroTransactionManager");
 			Host.RegisterPrefab("AudioManager", AudioManager);
 			Host.RegisterPrefab("UIWindowManager", UIWindowManager);
@@ -42,20 +42,19 @@ namespace Play
 			return go;
 		}
 
-		// The clips the splash and the garage play.
+		// A blank placeholder for every clip, named after its field (and material index).
 		static GameObject AudioManager()
 		{
 			GameObject go = Obj("AudioManager");
 			Add<AudioManager>(go, a =>
 			{
-				a.garageMusicClip = Clip("garageMusicClip");
-				a.buttonClickEnabledClip = Clip("buttonClickEnabledClip");
-				a.buttonClickDisabledClip = Clip("buttonClickDisabledClip");
-				a.upgradeBoughtClip = Clip("upgradeBoughtClip");
-				a.upgradeFitClip = Clip("upgradeFitClip");
-				a.vehicleChangedClip = Clip("vehicleChangedClip");
-				a.paintClickedClip = Clip("paintClickedClip");
-				a.appleClip = Clip("appleClip");
+				foreach (FieldInfo f in typeof(AudioManager).GetFields())
+					if (f.FieldType == typeof(AudioClip)) f.SetValue(a, Clip(f.Name));
+				for (int i = 0; i < DestructibleMaterialInfo.materialCount; i++)
+				{
+					a.destructibleHitClips[i] = Clip("destructibleHitClips" + i);
+					a.destructibleDieClips[i] = Clip("destructibleDieClips" + i);
+				}
 			});
 			return go;
 		}

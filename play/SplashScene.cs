@@ -1,4 +1,5 @@
-// The first scene, "splash": the intro and the managers placed in it that nothing else creates.
+// The first scene, "splash": the intro, the managers placed in it that nothing else creates and
+// the FacebookManager prefab (with its UI) that the splash checks for a login.
 // The logo tween ends in the title tween, and the title's end loads the garage.
 using UnityEngine;
 using static Play.Build;
@@ -19,6 +20,8 @@ namespace Play
 			Child<ExitGameManager>(managers, "ExitGameManager");
 			Child<MicroTransactionManager>(managers, "MicroTransactionManager");
 			Child<OpenIABEventManager>(managers, "OpenIABEventManager");
+			Child<GA_Key_Changer>(managers, "GA_Key_Changer");
+			Object.Instantiate(Host.Prefab("FacebookManager"));
 
 			GameObject go = Obj("SplashScreen");
 			SplashScreen splash = Add<SplashScreen>(go, s =>

@@ -1,5 +1,7 @@
 // The vehicle prefabs, one per VehicleData vehicle, registered under the vehicle's id: the bike's
-// body with its paintable renderer, the rider, the axels, joints and wheels BikeControl holds.
+// body with its paintable renderer, the rider, the axels, joints, wheels and suspension BikeControl
+// holds, and the stunt, gravity, wheel, crush and head parts a level rides with (the garage strips
+// them).
 using System.Collections.Generic;
 using UnityEngine;
 using static Play.Build;
@@ -8,6 +10,9 @@ namespace Play
 {
 	public static class Vehicles
 	{
+		// Half the wheelbase BikeControl's lean torque is scaled to.
+		const float HalfBase = 3.425f;
+
 		public static void Register()
 		{
 			foreach (Vehicle v in VehicleData.vehicles)
@@ -21,6 +26,7 @@ namespace Play
 		{
 			GameObject bike = Obj(id);
 			Add<Rigidbody>(bike);
+			Add<SpecialGravityObject>(bike);
 			Add<BikeControl>(bike, b =>
 			{
 				GameObject bodyRoot = Obj("BodyRoot", bike);
@@ -30,20 +36,30 @@ namespace Play
 				b.paintableParts = new List<Renderer> { body };
 				b.driver = Rider(bodyRoot);
 				b.head = b.driver.Find("Armature/body_groin/Head");
-				b.exhaust = Obj("Exhaust", bodyRoot).transform;
+				b.exhaust = Child<ParticleSystem>(bodyRoot, "Exhaust").transform;
 				b.bodyColliderRootGo = Obj("BodyColliders", bodyRoot);
-				b.backSuspensionJoint = Obj("BackSuspensionJoint", bodyRoot).transform;
-				b.frontSuspensionJoint = Obj("FrontSuspensionJoint", bodyRoot).transform;
-				b.leftHorizontalAxel = Body(bike, "LeftHorizontalAxel");
-				b.leftVerticalAxel = Body(bike, "LeftVerticalAxel");
-				b.rightHorizontalAxel = Body(bike, "RightHorizontalAxel");
-				b.rightVerticalAxel = Body(bike, "RightVerticalAxel");
-				b.leftWheelFixedJoint = Obj("LeftWheelFixedJoint", bike).transform;
-				b.rightWheelFixedJoint = Obj("RightWheelFixedJoint", bike).transform;
-				b.leftWheel = Wheel(bike, "LeftWheel");
-				b.rightWheel = Wheel(bike, "RightWheel");
+				b.backSuspensionJoint = At(Obj("BackSuspensionJoint", bodyRoot), -2f, 1.5f);
+				b.frontSuspensionJoint = At(Obj("FrontSuspensionJoint", bodyRoot), 2f, 1.5f);
+				b.backSuspension = Obj("BackSuspension", bodyRoot).transform;
+				b.frontSuspension = Obj("FrontSuspension", bodyRoot).transform;
+				b.leftHorizontalAxel = Body(bike, "LeftHorizontalAxel", -HalfBase);
+				b.leftVerticalAxel = Body(bike, "LeftVerticalAxel", -HalfBase);
+				b.rightHorizontalAxel = Body(bike, "RightHorizontalAxel", HalfBase);
+				b.rightVerticalAxel = Body(bike, "RightVerticalAxel", HalfBase);
+				b.leftWheelFixedJoint = At(Obj("LeftWheelFixedJoint", bike), -HalfBase, 0f);
+				b.rightWheelFixedJoint = At(Obj("RightWheelFixedJoint", bike), HalfBase, 0f);
+				b.leftWheel = Wheel(bike, "LeftWheel", -HalfBase);
+				b.rightWheel = Wheel(bike, "RightWheel", HalfBase);
+				b.bodyRotateTargetVelocity = 5f;
 			});
+			Add<BikeStunts>(bike, s => s.followingTextPrefab = FollowingText());
 			return bike;
+		}
+
+		static Transform At(GameObject go, float x, float y)
+		{
+			go.transform.localPosition = new Vector3(x, y, 0f);
+			return go.transform;
 		}
 
 		// NewtonBehavior finds its groin under "Armature" and its head by the "DriverHead" tag.
@@ -56,25 +72,37 @@ namespace Play
 			head.tag = "DriverHead";
 			Add<SphereCollider>(head);
 			Add<Rigidbody>(head);
+			Add<HeadScript>(head);
 			return driver.transform;
 		}
 
 		// A jointed rigid body: an axel, or a wheel's drive.
-		static Transform Body(GameObject bike, string name)
+		static Transform Body(GameObject bike, string name, float x)
 		{
 			GameObject go = Obj(name, bike);
 			Add<Rigidbody>(go);
 			Add<ConfigurableJoint>(go);
-			return go.transform;
+			return At(go, x, 0f);
 		}
 
-		static Transform Wheel(GameObject bike, string name)
+		static Transform Wheel(GameObject bike, string name, float x)
 		{
-			Transform wheel = Body(bike, name);
+			Transform wheel = Body(bike, name, x);
 			wheel.tag = name;
 			Add<SphereCollider>(wheel.gameObject);
-			Obj("crushing detector", wheel.gameObject);
+			Add<WheelScript>(wheel.gameObject);
+			GameObject crush = Obj("crushing detector", wheel.gameObject);
+			Add<SphereCollider>(crush, c => c.isTrigger = true);
+			Add<CrushDetection>(crush);
 			return wheel;
+		}
+
+		// The flip and wheelie text BikeStunts pops up over the rider.
+		static FollowingText FollowingText()
+		{
+			GameObject go = Obj("FollowingText");
+			DynamicText text = Add<DynamicText>(go, d => d.mainText = Add<TextMesh>(go));
+			return Add<FollowingText>(go, f => f.dynamicText = text);
 		}
 	}
 }

@@ -179,11 +179,11 @@ public class BikeStunts : MonoBehaviour {
 				//first, let's recognize the flips
 				if (!(leftWheelScript.inCollision && rightWheelScript.inCollision)){
 					// Euler z wraps at 0/360, so a jump over 180 degrees between frames is treated
-					// as a wrap. Example: last 350, now 10 gives 360-350+10 = 20 degrees.
+					// as a wrap. Example: last 350, now 10 gives -(360-350+10) = -20 degrees.
 					if (Mathf.Abs(lastAngle - bikeTransform.rotation.eulerAngles.z) > 180) {
 						//lets handle rotation over 360 situation 
 						if (lastAngle > 180) 
-							twistCounter += TWISTNEEDEDTOFLIP - lastAngle + bikeTransform.rotation.eulerAngles.z;
+							twistCounter -= TWISTNEEDEDTOFLIP - lastAngle + bikeTransform.rotation.eulerAngles.z;
 		 				else 
 							twistCounter += lastAngle + (TWISTNEEDEDTOFLIP - bikeTransform.rotation.eulerAngles.z);
 					} 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,7 @@ public class GarageGUI : MonoBehaviour
 {
 	public UIButton mapPackButton;
 	public GarageStand garageStand;
+	public List<Camera> garageCameras;
 
 	/// <summary>
 	/// Turns clicks on every button under this object on or off by enabling their UIButton
@@ -18,6 +20,15 @@ public class GarageGUI : MonoBehaviour
 		{
 			button.enabled = enable;
 		}
+	}
+
+	/// <summary>
+	/// The map button: opens the world map over the garage's cameras, as GameplayUI's does.
+	/// </summary>
+	public void OnLevelSelectButtonClicked()
+	{
+		Singleton<WorldMap>.Instance.Show(true, garageCameras);
+		Singleton<AudioManager>.Instance.playButtonClickEnabled();
 	}
 
 	public void ShowVehicle(int vehicleIndex)

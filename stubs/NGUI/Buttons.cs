@@ -41,6 +41,8 @@ public class UIButtonColor : MonoBehaviour
 	{
 		State wanted = isEnabled ? State.Normal : State.Disabled;
 		if (mInitDone && mState != wanted) SetState(wanted, true);
+		// As NGUI: a touch still holding the object presses it again.
+		if (UICamera.IsPressed(gameObject)) OnPress(true);
 	}
 	protected virtual void OnDisable() { if (mInitDone && mState != State.Normal) SetState(State.Normal, true); }
 
@@ -254,7 +256,7 @@ public class UIToggle : MonoBehaviour
 }
 
 // A value from 0 to 1; onChange runs (with UISlider.current set) when it changes while the slider
-// is active and enabled, and once at Start.
+// is active and enabled, and once at Start. The arrow keys move it while it is selected.
 public class UISlider : MonoBehaviour
 {
 	public static UISlider current;
@@ -275,6 +277,14 @@ public class UISlider : MonoBehaviour
 	}
 
 	void Start() { Changed(); }
+
+	// NGUI's keyboard control: left and right step the selected slider by an eighth.
+	void OnKey(KeyCode key)
+	{
+		if (!enabled) return;
+		if (key == KeyCode.LeftArrow) value = rawValue - 0.125f;
+		else if (key == KeyCode.RightArrow) value = rawValue + 0.125f;
+	}
 
 	void Changed()
 	{

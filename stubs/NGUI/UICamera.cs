@@ -1,6 +1,7 @@
 // Stand-in for NGUI, written for this project: UICamera. NGUI's own input loop (raycasts from
 // touches) is not rebuilt: the host delivers a player's UI input with Click and Press, and the
-// messages reach the object as NGUI would send them (OnPress, OnClick) through Notify.
+// messages reach the object as NGUI would send them (OnPress, OnClick, OnKey) through Notify.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -11,8 +12,21 @@ public class UICamera : MonoBehaviour
 	public static GameObject hoveredObject;
 
 	Camera mCam;
+	static readonly List<UICamera> s_list = new List<UICamera>();
 
 	public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
+
+	void OnEnable() { s_list.Add(this); }
+	void OnDisable() { s_list.Remove(this); }
+
+	// As NGUI's keyboard input: the first enabled UICamera sends an arrow key that goes down to
+	// the selected object as OnKey (a selected slider steps).
+	void Update()
+	{
+		if (s_list[0] != this || selectedObject == null) return;
+		foreach (KeyCode k in new[] { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.LeftArrow })
+			if (Input.GetKeyDown(k)) Notify(selectedObject, "OnKey", k);
+	}
 
 	// Sends the message to an active object; a missing receiver is no error.
 	public static void Notify(GameObject go, string funcName, object obj)
@@ -47,6 +61,9 @@ public class UICamera : MonoBehaviour
 	}
 
 	static GameObject s_pressed;
+
+	// Whether a touch is holding the object down (NGUI's currentTouch.pressed).
+	public static bool IsPressed(GameObject go) { return go != null && s_pressed == go; }
 
 	// A tap on an active object (false when it is not): it becomes the selected and hovered object,
 	// then gets OnPress(true), OnClick and OnPress(false). A tap on a disabled button (see

@@ -249,6 +249,7 @@ namespace UnityEngine
 		public float positionSpring;
 		public float positionDamper;
 		public float maximumForce;
+		public override string ToString() { return "(" + mode + ", spring " + Mathf.Format(positionSpring, "F1") + ", damper " + Mathf.Format(positionDamper, "F1") + ", maximumForce " + Mathf.Format(maximumForce, "F2") + ")"; }
 	}
 	[Serializable]
 	public struct SoftJointLimit

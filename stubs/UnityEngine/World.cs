@@ -27,7 +27,9 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects.ToList()) DestroyNow(go);
+			// What teardown creates (a singleton looked up in an OnDestroy) goes as well.
+			while (objects.Any(o => !o.m_destroyed))
+				foreach (GameObject go in objects.ToList()) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); startQueue.Clear(); pendingActivation.Clear();
 			pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear();
 			buildingAsset = 0; deferDepth = 0; exceptionCount = 0;
@@ -595,6 +597,7 @@ namespace UnityEngine
 			RunCoroutines(Phase.EndOfFrame);
 			RunPendingDestroys();
 			Application.RunPendingLoad();
+			Application.RunPendingQuit();
 			Input.EndFrame();
 		}
 

@@ -1,0 +1,43 @@
+// The FacebookManager prefab: the manager with its UI (fbUI), whose login button starts the login
+// and whose overlay says that logging in or out is going on.
+using UnityEngine;
+using static Play.Build;
+using static Play.UIPrefabs;
+
+namespace Play
+{
+	public static class FacebookPrefabs
+	{
+		public static void Register()
+		{
+			Host.RegisterPrefab("FacebookManager", FacebookManager);
+		}
+
+		// The overlay's hide fade is instant: after a failed login the logout overlay comes within
+		// 0.1 s, and a hide fade it cuts short would leave the overlay up.
+		static GameObject FacebookManager()
+		{
+			GameObject go = Obj("FacebookManager");
+			FacebookManager fb = Add<FacebookManager>(go);
+			GameObject uiGo = Obj("FacebookManagerUI", go);
+			Add<UICamera>(Child<Camera>(uiGo, "UICamera").gameObject);
+			Button(uiGo, "LoginButton", fb, "Login");
+			GameObject root = Obj("UI Root", uiGo);
+			UIPanel panel = Child<UIPanel>(root, "LoggingPanel");
+			fb.fbUI = Add<FacebookManagerUI>(uiGo, ui =>
+			{
+				ui.uiRoot = root;
+				ui.loggingPanel = panel;
+				ui.fbLogLabel = Child<UILabel>(panel.gameObject, "Label");
+				ui.showLoggingPanelTween = Add<TweenAlpha>(panel.gameObject);
+				ui.hideLoggingPanelTween = Add<TweenAlpha>(panel.gameObject, t =>
+				{
+					t.to = 0f;
+					t.duration = 0f;
+					t.onFinished.Add(new EventDelegate(ui, "OnHideLoggingUITweenFinished"));
+				});
+			});
+			return go;
+		}
+	}
+}
