@@ -18,6 +18,7 @@ namespace Play
 			GarageScene.Register();
 			WorldMapPrefab.Register();
 			LevelScene.Register();
+			LevelObjectsContent.Register();
 		}
 	}
 }

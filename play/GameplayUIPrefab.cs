@@ -1,7 +1,9 @@
 // The level's GameplayUI (part of "Managers&General"): its UI camera, the tap-to-start, title and
 // timer labels, the goal icons between their anchors, the pause and restart buttons, the apple
 // counters, the minimap, the control buttons of both schemes under the InputUIManager, and the
-// pause, completion and skip panels with their stars and time labels.
+// pause, completion and skip panels with their stars, time labels and friends' top list (filled
+// when the background has faded in). The pause panel's Options button shows the OptionsMenu
+// singleton, which the level scene makes before this prefab is built.
 using System;
 using UnityEngine;
 using static Play.Build;
@@ -44,11 +46,17 @@ namespace Play
 			GameObject times = Obj("Times", go);
 			ui.levelCompletedTimeLabel = Label(times, "Time");
 			ui.timeDifferenceLabel = Label(times, "Difference");
+			GameObject top = Obj("TopList", times);
+			for (int i = 1; i <= 3; i++)
+				ui.topListItems.Add(Child<TopListItem>(top, "Friend" + i, t => { t.nameLabel = Label(t.gameObject, "Name");
+					t.timeLabel = Label(t.gameObject, "Time"); t.picture = Child<UITexture>(t.gameObject, "Picture"); t.gameObject.SetActive(false); }));
+			ui.backgroundTween.onFinished.Add(new EventDelegate(ui, "updateTopList"));
 			GameObject pause = Obj("Pause", go);
 			Button(pause, "Continue", ui, "OnContinueButtonClicked");
 			Button(pause, "Restart", ui, "OnRestartButtonClicked");
 			Button(pause, "Garage", ui, "OnGarageButtonClicked");
 			Button(pause, "Map", ui, "OnLevelSelectButtonClicked");
+			Button(pause, "Options", Singleton<OptionsMenu>.Instance, "show");
 			ui.pauseMenuGos = new[] { pause, times };
 			GameObject done = Obj("Completed", go);
 			Button(done, "Next", ui, "OnNextLevelButtonClicked");

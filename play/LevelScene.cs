@@ -20,6 +20,7 @@ namespace Play
 
 		static void Make()
 		{
+			_ = Singleton<OptionsMenu>.Instance; // there before the pause panel (Managers&General) wires to it
 			Child<Spawnpoint>(null, "spawnpoint", s => s.facingRightAtStart = true);
 			GameObject level = Obj("Level");
 			Child<LevelInit>(null, "LevelInit", l =>
@@ -45,6 +46,7 @@ namespace Play
 				Add<SphereCollider>(a, c => c.isTrigger = true);
 				Add<CollectableApple>(a, c => c.kind = name == "GoldenApple" ? CollectableApple.Kind.GoldenApple : name == "ExitPoint" ? CollectableApple.Kind.ExitPoint : CollectableApple.Kind.Apple);
 			}
+			LevelObjectsContent.GravityApple(apples);
 			Child<Timer>(go, "Timer", t => t.enableTimer = true).tag = "Timer";
 			GameObject cam = Obj("Camera", go);
 			Camera camera = Add<Camera>(cam, c => c.orthographic = true);
@@ -56,11 +58,10 @@ namespace Play
 		}
 
 		// The level objects (switches, TNT, destructibles, spikes, water...) go under PhysicsObjects,
-		// which resets them on a restart. For now a blank moving platform, for a wheel to be crushed
-		// against.
+		// which resets them on a restart (LevelObjectsContent).
 		static void LevelObjects(GameObject physicsObjects)
 		{
-			Add<BoxCollider>(Obj("MovingPlatform", physicsObjects)).tag = "MovingPlatform";
+			LevelObjectsContent.Make(physicsObjects);
 		}
 	}
 }

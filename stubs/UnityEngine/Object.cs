@@ -313,8 +313,25 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
+		// Made while a prefab was built: part of that prefab (Instantiate gives the copy its own).
+		internal bool m_inAsset;
+
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			// A type without a parameterless constructor (TriggerCondition) is made without calling
+			// one, as Unity does: its own field initializers do not run.
+			const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			ScriptableObject so;
+			if (type.GetConstructor(any, null, Type.EmptyTypes, null) != null) so = (ScriptableObject)Activator.CreateInstance(type, true);
+			else
+			{
+				so = (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				typeof(ScriptableObject).GetConstructor(any, null, Type.EmptyTypes, null).Invoke(so, null);
+			}
+			so.m_inAsset = World.buildingAsset > 0;
+			return so;
+		}
 	}
 
 	// Unity's serialization attributes; the world's Instantiate reads SerializeField and NonSerialized.

@@ -50,7 +50,7 @@ namespace UnityEngine
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			if (p == m_parent) return;
+			if (p == m_parent || (p != null && p.IsChildOf(this))) return;	// as in Unity: no parent of itself or its child
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
 			bool wasActive = m_gameObject.activeInHierarchy;
 			if (m_parent != null) m_parent.m_children.Remove(this);

@@ -523,7 +523,17 @@ namespace UnityEngine
 			ok = true;
 			if (v == null) { ok = engine || !typeof(Delegate).IsAssignableFrom(declared); return null; }
 			Object o = v as Object;
-			if (o != null) { Object r; return map.TryGetValue(o, out r) ? r : o; }
+			if (o != null)
+			{
+				Object r;
+				if (map.TryGetValue(o, out r)) return r;
+				// A ScriptableObject that is part of the prefab (as one a scene holds is part of the
+				// scene) is copied with it, its references into the prefab pointing at the copy.
+				if (!(o is ScriptableObject) || !((ScriptableObject)o).m_inAsset) return o;
+				map[o] = r = ScriptableObject.CreateInstance(o.GetType());
+				CopyFields(o, r, map);
+				return r;
+			}
 			Type t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
 			if (depth > 8 || v is Delegate) { ok = engine; return v; }
@@ -575,6 +585,9 @@ namespace UnityEngine
 
 		internal static void Frame(float step)
 		{
+			// What the player's input destroyed between frames is gone before the next frame: Unity
+			// destroys after the current Update loop, before rendering.
+			RunPendingDestroys();
 			Time.BeginFrame(step);
 			Host.DeliverFrameInput();
 			RunStarts();

@@ -8,9 +8,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The options, exit dialog, audio, Facebook, ads and analytics jobs, run with the start's
-	// commands (README, "Jobs: options, exit dialog, loading screen, audio, Facebook, ads"), and the
-	// rules they rest on. What the game and the stand-ins log (Debug.Log) is read from the console.
+	// The options, exit dialog, loading screen, audio, Facebook, ads and analytics jobs, run with
+	// the start's commands (README, "Jobs: options, exit dialog, loading screen, audio, Facebook,
+	// ads"), and the rules they rest on. What the game and the stand-ins log (Debug.Log) is read
+	// from the console.
 	public class ServicesTests : IDisposable
 	{
 		const string NoAd = "Unity Ads: no ad shown";
@@ -44,6 +45,13 @@ namespace Game.Tests
 			Session.State.apples = 7;
 			s.Run("click OptionsButton", "click CloseButton");
 			Assert.DoesNotContain("i\tapples\t7\n", s.Save);
+			// A level shows the scheme, the minimap as set; its pause panel opens the options too.
+			s.Run("scene mp00lvl01", "frames 1");
+			Assert.True(Host.Find("FourButtonsLeft").activeSelf && Host.Find("MiniMap").activeSelf);
+			Assert.False(Host.Find("FiveButtonsLeft").activeSelf);
+			s.Run("click PauseButton", "click Pause/Options", "click GameplayTab", "click Minimap", "click CloseButton", "click Pause/Continue");
+			Assert.False(Host.Find("MiniMap").activeSelf);
+			Assert.Contains("i\tminimap_visible\t0\n", s.Save);
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 
@@ -54,10 +62,38 @@ namespace Game.Tests
 			Assert.Contains("ConfirmationWindow(Clone)/Title: Exit game?", s.Run("frames 101", "key Escape", "show"));
 			s.Run("click NoButton");
 			Assert.False(Host.Find("ConfirmationWindow(Clone)").activeSelf);
+			// In a level Escape pauses it and No continues it; a level paused before stays paused.
+			s.Run("scene mp00lvl01", "frames 1", "tap TapToStart", "key Escape");
+			Assert.Equal(0f, Time.timeScale);
+			s.Run("click NoButton");
+			Assert.Equal(1.2f, Time.timeScale);
+			s.Run("click PauseButton", "key Escape", "click NoButton");
+			Assert.Equal(0f, Time.timeScale);
 			Session.State.apples = 42;
 			s.Run("key Escape", "click YesButton");
 			Assert.True(Host.HasQuit);
 			Assert.Contains("i\tapples\t42\n", s.Save);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void AMapToLevelLoadShowsTheLoadingScreenWithATipUntilTheLevelIsLoaded()
+		{
+			Session s = new Session();
+			s.Run("scene mp00lvl01", "frames 1", "click PauseButton", "click Pause/Map");
+			LevelManager before = Find<LevelManager>("Level Over Manager");
+			LoadingScreen screen = Singleton<LoadingScreen>.Instance;
+			string tip = null;
+			EventHandler<SceneLoadEventArgs> seen = (o, e) => tip = screen.uiRootGo.activeSelf ? screen.tipLabel.text : null;
+			SceneLoader.onSceneLoad += seen;
+			Session.State.apples = 9;
+			try { s.Run("click mp00lvl01"); }
+			finally { SceneLoader.onSceneLoad -= seen; }
+			Assert.False(string.IsNullOrEmpty(tip));
+			Assert.Contains("i\tapples\t9\n", s.Save);
+			Assert.False(screen.uiRootGo.activeSelf);
+			Assert.False(before);
+			Assert.NotNull(Find<LevelManager>("Level Over Manager"));
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 
@@ -84,6 +120,10 @@ namespace Game.Tests
 			new GameObject("Ball").AddComponent<SphereCollider>();
 			s.Run("trigger Bell Ball");
 			Assert.Equal("bell", Sources[1].playedClips.Last().name);
+			// A finished level's stars play their AudioClipPlayers' clip as effects.
+			s.Run("scene mp00lvl01", "frames 1", "tap TapToStart", "trigger RightWheel ExitPoint", "frames 140");
+			Assert.True(Sources[1].playedClips.Count(c => c.name == "starClip") > 0);
+			Assert.Equal(0.3f, Sources[1].volume, 4);
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 
@@ -100,18 +140,26 @@ namespace Game.Tests
 			Assert.Contains("Logged out from FB and parse", Log);
 			Assert.False(fb.fbUI.uiRoot.activeSelf);
 			Assert.False(fb.isLoggedIn);
+			// A level's top list (filled once the pause panel has faded in) stays empty.
+			s.Run("scene mp00lvl01", "frames 1", "click PauseButton", "frames 51");
+			Assert.Contains("Updating top list", Log);
+			Assert.All(Find<GameplayUI>("GameplayUI").topListItems, i => Assert.False(i.gameObject.activeSelf));
+			Assert.Null(fb.getTopList(Session.State.currentLevel));
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 
 		[Fact]
 		public void AfterTwoPassedLevelsEverySecondSceneLoadAsksForAnAdButNotAfterAPurchase()
 		{
-			Session first = new Session();
-			foreach (Level l in Session.State.currentState.mapPacks[0].levels.Take(2)) l.state = LevelState.Passed;
-			Session.State.Save();
-			Session s = new Session(first.DataPath);
+			// The splash and the two levels are loads 1 to 3; the garage after them is the fourth.
+			Session s = new Session();
+			string[] finish = { "frames 1", "tap TapToStart", "trigger RightWheel ExitPoint", "frames 51" };
+			s.Run(new[] { "scene mp00lvl01" }.Concat(finish).Concat(new[] { "click Completed/Next" }).Concat(finish).ToArray());
+			Assert.Equal(2, Session.State.GetLevelCount(LevelState.Passed));
+			Assert.Equal(0, Count(NoAd));
+			s.Run("click Completed/Garage");
 			Assert.Equal(1, Count(NoAd));
-			s.Run("frames 101", "frames 3000", "scene garage");
+			s.Run("frames 3000", "scene garage");
 			Assert.Equal(1, Count(NoAd));
 			s.Run("scene garage");
 			Assert.Equal(2, Count(NoAd));
@@ -121,7 +169,7 @@ namespace Game.Tests
 			s.Run("frames 1");
 			Assert.Null(Host.Find("AdManager"));
 			Assert.Contains("GA business event: PurchaseSuccess:normaltiny 100 EUR", Log);
-			new Session(first.DataPath);
+			new Session(s.DataPath);
 			Assert.Null(Host.Find("AdManager"));
 			Assert.Equal(2, Count(NoAd));
 			Assert.Equal(0, Host.ExceptionCount);
