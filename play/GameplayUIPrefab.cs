@@ -35,7 +35,10 @@ namespace Play
 			GameObject controls = Obj("Controls", go);
 			foreach (string name in new[] { "FiveButtonsAccelerate", "FiveButtonsBrake", "FiveButtonsLeft", "FiveButtonsRight", "FiveButtonsTurn",
 				"FourButtonsLeft", "FourButtonsRight", "FourButtonsAccelerateRight", "FourButtonsAccelerateLeft" })
+			{
 				Child<UIButton>(controls, name);
+				Child<UIButton>(controls, name + "Small");
+			}
 			ui.inputUIManager = Add<InputUIManager>(controls);
 
 			ui.background = Obj("Background", go);

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Shows the control buttons of the current scheme and hides the others. A button under this
 /// object belongs to a scheme when its object's name contains the scheme's name, as
-/// GameplayUI.SetAllButtons reads it; "big" or "small" in the name gives its size, and a name with
-/// neither serves both sizes. Only the buttons in use keep their UIButton enabled, and
+/// GameplayUI.SetAllButtons reads it; "small" in the name marks the small version of a button, and
+/// a name without it is the big one. Only the buttons in use keep their UIButton enabled, and
 /// SetAllButtons picks only enabled buttons, so it finds the right size.
 /// </summary>
 public class InputUIManager : MonoBehaviour
@@ -67,15 +67,7 @@ public class InputUIManager : MonoBehaviour
 		{
 			return false;
 		}
-		if (name.Contains("big"))
-		{
-			return big;
-		}
-		if (name.Contains("small"))
-		{
-			return !big;
-		}
-		return true;
+		return name.Contains("small") ? !big : big;
 	}
 	
 	/// <summary>

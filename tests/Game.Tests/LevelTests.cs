@@ -74,6 +74,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FourButtonsSwapAccelerateAndBrakeForATurnedBike()
+		{
+			Session s = new Session();
+			Session.State.controlScheme = ControlScheme.FourButtons;
+			s.Run("scene mp00lvl01", "frames 1", "tap TapToStart", "key Space");
+			Assert.True(Bike.turned);
+			s.Run("press FourButtonsAccelerateLeft 3");
+			Assert.Equal(7f, Bike.rightWheel.rigidbody.angularVelocity.z);
+			Assert.False(Bike.IsBraking());
+		}
+
+		[Fact]
 		public void TheExitSavesTheLevelThenARecordAndTheNextLevelLoads()
 		{
 			Session s = Level("tap TapToStart", "frames 100", "trigger RightWheel Apple1", "trigger Head Apple2", "trigger RightWheel GoldenApple", "trigger RightWheel ExitPoint");

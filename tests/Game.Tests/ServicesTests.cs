@@ -47,8 +47,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("i\tapples\t7\n", s.Save);
 			// A level shows the scheme, the minimap as set; its pause panel opens the options too.
 			s.Run("scene mp00lvl01", "frames 1");
-			Assert.True(Host.Find("FourButtonsLeft").activeSelf && Host.Find("MiniMap").activeSelf);
-			Assert.False(Host.Find("FiveButtonsLeft").activeSelf);
+			Assert.True(Host.Find("FourButtonsLeftSmall").activeSelf && Host.Find("MiniMap").activeSelf);
+			Assert.False(Host.Find("FiveButtonsLeftSmall").activeSelf || Host.Find("FourButtonsLeft").activeSelf);
 			s.Run("click PauseButton", "click Pause/Options", "click GameplayTab", "click Minimap", "click CloseButton", "click Pause/Continue");
 			Assert.False(Host.Find("MiniMap").activeSelf);
 			Assert.Contains("i\tminimap_visible\t0\n", s.Save);
@@ -134,7 +134,9 @@ namespace Game.Tests
 			s.Run("frames 101");
 			Assert.Equal("garage", Application.loadedLevelName);
 			FacebookManager fb = Singleton<FacebookManager>.Instance;
-			s.Run("click LoginButton", "frames 10");
+			s.Run("click LoginButton");
+			Assert.Equal("Logging in, wait a moment", fb.fbUI.fbLogLabel.text);
+			s.Run("frames 10");
 			Assert.Contains("FB.Login(email,publish_actions): No Facebook account", Log);
 			Assert.Contains("Login failed, try again?", Log);
 			Assert.Contains("Logged out from FB and parse", Log);
