@@ -98,10 +98,11 @@ namespace Play
 			Add<Rigidbody>(stone);
 			Add<TorqueStoneBehaviour>(stone, s => s.ANGULARVELOCITY = 3f);
 
-			// The trigger zone: the first "RightWheel" to enter hides the Wall, shows the Ramp and
-			// activates the Switch.
+			// The trigger zone: the first "RightWheel" to enter hides the (hovering) Wall, shows the
+			// Ramp and activates the Switch.
 			GameObject wall = Obj("Wall", p), ramp = Obj("Ramp", p);
 			Add<BoxCollider>(wall);
+			Add<Hovering>(wall);
 			Add<BoxCollider>(ramp);
 			ramp.SetActive(false);
 			TriggerEvent te = Trigger(Child<TriggerEvent>(p, "TriggerZone"));

@@ -112,12 +112,18 @@ namespace Game.Tests
 		{
 			Session s = Level("tap TapToStart", "trigger LeftWheel TriggerZone");
 			Assert.True(Shown("Wall"));
-			s.Run("trigger RightWheel TriggerZone");
+			s.Run("frames 50", "trigger RightWheel TriggerZone");
+			Assert.True(At("Wall").y > 0f);
+			System.IO.TextWriter console = System.Console.Out;
+			System.IO.StringWriter log = new System.IO.StringWriter();
+			System.Console.SetOut(log);
 			Assert.True(!Shown("Wall") && Shown("Ramp") && Find<Switch>("Switch").isActive && Shown("Lamp"));
 			Find<Switch>("Switch").isActive = false;
 			s.Run("trigger RightWheel TriggerZone exit", "trigger RightWheel TriggerZone");
 			Assert.False(Find<Switch>("Switch").isActive);
 			s.Run("click RestartButton");
+			System.Console.SetOut(console);
+			Assert.DoesNotContain("TriggerEvent: StackOverflowException", log.ToString());
 			Assert.True(Shown("Wall") && !Shown("Ramp") && !Shown("Lamp"));
 			s.Run("tap TapToStart", "trigger RightWheel TriggerZone");
 			Assert.True(!Shown("Wall") && Shown("Ramp"));
