@@ -56,6 +56,7 @@ namespace Play
 				case "collide": Contact(a, false); break;
 				case "trigger": Contact(a, true); break;
 				case "move": Move(a); break;
+				case "pinch": if (!TouchScript.Gestures.ScaleGesture.Pinch(Path(Arg(a, 0)), Float(a, 1))) m_out.WriteLine("no scale gesture: " + a[0]); Host.Frames(1); break;
 				case "show": Show(); break;
 				case "inspect": Inspect(Path(Arg(a, 0))); break;
 				case "scene": Scene(Arg(a, 0)); break;

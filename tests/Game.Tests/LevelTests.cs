@@ -40,6 +40,8 @@ namespace Game.Tests
 			Assert.Equal(Color.yellow, Find<UIButton>("mp00lvl02").defaultColor);
 			Assert.Equal(Color.gray, Find<UIButton>("mp00lvl03").defaultColor);
 			Assert.False(Find<Camera>("Garage Camera").enabled);
+			s.Run("pinch WorldMap(Clone) 1.2");
+			Assert.Equal(1.8f, Find<Camera>("MapCamera").orthographicSize, 4);
 			s.Run("click mp00lvl03", "frames 1");
 			Assert.Equal("buttonClickDisabledClip", LastUiClip);
 			Assert.Equal("garage", Application.loadedLevelName);
