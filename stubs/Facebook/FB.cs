@@ -52,7 +52,6 @@ namespace Facebook
 	public static class FbDebug
 	{
 		public static void Log(string msg) { Debug.Log("FB: " + msg); }
-		public static void Warn(string msg) { Debug.Log("FB warning: " + msg); }
 		public static void Error(string msg) { Debug.Log("FB error: " + msg); }
 	}
 }

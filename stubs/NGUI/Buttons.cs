@@ -1,6 +1,6 @@
 // Stand-in for NGUI, written for this project: the interactive components (UIButtonColor,
 // UIButton, UIButtonScale, UIButtonMessage, UIEventTrigger, UIToggle, UISlider). They react to
-// the OnHover/OnPress/OnClick messages that UICamera sends.
+// the OnPress/OnClick messages that UICamera sends.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -46,7 +46,6 @@ public class UIButtonColor : MonoBehaviour
 	}
 	protected virtual void OnDisable() { if (mInitDone && mState != State.Normal) SetState(State.Normal, true); }
 
-	protected virtual void OnHover(bool isOver) { if (isEnabled) SetState(isOver ? State.Hover : State.Normal, false); }
 	// On release the button goes back to Normal, as on a touch screen.
 	protected virtual void OnPress(bool isPressed) { if (isEnabled) SetState(isPressed ? State.Pressed : State.Normal, false); }
 
@@ -110,11 +109,10 @@ public class UIButton : UIButtonColor
 	}
 }
 
-// Scales tweenTarget (its own transform when unset) by hover or pressed while hovered or pressed.
+// Scales tweenTarget (its own transform when unset) by pressed while pressed.
 public class UIButtonScale : MonoBehaviour
 {
 	public Transform tweenTarget;
-	public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
 	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
 	public float duration = 0.2f;
 
@@ -140,7 +138,6 @@ public class UIButtonScale : MonoBehaviour
 	}
 
 	void OnPress(bool isPressed) { if (enabled) { Init(); ScaleTo(isPressed ? Vector3.Scale(mScale, pressed) : mScale); } }
-	void OnHover(bool isOver) { if (enabled) { Init(); ScaleTo(isOver ? Vector3.Scale(mScale, hover) : mScale); } }
 
 	void ScaleTo(Vector3 scale)
 	{
@@ -164,7 +161,6 @@ public class UIButtonMessage : MonoBehaviour
 	public bool includeChildren = false;
 
 	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
-	void OnHover(bool isOver) { if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send(); }
 	void OnPress(bool isPressed) { if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send(); }
 
 	void Send()
@@ -182,13 +178,10 @@ public class UIEventTrigger : MonoBehaviour
 {
 	public static UIEventTrigger current;
 
-	public List<EventDelegate> onHoverOver = new List<EventDelegate>();
-	public List<EventDelegate> onHoverOut = new List<EventDelegate>();
 	public List<EventDelegate> onPress = new List<EventDelegate>();
 	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	void OnHover(bool isOver) { Run(isOver ? onHoverOver : onHoverOut); }
 	void OnPress(bool isPressed) { Run(isPressed ? onPress : onRelease); }
 	void OnClick() { Run(onClick); }
 

@@ -25,27 +25,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; Clear(false); } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; Clear(false); } }
-
-	public bool isValid
-	{
-		get
-		{
-			if (mRawDelegate) return mCachedCallback != null;
-			return mTarget != null && !string.IsNullOrEmpty(mMethodName);
-		}
-	}
-
-	public bool isEnabled
-	{
-		get
-		{
-			if (mRawDelegate) return mCachedCallback != null;
-			return mTarget != null && mTarget.enabled;
-		}
-	}
-
 	void Clear(bool keepRaw)
 	{
 		mCachedCallback = null;
@@ -187,22 +166,6 @@ public class EventDelegate
 		}
 	}
 
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		EventDelegate del = new EventDelegate(callback);
-		list.Clear();
-		list.Add(del);
-		return del;
-	}
-
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(del);
-	}
-
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
@@ -228,13 +191,5 @@ public class EventDelegate
 			ev = copy;
 		}
 		list.Add(ev);
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; i++)
-			if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-		return false;
 	}
 }

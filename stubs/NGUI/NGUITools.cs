@@ -18,39 +18,6 @@ public static class NGUITools
 		}
 		return null;
 	}
-
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null) go.SetActive(state);
-	}
-
-	// A new empty child, at the parent's origin and on its layer.
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Attach(go, parent);
-		return go;
-	}
-
-	// A copy of the prefab as a child, at the parent's origin and on its layer.
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
-	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
-		go.name = prefab.name;
-		Attach(go, parent);
-		return go;
-	}
-
-	static void Attach(GameObject go, GameObject parent)
-	{
-		if (parent == null) return;
-		Transform t = go.transform;
-		t.parent = parent.transform;
-		t.localPosition = Vector3.zero;
-		t.localRotation = Quaternion.identity;
-		t.localScale = Vector3.one;
-		go.layer = parent.layer;
-	}
 }
 
 public static class NGUIText

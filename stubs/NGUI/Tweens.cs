@@ -33,8 +33,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mReverse;
 	int mPlays;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-	public AnimationOrTween.Direction direction { get { return mReverse ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 	float amountPerDelta { get { float a = duration > 0f ? 1f / duration : 1000f; return mReverse ? -a : a; } }
 
 	float Now { get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; } }
@@ -129,10 +127,7 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
 	// Restarts the object's T (added when missing) as a forward Once tween; the caller sets from
 	// and to. Used by the button components for their color and scale changes.
@@ -233,12 +228,6 @@ public class UIPlayTween : MonoBehaviour
 	int mActive;
 
 	void OnClick() { if (enabled && trigger == AnimationOrTween.Trigger.OnClick) Play(true); }
-	void OnHover(bool isOver)
-	{
-		if (!enabled) return;
-		if (trigger == AnimationOrTween.Trigger.OnHover || (trigger == AnimationOrTween.Trigger.OnHoverTrue && isOver) || (trigger == AnimationOrTween.Trigger.OnHoverFalse && !isOver))
-			Play(isOver);
-	}
 	void OnPress(bool isPressed)
 	{
 		if (!enabled) return;

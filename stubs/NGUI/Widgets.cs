@@ -7,15 +7,9 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected int mDepth;
-	[SerializeField] protected int mWidth = 100;
-	[SerializeField] protected int mHeight = 100;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public int width { get { return mWidth; } set { mWidth = Mathf.Max(value, 2); } }
-	public int height { get { return mHeight; } set { mHeight = Mathf.Max(value, 2); } }
 
 	public void MarkAsChanged() { }
 }
@@ -62,8 +56,6 @@ public class UISpriteAnimation : MonoBehaviour
 	float mDelta;
 	int mIndex;
 	bool mActive = true;
-
-	public bool isPlaying { get { return enabled && mActive; } }
 
 	void Start() { RebuildFrames(); }
 

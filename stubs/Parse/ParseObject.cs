@@ -26,7 +26,6 @@ namespace Parse
 		readonly Dictionary<string, object> m_fields = new Dictionary<string, object>();
 
 		public ParseObject() { }
-		public ParseObject(string className) { m_className = className; }
 
 		string m_className;
 		public string ClassName
@@ -41,9 +40,6 @@ namespace Parse
 		public string ObjectId { get; set; }
 		public bool IsDataAvailable { get { return true; } }
 		public bool IsDirty { get; private set; }
-		public DateTime? CreatedAt { get; internal set; }
-		public DateTime? UpdatedAt { get; internal set; }
-		public IEnumerable<string> Keys { get { return m_fields.Keys; } }
 
 		// The field a property is stored under: its [ParseFieldName], else the property's own name.
 		string FieldOf(string propertyName)
@@ -72,23 +68,10 @@ namespace Parse
 			set { m_fields[key] = value; IsDirty = true; }
 		}
 		public bool ContainsKey(string key) { return m_fields.ContainsKey(key); }
-		public T Get<T>(string key) { return (T)this[key]; }
-		public bool TryGetValue<T>(string key, out T result)
-		{
-			object v;
-			if (m_fields.TryGetValue(key, out v) && v is T) { result = (T)v; return true; }
-			result = default(T);
-			return false;
-		}
-		public void Add(string key, object value) { m_fields.Add(key, value); IsDirty = true; }
-		public void Remove(string key) { m_fields.Remove(key); IsDirty = true; }
 	}
 
 	[ParseClassName("_User")]
 	public partial class ParseUser : ParseObject
 	{
-		public string Username { get { return GetProperty<string>("Username"); } set { SetProperty(value, "Username"); } }
-		public string Email { get { return GetProperty<string>("Email"); } set { SetProperty(value, "Email"); } }
-		public bool IsAuthenticated { get { return false; } }
 	}
 }

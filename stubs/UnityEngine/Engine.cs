@@ -35,14 +35,10 @@ namespace UnityEngine
 
 		public static float time { get { return World.inFixedUpdate ? s_fixedTime : s_time; } }
 		public static float deltaTime { get { return World.inFixedUpdate ? s_fixedDeltaTime : s_deltaTime; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
-		public static float unscaledTime { get { return s_realtime; } }
 		public static float fixedTime { get { return s_fixedTime; } }
 		public static float fixedDeltaTime { get { return s_fixedDeltaTime; } set { s_fixedDeltaTime = value; } }
-		public static float maximumDeltaTime = 0.3333333f;
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale
 		{
@@ -80,8 +76,6 @@ namespace UnityEngine
 		internal bool m_done;
 		public bool isDone { get { return m_done; } }
 		public float progress { get { return m_done ? 1f : 0f; } }
-		public int priority;
-		public bool allowSceneActivation = true;
 	}
 
 	public enum KeyCode
@@ -95,16 +89,6 @@ namespace UnityEngine
 		Menu = 319, Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch
-	{
-		public int fingerId;
-		public Vector2 position;
-		public Vector2 deltaPosition;
-		public TouchPhase phase;
-		public int tapCount;
-	}
-
 	// The frame's input comes from Host; keys and mouse buttons are held for the frames it says.
 	public static class Input
 	{
@@ -113,8 +97,6 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 		internal static string s_inputString = "";
 		public static Vector3 mousePosition;
-		public static bool multiTouchEnabled = true;
-		public static Vector3 acceleration;
 
 		internal static void Reset()
 		{
@@ -128,47 +110,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-		static KeyCode Parse(string name)
-		{
-			switch (name.ToLowerInvariant())
-			{
-				case "up": return KeyCode.UpArrow;
-				case "down": return KeyCode.DownArrow;
-				case "left": return KeyCode.LeftArrow;
-				case "right": return KeyCode.RightArrow;
-				case "escape": return KeyCode.Escape;
-				case "space": return KeyCode.Space;
-				case "return": return KeyCode.Return;
-			}
-			KeyCode k;
-			return Enum.TryParse(name, true, out k) ? k : KeyCode.None;
-		}
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool anyKey { get { return s_held.Count > 0; } }
-		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 		public static string inputString { get { return s_inputString; } }
-		public static float GetAxis(string axisName)
-		{
-			switch (axisName)
-			{
-				case "Horizontal": return (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f);
-				case "Vertical": return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
-			}
-			return 0f;
-		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static bool GetButton(string buttonName) { return false; }
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
 	}
-
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -195,22 +142,13 @@ namespace UnityEngine
 				return path;
 			}
 		}
-		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isMobilePlatform { get { return false; } }
-		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static string version { get { return "1.0.0"; } }
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 
 		// A licence check: this player has no Pro licence, and nothing can change that.
 		public static bool HasProLicense() { return false; }
 
 		public static int loadedLevel { get { return s_loadedLevel; } }
 		public static string loadedLevelName { get { return s_loadedLevel < 0 ? "" : s_scenes[s_loadedLevel].Key; } }
-		public static int levelCount { get { return s_scenes.Count; } }
 		public static bool isLoadingLevel { get { return s_pendingLevel >= 0; } }
 
 		static int IndexOf(string name) { return s_scenes.FindIndex(s => s.Key == name); }
@@ -269,7 +207,6 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 		public static void CancelQuit() { s_cancelQuit = true; }
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 	}
 
 	// Kept in a plain text file under persistentDataPath: one "kind<TAB>key<TAB>value" line a key.
@@ -321,14 +258,10 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
@@ -345,21 +278,10 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { World.LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	// Returns what the start registered under a name; prefabs are built once, as assets.
@@ -382,36 +304,17 @@ namespace UnityEngine
 			s_loaded[path] = o;
 			return o;
 		}
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true }; }
 	}
-
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
 	public static class Screen
 	{
 		public static int width = 1280;
 		public static int height = 720;
 		public static float dpi = 320f;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout;
-		public static bool fullScreen = true;
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class SystemInfo
 	{
 		public static string deviceUniqueIdentifier { get { return "standin-device-0001"; } }
-		public static string deviceModel { get { return "Stand-in Player"; } }
-		public static string deviceName { get { return "stand-in"; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 2048; } }
 	}
 }

@@ -84,8 +84,6 @@ namespace UnityEngine
 		public static int ExceptionCount { get { return World.exceptionCount; } }
 		public static string SavePath { get { return PlayerPrefs.FilePath; } }
 
-		// Every scene object, active or not, in creation order.
-		public static IEnumerable<GameObject> Objects { get { return World.LiveObjects(); } }
 		public static string PathOf(GameObject go)
 		{
 			string path = go.name;

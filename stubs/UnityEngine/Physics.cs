@@ -9,18 +9,14 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
 		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
 	}
-	public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
 	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
 	[Flags] public enum JointDriveMode { None = 0, Position = 1, Velocity = 2, PositionAndVelocity = 3 }
-	public enum RotationDriveMode { XYAndZ, Slerp }
-	public enum JointProjectionMode { None, PositionAndRotation, PositionOnly }
 
 	public class Rigidbody : Component
 	{
@@ -31,19 +27,14 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public bool freezeRotation;
 		public float maxAngularVelocity = 7f;
 		public Vector3 centerOfMass;
 		public Vector3 inertiaTensor = Vector3.one;
 		public RigidbodyInterpolation interpolation;
 		public RigidbodyConstraints constraints;
-		public CollisionDetectionMode collisionDetectionMode;
-		public int solverIterationCount = 6;
-		public float sleepVelocity, sleepAngularVelocity;
 		public bool detectCollisions = true;
 		bool m_sleeping;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
@@ -61,11 +52,6 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) { velocity += Change(force, mode, mass); m_sleeping = false; } }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -73,19 +59,8 @@ namespace UnityEngine
 			if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 			m_sleeping = false;
 		}
-		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
 		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
-		{
-			AddForce(force, mode);
-			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-		}
 		// The usual falloff: full force at the centre, none at the radius, pushing away from the centre.
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
 			Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
@@ -95,20 +70,14 @@ namespace UnityEngine
 			float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
 			AddForce((dist > 0f ? d / dist : Vector3.up) * explosionForce * scale, mode);
 		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 		public void Sleep() { m_sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
 		public void WakeUp() { m_sleeping = false; }
-		public bool IsSleeping() { return m_sleeping; }
 		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-		public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
-		public void SetDensity(float density) { }
 	}
 
 	public class PhysicMaterial : Object
 	{
-		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
-		public PhysicMaterialCombine frictionCombine, bounceCombine;
 		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
@@ -118,7 +87,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public PhysicMaterial material;
-		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -127,21 +95,9 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(transform.lossyScale, Size)); } }
-		internal virtual Vector3 Size { get { return Vector3.one; } }
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			Bounds b = bounds;
-			Vector3 min = b.min, max = b.max;
-			return new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
-		}
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.RaycastCollider(this, out hitInfo); }
 	}
-	public class BoxCollider : Collider { public Vector3 center; public Vector3 size = Vector3.one; internal override Vector3 Size { get { return size; } } }
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; internal override Vector3 Size { get { return Vector3.one * radius * 2f; } } }
-	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f; public float height = 2f; public int direction = 1; }
-	public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
-	public class WheelCollider : Collider { public float radius = 0.5f; public float motorTorque, brakeTorque, steerAngle; }
+	public class BoxCollider : Collider { public Vector3 size = Vector3.one; }
+	public class SphereCollider : Collider { public float radius = 0.5f; }
 
 	public struct ContactPoint
 	{
@@ -160,27 +116,21 @@ namespace UnityEngine
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Transform transform { get { return collider != null ? collider.transform : rigidbody != null ? rigidbody.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody != null ? rigidbody.gameObject : null; } }
-		public Vector3 impulse { get { return relativeVelocity * (rigidbody != null ? rigidbody.mass : 1f); } }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = -5;
-		public const int IgnoreRaycastLayer = 4;
 		public const int AllLayers = -1;
-		public static float bounceThreshold = 2f;
-		public static int solverIterationCount = 6;
 		static readonly HashSet<long> s_ignoredPairs = new HashSet<long>();
 		static readonly HashSet<int> s_ignoredLayers = new HashSet<int>();
 
@@ -193,7 +143,6 @@ namespace UnityEngine
 			long k = Key(collider1.GetInstanceID(), collider2.GetInstanceID());
 			if (ignore) s_ignoredPairs.Add(k); else s_ignoredPairs.Remove(k);
 		}
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
 			int k = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
@@ -222,16 +171,7 @@ namespace UnityEngine
 			bool ok = RaycastCollider(null, out hit);
 			return ok && ((1 << hit.collider.gameObject.layer) & layerMask) != 0;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(out hitInfo, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(out hitInfo, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(out hitInfo, layerMask); }
-		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(out h, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(out h, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit h; return Raycast(out h, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(out hitInfo, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(out hitInfo, layerMask); }
-		public static RaycastHit[] RaycastAll(Ray ray) { RaycastHit h; return Raycast(out h, DefaultRaycastLayers) ? new[] { h } : new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { RaycastHit h; return Raycast(out h, layerMask) ? new[] { h } : new RaycastHit[0]; }
 
 		// The colliders whose position lies inside the sphere.
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
@@ -259,48 +199,27 @@ namespace UnityEngine
 		public float damper;
 		public float bounciness;
 	}
-	[Serializable] public struct JointLimits { public float min, max, minBounce, maxBounce; }
-	[Serializable] public struct JointSpring { public float spring, damper, targetPosition; }
-	[Serializable] public struct JointMotor { public float targetVelocity, force; public bool freeSpin; }
 
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody;
 		public Vector3 axis = Vector3.right;
-		public Vector3 anchor;
-		public Vector3 connectedAnchor;
-		public bool autoConfigureConnectedAnchor = true;
 		public float breakForce = Mathf.Infinity;
 		public float breakTorque = Mathf.Infinity;
 	}
 	public class HingeJoint : Joint
 	{
-		public bool useMotor, useLimits, useSpring;
-		public JointMotor motor;
-		public JointLimits limits;
-		public JointSpring spring;
-		public float angle { get { return 0f; } }
-		public float velocity { get { return connectedBody == null ? 0f : connectedBody.angularVelocity.magnitude; } }
 	}
 	public class CharacterJoint : Joint
 	{
-		public Vector3 swingAxis = Vector3.up;
-		public SoftJointLimit lowTwistLimit, highTwistLimit, swing1Limit, swing2Limit;
 	}
 	public class FixedJoint : Joint { }
-	public class SpringJoint : Joint { public float spring, damper, minDistance, maxDistance; }
 	public class ConfigurableJoint : Joint
 	{
 		public Vector3 secondaryAxis = Vector3.up;
 		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
-		public SoftJointLimit linearLimit, lowAngularXLimit, highAngularXLimit, angularYLimit, angularZLimit;
-		public JointDrive xDrive, yDrive, zDrive, angularXDrive, angularYZDrive, slerpDrive;
-		public Vector3 targetPosition, targetVelocity, targetAngularVelocity;
-		public Quaternion targetRotation = Quaternion.identity;
-		public RotationDriveMode rotationDriveMode;
-		public JointProjectionMode projectionMode;
-		public float projectionDistance = 0.1f, projectionAngle = 180f;
-		public bool configuredInWorldSpace, swapBodies;
+		public SoftJointLimit linearLimit;
+		public JointDrive angularYZDrive;
+		public Vector3 targetAngularVelocity;
 	}
-	public class ConstantForce : Behaviour { public Vector3 force, relativeForce, torque, relativeTorque; }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's runtime, written for this project: the live objects, their
-// lifecycle messages (Awake, OnEnable, Start, Update...), coroutines, Invoke, Destroy, Instantiate
+// lifecycle messages (Awake, OnEnable, Start, Update...), coroutines, Destroy, Instantiate
 // and scene loading, all driven frame by frame from Host.
 using System;
 using System.Collections;
@@ -17,13 +17,11 @@ namespace UnityEngine
 		static readonly List<Component> pendingActivation = new List<Component>();
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static int buildingAsset;
 		static int deferDepth;
 		internal static bool inFixedUpdate;
 		internal static int exceptionCount;
 
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public float rate; }
 
 		internal static void Reset()
 		{
@@ -31,7 +29,7 @@ namespace UnityEngine
 			while (objects.Any(o => !o.m_destroyed))
 				foreach (GameObject go in objects.ToList()) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); startQueue.Clear(); pendingActivation.Clear();
-			pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear();
+			pendingDestroy.Clear(); coroutines.Clear();
 			buildingAsset = 0; deferDepth = 0; exceptionCount = 0;
 		}
 
@@ -246,32 +244,7 @@ namespace UnityEngine
 
 		#endregion
 
-		#region invoke and coroutines
-
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float rate)
-		{
-			invokes.Add(new InvokeEntry { owner = b, method = method, due = Time.time + time, rate = rate });
-		}
-		internal static void CancelInvoke(MonoBehaviour b, string method)
-		{
-			invokes.RemoveAll(i => i.owner == b && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour b, string method)
-		{
-			return invokes.Any(i => i.owner == b && (method == null || i.method == method));
-		}
-
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry i in invokes.ToList())
-			{
-				if (!invokes.Contains(i)) continue;
-				if (!Object.Alive(i.owner)) { invokes.Remove(i); continue; }
-				if (Time.time < i.due) continue;
-				if (i.rate < 0f) invokes.Remove(i); else i.due += Math.Max(i.rate, 0.0001f);
-				Call(i.owner, i.method, null);
-			}
-		}
+		#region coroutines
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -385,7 +358,7 @@ namespace UnityEngine
 			if (c.m_awoken) Call(c, "OnDestroy", null);
 			c.m_destroyed = true;
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null) { behaviours.Remove(b); StopCoroutines(b, co => true); CancelInvoke(b, null); }
+			if (b != null) { behaviours.Remove(b); StopCoroutines(b, co => true); }
 			startQueue.Remove(c);
 			pendingActivation.Remove(c);
 		}
@@ -605,7 +578,6 @@ namespace UnityEngine
 			}
 			RunMessage("Update");
 			RunCoroutines(Phase.Update);
-			RunInvokes();
 			RunMessage("LateUpdate");
 			RunCoroutines(Phase.EndOfFrame);
 			RunPendingDestroys();

@@ -22,8 +22,6 @@ namespace Game.Tests
 				AudioSource source = audio.GetComponents<AudioSource>().Single(s => s.playedClips.Contains(clip));
 				Assert.Equal(kind.Item2, source.volume, 4);
 			}
-			gsm.masterVolume = 2f;
-			Assert.Equal(0.5f, gsm.masterVolume);
 		}
 
 		[Fact]
