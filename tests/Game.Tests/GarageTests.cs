@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
@@ -17,7 +18,6 @@ namespace Game.Tests
 			return s;
 		}
 
-		static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
 		static Vehicle Grandpa { get { return Session.State.GetVehicle("vehicle0003"); } }
 
 		[Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using EventManagement;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
@@ -11,19 +12,10 @@ namespace Game.Tests
 	// EventHub's groups.
 	public class LevelObjectsTests
 	{
-		static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
 		static bool Shown(string path) { return Host.Find(path).activeInHierarchy; }
 		static Vector3 At(string path) { return Host.Find(path).transform.position; }
 		static LevelManager Manager { get { return Find<LevelManager>("Level Over Manager"); } }
 		static bool Played(string clip) { return Singleton<AudioManager>.Instance.GetComponents<AudioSource>().Any(a => a.playedClips.Any(c => c.name == clip)); }
-
-		static Session Level(params string[] lines)
-		{
-			Session s = new Session();
-			s.Run("scene mp00lvl01", "frames 1");
-			s.Run(lines);
-			return s;
-		}
 
 		[Fact]
 		public void ANotifiersHitTogglesTheSubSwitchWhoseGroupShowsTheLampWhoseNotifierShowsTheBridge()

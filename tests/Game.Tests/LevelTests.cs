@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
@@ -11,19 +12,10 @@ namespace Game.Tests
 		static readonly string[] ToTheMap = { "frames 101", "click UpgradeButton", "click BuyButton", "click BuyVehicleDialog/NormalBuy", "click \"ExitButton (X)\"", "click LevelSelectButton" };
 		static readonly string[] Flip = { "move \"Bike root\" 0 0 0 90", "frames 1", "move \"Bike root\" 0 0 0 180", "frames 1", "move \"Bike root\" 0 0 0 270", "frames 1", "move \"Bike root\" 0 0 0 0", "frames 1" };
 
-		static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
 		static Level Lvl(string id) { return Session.State.GetLevel("mappack0000", id); }
 		static LevelManager Manager { get { return Find<LevelManager>("Level Over Manager"); } }
 		static BikeControl Bike { get { return Find<BikeControl>("Bike root"); } }
 		static string LastUiClip { get { return Singleton<AudioManager>.Instance.GetComponents<AudioSource>()[3].playedClips.Last().name; } }
-
-		static Session Level(params string[] lines)
-		{
-			Session s = new Session();
-			s.Run("scene mp00lvl01", "frames 1");
-			s.Run(lines);
-			return s;
-		}
 
 		[Fact]
 		public void TheMapShowsEachLevelAndLoadsAnUnlockedOne()

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
@@ -23,7 +24,6 @@ namespace Game.Tests
 
 		string Log { get { return m_log.ToString(); } }
 		int Count(string text) { return Regex.Matches(Log, Regex.Escape(text)).Count; }
-		static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
 		static AudioSource[] Sources { get { return Singleton<AudioManager>.Instance.GetComponents<AudioSource>(); } }
 
 		[Fact]

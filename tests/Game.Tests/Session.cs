@@ -45,6 +45,17 @@ namespace Game.Tests
 			return m_output.ToString().Substring(start);
 		}
 
+		public static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+
+		// A new session in the first level, with these commands run.
+		public static Session Level(params string[] lines)
+		{
+			Session s = new Session();
+			s.Run("scene mp00lvl01", "frames 1");
+			s.Run(lines);
+			return s;
+		}
+
 		public string Save { get { return File.Exists(Host.SavePath) ? File.ReadAllText(Host.SavePath) : ""; } }
 		public static GameStateManager State { get { return Singleton<GameStateManager>.Instance; } }
 	}
