@@ -14,9 +14,6 @@ public static class MethodExtensionForMonoBehaviourTransform {
 	}
 
 	public static T GetOrAddComponent<T>(this GameObject go) where T : Component {
-		T result = go.GetComponent<T>();
-		if (result == null)
-			result = go.AddComponent<T>();
-		return result;
+		return go.transform.GetOrAddComponent<T>();
 	}
 }
