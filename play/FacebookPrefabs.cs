@@ -1,4 +1,4 @@
-// The FacebookManager prefab: the manager with its UI (fbUI), whose login button starts the login
+// The FacebookManager prefab: the manager with its UI (fbUI), whose login button logs in (or out)
 // and whose overlay says that logging in or out is going on.
 using UnityEngine;
 using static Play.Build;
@@ -21,7 +21,7 @@ namespace Play
 			FacebookManager fb = Add<FacebookManager>(go);
 			GameObject uiGo = Obj("FacebookManagerUI", go);
 			Add<UICamera>(Child<Camera>(uiGo, "UICamera").gameObject);
-			Button(uiGo, "LoginButton", fb, "Login");
+			Button(uiGo, "LoginButton", fb, "LoginButtonClicked");
 			GameObject root = Obj("UI Root", uiGo);
 			UIPanel panel = Child<UIPanel>(root, "LoggingPanel");
 			fb.fbUI = Add<FacebookManagerUI>(uiGo, ui =>

@@ -154,7 +154,13 @@ namespace Play
 		static VehicleInfoWindow VehicleInfo(GameObject parent)
 		{
 			GameObject go = Obj("VehicleInfoWindow", parent);
-			VehicleInfoWindow w = Add<VehicleInfoWindow>(go);
+			VehicleInfoWindow w = Add<VehicleInfoWindow>(go, x =>
+			{
+				x.initialStageColor = Color.white;
+				x.ownedStageColor = Color.yellow;
+				x.fitStageColor = Color.green;
+				x.unownedStageColor = Color.gray;
+			});
 			w.vehicleNameLabel = Child<UILabel>(go, "VehicleName");
 			w.engineStages = Stages(go, "Engine");
 			w.brakesStages = Stages(go, "Brakes");
@@ -195,9 +201,9 @@ namespace Play
 			w.upgradePartNameLabel = Child<UILabel>(go, "Name");
 			w.descriptionLabel = Child<UILabel>(go, "Description");
 			w.upgradePartSprite = Child<UISprite>(go, "Icon");
-			w.upgradePartPriceTag = PriceTag(go);
-			w.showAnimation = SlideIn(go, w);
 			up.buyPartDialog = BuyDialog(go, "BuyPartDialog");
+			w.upgradePartPriceTag = PriceTag(up.buyPartDialog.gameObject);
+			w.showAnimation = SlideIn(go, w);
 			return w;
 		}
 

@@ -1,6 +1,7 @@
 // The start: does the Unity player's part for the game in src/. It registers the game's scenes and
 // prefabs, loads the first scene, then reads one command a line from standard input until "quit"
-// or the end of input (see README for the commands).
+// or the end of input, where the player leaves the application as with a phone's home button
+// (see README for the commands).
 using System;
 
 namespace Play
@@ -16,6 +17,7 @@ namespace Play
 			{
 				player.Run(line);
 			}
+			if (!player.HasQuit) UnityEngine.Host.Pause();
 			return 0;
 		}
 	}

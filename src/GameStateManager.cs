@@ -1121,7 +1121,7 @@ public class GameStateManager : Singleton<GameStateManager>
         Save();
     }
 
-    private void OnApplicationPaused()
+    private void OnApplicationPause(bool pauseStatus)
     {
         Save();
     }

@@ -23,10 +23,15 @@ public class GarageGUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The map button: opens the world map over the garage's cameras, as GameplayUI's does.
+	/// The map button: opens the world map over the garage's cameras, as GameplayUI's does. An
+	/// owned bike on the stand becomes the one the levels are ridden with.
 	/// </summary>
 	public void OnLevelSelectButtonClicked()
 	{
+		if (garageStand.isOwnedBikeSelected())
+		{
+			Singleton<GameStateManager>.Instance.SetCurrentVehicle(garageStand.standVehicleIndex);
+		}
 		Singleton<WorldMap>.Instance.Show(true, garageCameras);
 		Singleton<AudioManager>.Instance.playButtonClickEnabled();
 	}

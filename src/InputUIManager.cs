@@ -55,9 +55,12 @@ public class InputUIManager : MonoBehaviour
 		{
 			if (schemeOf(b) != null)
 			{
-				b.gameObject.SetActive(show && isInUse(b, big));
+				b.enabled = isInUse(b, big);
+				b.gameObject.SetActive(show && b.enabled);
 			}
 		}
+		// GameplayUI keeps the enabled buttons it found; after a size change it finds them again.
+		SendMessageUpwards("SetAllButtons", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	private bool isInUse (UIButton b, bool big)

@@ -350,13 +350,10 @@ public class LevelManager : MonoBehaviour
 
 	public void OnAppleCollected()
 	{
-		Singleton<GameStateManager>.Instance.apples++;
 	}
 	
 	public void OnGravityAppleCollected(GravityDirection g)
 	{		
-		Singleton<GameStateManager>.Instance.apples++;
-		
 		Singleton<GravityManager>.Instance.ChangeGravity(g);
 		bike.gravity.gravity = g;
 		cameraMovement.OnGravityChange(g, false);

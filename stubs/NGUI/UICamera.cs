@@ -67,9 +67,11 @@ public class UICamera : MonoBehaviour
 
 	// A tap on an active object (false when it is not): it becomes the selected and hovered object,
 	// then gets OnPress(true), OnClick and OnPress(false). A tap on a disabled button (see
-	// TakesInput) lands but nothing happens, as in the game.
+	// TakesInput) lands but nothing happens, as in the game. NGUI reads touches in an Update, so
+	// what the last frame loaded has had its Start (Click and Press).
 	public static bool Click(GameObject go)
 	{
+		World.RunStarts();
 		if (go == null || !go.activeInHierarchy) return false;
 		if (!TakesInput(go)) return true;
 		UICamera before = current;
@@ -91,6 +93,7 @@ public class UICamera : MonoBehaviour
 	// release reaches the object that took the press even if it was disabled since.
 	public static bool Press(GameObject go, bool pressed)
 	{
+		World.RunStarts();
 		bool active = go != null && go.activeInHierarchy;
 		if (!pressed)
 		{

@@ -80,6 +80,9 @@ namespace UnityEngine
 			}
 		}
 
+		// The player leaves the application without quitting it (a phone's home button).
+		public static void Pause() { s_scheduler.Run(() => World.SendToAll("OnApplicationPause", true)); }
+
 		public static bool HasQuit { get { return Application.s_hasQuit; } }
 		public static int ExceptionCount { get { return World.exceptionCount; } }
 		public static string SavePath { get { return PlayerPrefs.FilePath; } }

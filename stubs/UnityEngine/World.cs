@@ -562,8 +562,8 @@ namespace UnityEngine
 			// destroys after the current Update loop, before rendering.
 			RunPendingDestroys();
 			Time.BeginFrame(step);
-			Host.DeliverFrameInput();
 			RunStarts();
+			Host.DeliverFrameInput();
 			float fixedStep = Time.fixedDeltaTime;
 			Time.s_fixedAccumulator += Time.deltaTime;
 			while (fixedStep > 0f && Time.s_fixedAccumulator >= fixedStep - 1e-6f)

@@ -23,5 +23,15 @@ namespace Game.Tests
 			Assert.Contains("i\tvehiclevehicle0003fitengine\t11\n", File.ReadAllText(file));
 			Assert.Equal(0, Host.ExceptionCount);
 		}
+
+		[Fact]
+		public void LeavingTheAppWithoutQuittingSavesAPurchase()
+		{
+			Session s = new Session();
+			s.Run("frames 101", "click UpgradeButton", "click BuyButton", "click BuyVehicleDialog/NormalBuy");
+			Assert.DoesNotContain("i\tvehiclevehicle0003owned\t1\n", s.Save);
+			Host.Pause();
+			Assert.Contains("i\tvehiclevehicle0003owned\t1\n", s.Save);
+		}
 	}
 }

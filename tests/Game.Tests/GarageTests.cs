@@ -55,12 +55,27 @@ namespace Game.Tests
 			Assert.Equal(1, Find<GarageStand>("GarageStand").standVehicleIndex);
 			Assert.Contains("UpgradePartWindow/Name: Training brakes", s.Run("click RightArrow", "click SelectBrakes", "frames 30", "show"));
 			Assert.Contains("Training brakes[-] [00FF00]bought & fit!", s.Run("click BuyPartDialog/NormalBuy", "show"));
-			Assert.Contains("UpgradePartWindow/Name: Cheap brakes", s.Run("click PreviousStage", "click PreviousStage", "click FitButton", "show"));
+			Assert.DoesNotContain("PriceTag", s.Run("click PreviousStage", "show"));
+			Assert.Contains("UpgradePartWindow/Name: Cheap brakes", s.Run("click PreviousStage", "click FitButton", "show"));
+			Color[] stages = Find<VehicleInfoWindow>("VehicleInfoWindow").brakesStages.Select(x => x.GetComponent<UISprite>().color).ToArray();
+			Assert.Equal(4, stages.Take(8).Distinct().Count());
 			s.Run("quit");
 			Assert.Contains("i\tapples\t59\n", s.Save);
 			Assert.Contains("i\tvehiclevehicle0003ownedbrake\t6\n", s.Save);
 			Assert.Contains("i\tvehiclevehicle0003fitbrake\t5\n", s.Save);
 			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheOwnedBikeOnTheStandIsRiddenFromTheMap()
+		{
+			Session s = Garage(Buy, Confirm);
+			Session.State.apples = 3000;
+			s.Run("click RightArrow", Buy, Confirm, "click \"ExitButton (X)\"", "click LevelSelectButton", "click mp00lvl01", "frames 1");
+			Assert.Equal("vehicle0004", Session.State.currentVehicleId);
+			Assert.Equal("bikebodypaint_Pink", Host.Find("Bike root/BodyRoot/Body").GetComponent<MeshRenderer>().sharedMaterials[0].name);
+			s.Run("quit");
+			Assert.Contains("s\tcurrentVehicleId\tvehicle0004\n", s.Save);
 		}
 
 		[Fact]

@@ -68,6 +68,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BigButtonsSwitchedInALevelDriveTheBike()
+		{
+			Level("tap TapToStart", "click PauseButton", "click Pause/Options", "click ControlsTab", "click BigButtons", "click CloseButton", "click Pause/Continue", "press FiveButtonsAccelerateSmall 5");
+			Assert.Equal(-7f, Bike.leftWheel.rigidbody.angularVelocity.z);
+		}
+
+		[Fact]
 		public void FourButtonsSwapAccelerateAndBrakeForATurnedBike()
 		{
 			Session s = new Session();
@@ -90,7 +97,7 @@ namespace Game.Tests
 			Assert.Equal(LevelState.Passed, Lvl("mp00lvl01").state);
 			Assert.Equal(LevelState.Unlocked, Lvl("mp00lvl02").state);
 			Assert.Equal(3, Lvl("mp00lvl01").stars);
-			Assert.Equal(604, Session.State.apples);
+			Assert.Equal(602, Session.State.apples);
 			Assert.Contains("GameplayUI/NewRecord: New record!", s.Run("click Completed/Restart", "tap TapToStart", "frames 10", "trigger RightWheel ExitPoint", "frames 51", "show"));
 			Assert.True(Lvl("mp00lvl01").allTime.time < 0.3f);
 			s.Run("click Completed/Next", "frames 1", "quit");
@@ -99,7 +106,7 @@ namespace Game.Tests
 			Assert.Contains("i\tmappackmappack0000levelmp00lvl01goal2\t1\n", s.Save);
 			Assert.Contains("i\tmappackmappack0000levelmp00lvl01golden_collected\t1\n", s.Save);
 			Assert.Contains("i\tmappackmappack0000levelmp00lvl02state\t1\n", s.Save);
-			Assert.Contains("i\tapples\t604\n", s.Save);
+			Assert.Contains("i\tapples\t602\n", s.Save);
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 
@@ -114,6 +121,7 @@ namespace Game.Tests
 			s.Run("move \"Bike root\" 5 5 0", "click RestartButton");
 			Assert.Equal(Vector3.zero, Bike.transform.position);
 			Assert.True(Host.Find("Apple1").activeSelf && Manager.waitingForTapToStart);
+			Assert.Equal(600, Session.State.apples);
 			Assert.Contains("GameplayUI/TimeLabel: 00:00:00", s.Run("show"));
 
 			s.Run("tap TapToStart", "collide Head Ground");
@@ -135,7 +143,8 @@ namespace Game.Tests
 		{
 			Session s = new Session();
 			s.Run(ToTheMap);
-			s.Run("click mp00lvl01", "frames 1", "click PauseButton", "click SkipLevel/Skip");
+			// The pause click comes in the frame after the load, after the new scene's Start.
+			s.Run("click mp00lvl01", "click PauseButton", "click SkipLevel/Skip");
 			Assert.Equal(LevelState.Skipped, Lvl("mp00lvl01").state);
 			Assert.Equal(LevelState.Unlocked, Lvl("mp00lvl02").state);
 			Assert.Equal(0, Session.State.apples);

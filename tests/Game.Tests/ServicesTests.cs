@@ -135,6 +135,7 @@ namespace Game.Tests
 			Assert.Equal("garage", Application.loadedLevelName);
 			FacebookManager fb = Singleton<FacebookManager>.Instance;
 			s.Run("click LoginButton");
+			Assert.Contains("FB Login button clicked", Log);
 			Assert.Equal("Logging in, wait a moment", fb.fbUI.fbLogLabel.text);
 			s.Run("frames 10");
 			Assert.Contains("FB.Login(email,publish_actions): No Facebook account", Log);
