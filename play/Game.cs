@@ -19,6 +19,7 @@ namespace Play
 			WorldMapPrefab.Register();
 			LevelScene.Register();
 			LevelObjectsContent.Register();
+			LevelComponents.Register();
 		}
 	}
 }

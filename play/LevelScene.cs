@@ -28,7 +28,9 @@ namespace Play
 				l.levelParent = level;
 				l.rageSplinePrefab = Host.Prefab("RageSpline");
 				l.managersAndGeneral = Host.Prefab("Managers&General").transform;
+				l.background = Host.Prefab("Background");
 			});
+			LevelComponents.Make(level);
 		}
 
 		static GameObject Managers()

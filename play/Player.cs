@@ -173,6 +173,9 @@ namespace Play
 		{
 			if (v == null) return "null";
 			UnityEngine.Object o = v as UnityEngine.Object;
+			// A material with its texture offset, a readable texture with its pixels.
+			if (o is Material && o) return o.name + " (offset " + ((Material)o).mainTextureOffset + ")";
+			if (o is Texture2D && o && ((Texture2D)o).readable) return o.name + " " + Format(((Texture2D)o).GetPixels());
 			if (!ReferenceEquals(o, null)) return o ? o.name : "null";
 			if (v is string) return "\"" + v + "\"";
 			if (v is System.Collections.IEnumerable)

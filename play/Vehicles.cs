@@ -53,6 +53,8 @@ namespace Play
 				b.bodyRotateTargetVelocity = 5f;
 			});
 			Add<BikeStunts>(bike, s => s.followingTextPrefab = FollowingText());
+			Add<AudioSource>(bike, a => a.playOnAwake = false);
+			Add<BikeAudioManager>(bike, a => a.idle = Clip("idle"));
 			return bike;
 		}
 
@@ -62,17 +64,20 @@ namespace Play
 			return go.transform;
 		}
 
-		// NewtonBehavior finds its groin under "Armature" and its head by the "DriverHead" tag.
+		// NewtonBehavior finds its groin under "Armature" and its head by the "DriverHead" tag. The
+		// head's hits go up to the rider's RagdollAudioManager.
 		static Transform Rider(GameObject bodyRoot)
 		{
 			GameObject driver = Obj("Driver", bodyRoot);
 			Add<Animator>(driver);
 			Add<NewtonBehavior>(driver);
+			Add<RagdollAudioManager>(driver);
 			GameObject head = Obj("Head", Obj("body_groin", Obj("Armature", driver)));
 			head.tag = "DriverHead";
 			Add<SphereCollider>(head);
 			Add<Rigidbody>(head);
 			Add<HeadScript>(head);
+			Add<SendMessageUpwardsConditional>(head, s => { s.condition = SendMessageUpwardsConditional.TriggerCondition.OnCollisionEnter; s.sendCollisionAsArgument = true; });
 			return driver.transform;
 		}
 
