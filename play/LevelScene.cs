@@ -1,7 +1,8 @@
 // The level scenes, one registered under every level id of LevelData: the spawnpoint, the level
 // parent and LevelInit, which adds the spline, the current vehicle ("Bike root") and the
 // "Managers&General" prefab. That prefab holds the level's managers, the gameplay camera, the
-// collectables, PhysicsObjects (filled by LevelObjects) and the GameplayUI.
+// collectables, PhysicsObjects (filled by LevelObjects) and the GameplayUI; then the background
+// prefab (LevelComponents, which also fills the level parent).
 using System.Linq;
 using UnityEngine;
 using static Play.Build;
