@@ -50,6 +50,7 @@ namespace Play
 			UpgradeUI upgrade = UpgradeScreen(gui, stand);
 			Button(ui, "UpgradeButton", upgrade, "Show");
 			Button(ui, "OptionsButton", Singleton<OptionsMenu>.Instance, "show");
+			IslandPaperAndApple(gui);
 
 			// With no bike owned, the map and exit buttons wait for the blinking buy button.
 			Child<GarageInit>(null, "Init", g =>
@@ -209,6 +210,64 @@ namespace Play
 				t.from = new Vector3(0f, -100f, 0f);
 				t.onFinished.Add(new EventDelegate(target, "OnShowAnimationFinished"));
 			});
+		}
+
+		// The floating island apart at x 100 with its own camera (off until a tap on the island) and
+		// ten hidden apples; the number paper in front of the garage camera with its numpad; and a
+		// background apple that whatever enters its trigger removes.
+		static void IslandPaperAndApple(GarageGUI gui)
+		{
+			GameObject island = Obj("FloatingIsland");
+			island.transform.position = new Vector3(100f, 0f, 10f);
+			Add<BoxCollider>(island);
+			GameObject islandCam = Obj("FloatingIslandCamera");
+			islandCam.transform.position = new Vector3(100f, 0f, 0f);
+			Add<Camera>(islandCam).enabled = false;
+			Add<FloatingIslandPainting>(island, p => { p.garageCamGO = GameObject.Find("Garage Camera"); p.fICamGO = islandCam; p.garageGUI = gui; });
+			GameObject apples = Obj("Apples", island);
+			for (int i = 0; i < 10; i++)
+			{
+				GameObject apple = Obj("FloatingIslandApple", apples);
+				apple.transform.localPosition = new Vector3(i - 4.5f, 1f, 0f);
+				Add<SphereCollider>(apple);
+				apple.SetActive(false);
+			}
+			Add<FloatingIslandApples>(island, a => a.applesGO = apples);
+
+			GameObject paper = Obj("numpaper");
+			paper.transform.position = new Vector3(3f, 2f, 10f);
+			Add<BoxCollider>(paper);
+			Add<MeshRenderer>(paper).sharedMaterial = new Material((Shader)null) { name = "paper" };
+			Add<GarageNumber>(paper);
+			GameObject pad = Obj("Numpad");
+			pad.transform.position = new Vector3(0f, 0f, 10f);
+			Add<BoxCollider>(pad);
+			Add<GarageNumGUI>(pad, g =>
+			{
+				g.numpaper1 = new Texture { name = "numpaper1" };
+				g.numpaper2 = new Texture { name = "numpaper2" };
+				g.numpaper3 = new Texture { name = "numpaper3" };
+				g.numpaper4 = new Texture { name = "numpaper4" };
+				g.numpaper5 = new Texture { name = "numpaper5" };
+				g.numpaper6 = new Texture { name = "numpaper6" };
+				g.numpaper7 = new Texture { name = "numpaper7" };
+				g.numpaper8 = new Texture { name = "numpaper8" };
+				g.numpaper9 = new Texture { name = "numpaper9" };
+				g.style = new GUIStyle();
+				g.buttonBackground = new Texture { name = "buttonBackground" };
+				g.horizontalOffset = 510f;
+				g.verticalOffset = 150f;
+				g.buttonHorizontalSize = 300f;
+				g.buttonVerticalSize = 300f;
+				g.horizontalSpacing = 1f;
+				g.verticalSpacing = 1f;
+			});
+			Add<GarageNumpad>(pad);
+
+			GameObject backgroundApple = Obj("BackgroundApple");
+			backgroundApple.transform.position = new Vector3(-6f, 3f, 20f);
+			Add<SphereCollider>(backgroundApple, c => c.isTrigger = true);
+			Add<GarageBackgroundAppleBehavior>(backgroundApple);
 		}
 	}
 }

@@ -53,6 +53,7 @@ namespace Play
 				case "tap": Host.Tap(Path(Arg(a, 0))); Host.Frames(2); break;
 				case "click": Click(Path(Arg(a, 0))); break;
 				case "press": Press(Path(Arg(a, 0)), Int(a, 1, 1)); break;
+				case "gui": if (!Host.ClickGUI(rest)) m_out.WriteLine("no GUI button shown: " + rest); break;
 				case "collide": Contact(a, false); break;
 				case "trigger": Contact(a, true); break;
 				case "move": Move(a); break;
@@ -173,6 +174,8 @@ namespace Play
 		{
 			if (v == null) return "null";
 			UnityEngine.Object o = v as UnityEngine.Object;
+			Material mat = v as Material;
+			if (mat && mat.mainTexture) return mat.name + " (texture " + mat.mainTexture.name + ")";
 			if (!ReferenceEquals(o, null)) return o ? o.name : "null";
 			if (v is string) return "\"" + v + "\"";
 			if (v is System.Collections.IEnumerable)

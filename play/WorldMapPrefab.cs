@@ -39,7 +39,19 @@ namespace Play
 			map.tapGesture = Add<TouchScript.Gestures.TapGesture>(go);
 			Button(go, "ExitButton", map, "OnExitButtonClicked");
 			Button(go, "GarageButton", map, "OnGarageButtonClicked");
+			Clipping(go, map);
 			return go;
+		}
+
+		// The map is its own UI root: the scroll view's clip region follows the map camera's size,
+		// and the overlay panel's is the screen's aspect at the root's height.
+		static void Clipping(GameObject go, WorldMap map)
+		{
+			UIRoot root = Add<UIRoot>(go, r => r.manualHeight = 640);
+			Add<StretchPanelOnSizeChange>(map.mapScrollView.gameObject, s => { s.camera = map.mapCam; s.scrollView = map.mapScrollView; s.uiRoot = root; });
+			GameObject overlay = Obj("Overlay", go);
+			Add<UIPanel>(overlay, p => p.clipping = UIDrawCall.Clipping.SoftClip);
+			Add<UIStretchClipping>(overlay, u => u.UIRoot = root);
 		}
 
 		// What SelectLevelButton instantiates under itself and finds by name; the golden apple shows

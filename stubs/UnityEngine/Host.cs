@@ -18,6 +18,7 @@ namespace UnityEngine
 		static GameObject s_tapTarget;
 		static int s_tapReleaseFrame = -1;
 		static GameObject s_pressed;
+		static string s_guiClick;
 		static readonly List<Contact> s_contacts = new List<Contact>();
 
 		class Contact { public Collider a, b; public Vector3 velocity; public bool trigger; }
@@ -31,7 +32,7 @@ namespace UnityEngine
 			World.Reset(); Time.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); Application.Reset(); PlayerPrefs.Reset();
 			Application.s_dataPath = dataPath;
 			s_keyRelease.Clear(); s_keyPress.Clear(); s_typed = ""; s_tapTarget = null; s_pressed = null; s_tapReleaseFrame = -1;
-			s_contacts.Clear(); Tapped = null; AudioListener.volume = 1f;
+			s_contacts.Clear(); Tapped = null; s_guiClick = null; AudioListener.volume = 1f;
 		}
 
 		public static void RegisterScene(string name, Action build) { Application.s_scenes.Add(new KeyValuePair<string, Action>(name, build)); }
@@ -90,10 +91,11 @@ namespace UnityEngine
 			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
 			return path;
 		}
-		// Finds a scene object by its full path or, failing that, by a path's ending; inactive ones too.
+		// Finds a scene object by its full path or, failing that, by a path's ending; inactive ones too
+		// (of objects with the same path, a shown one first).
 		public static GameObject Find(string path)
 		{
-			List<GameObject> all = World.LiveObjects().ToList();
+			List<GameObject> all = World.LiveObjects().OrderBy(go => !go.activeInHierarchy).ToList();
 			return all.FirstOrDefault(go => PathOf(go) == path) ?? all.FirstOrDefault(go => ("/" + PathOf(go)).EndsWith("/" + path));
 		}
 
@@ -106,6 +108,15 @@ namespace UnityEngine
 			s_keyRelease[key] = Time.frameCount + 1 + Math.Max(frames, 1);
 		}
 		public static void Type(string text) { s_typed += text; }
+
+		// A click on the immediate-mode GUI button with this text: GUI.Button answers true for it in
+		// the next frame's OnGUI. False when no such button was drawn then.
+		public static bool ClickGUI(string text)
+		{
+			s_guiClick = text;
+			Frames(1);
+			return GUI.s_answered;
+		}
 
 		// Mouse down on the object at the next frame (OnMouseDown, and Physics.Raycast hits its
 		// collider while pressed), up a frame later.
@@ -125,6 +136,9 @@ namespace UnityEngine
 				if (p.Value <= frame) { Input.Release(p.Key); s_keyRelease.Remove(p.Key); }
 			Input.s_inputString = s_typed;
 			s_typed = "";
+			GUI.s_clicked = s_guiClick;
+			GUI.s_answered = false;
+			s_guiClick = null;
 			if (s_pressed != null && frame >= s_tapReleaseFrame)
 			{
 				GameObject go = s_pressed;

@@ -263,11 +263,19 @@ namespace UnityEngine
 	{
 	}
 
-	// Immediate-mode GUI draws nothing here; buttons are never pressed.
+	// Immediate-mode GUI draws nothing here; a button answers true in the frame the player clicks
+	// the button with its text (Host.ClickGUI).
 	public static class GUI
 	{
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		internal static string s_clicked;
+		internal static bool s_answered;
+		public static bool Button(Rect position, string text, GUIStyle style)
+		{
+			if (s_clicked == null || text != s_clicked) return false;
+			s_answered = true;
+			return true;
+		}
 	}
 
 	public static class Gizmos

@@ -579,6 +579,7 @@ namespace UnityEngine
 			RunMessage("Update");
 			RunCoroutines(Phase.Update);
 			RunMessage("LateUpdate");
+			RunMessage("OnGUI");
 			RunCoroutines(Phase.EndOfFrame);
 			RunPendingDestroys();
 			Application.RunPendingLoad();
