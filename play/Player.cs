@@ -53,6 +53,7 @@ namespace Play
 				case "tap": Host.Tap(Path(Arg(a, 0))); Host.Frames(2); break;
 				case "click": Click(Path(Arg(a, 0))); break;
 				case "press": Press(Path(Arg(a, 0)), Int(a, 1, 1)); break;
+				case "gui": if (!Host.ClickGUI(rest)) m_out.WriteLine("no GUI button shown: " + rest); break;
 				case "collide": Contact(a, false); break;
 				case "trigger": Contact(a, true); break;
 				case "move": Move(a); break;
@@ -173,8 +174,9 @@ namespace Play
 		{
 			if (v == null) return "null";
 			UnityEngine.Object o = v as UnityEngine.Object;
-			// A material with its texture offset, a readable texture with its pixels.
-			if (o is Material && o) return o.name + " (offset " + ((Material)o).mainTextureOffset + ")";
+			// A material with its texture and offset, a readable texture with its pixels.
+			Material mat = v as Material;
+			if (mat) return mat.name + " (texture " + (mat.mainTexture ? mat.mainTexture.name : "none") + ", offset " + mat.mainTextureOffset + ")";
 			if (o is Texture2D && o && ((Texture2D)o).readable) return o.name + " " + Format(((Texture2D)o).GetPixels());
 			if (!ReferenceEquals(o, null)) return o ? o.name : "null";
 			if (v is string) return "\"" + v + "\"";
