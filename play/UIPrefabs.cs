@@ -69,8 +69,8 @@ namespace Play
 			{
 				w.titleLabel = Child<UILabel>(go, "Title");
 				w.descriptionLabel = Child<UILabel>(go, "Description");
-				w.confirmButton = Button(go, "YesButton", w, "OnConfirmButtonClicked");
-				w.cancelButton = Button(go, "NoButton", w, "OnCancelButtonClicked");
+				Button(go, "YesButton", w, "OnConfirmButtonClicked");
+				Button(go, "NoButton", w, "OnCancelButtonClicked");
 			});
 			return go;
 		}

@@ -18,11 +18,6 @@ public class CollectableApple : MonoBehaviour
 	private Collectables collectables_m;
 	private bool isEnabled_m = true;
 	
-	public bool isEnabled
-	{
-		get { return isEnabled_m; }
-	}
-	
 	/// <summary>
 	/// The Collectables above this object.
 	/// </summary>

@@ -12,8 +12,6 @@ public class ConfirmationWindow : UIWindow {
 
 	public UILabel titleLabel;
 	public UILabel descriptionLabel;
-	public UIButton confirmButton;
-	public UIButton cancelButton;
 
 	/// <summary>
 	/// The Yes button's onClick.

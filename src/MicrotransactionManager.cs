@@ -499,7 +499,7 @@ public class MicroTransactionManager : Singleton<MicroTransactionManager>
         if (isInventoryFetched)
         {
             SkuDetails skuDetails = fetchedInventory_m.GetSkuDetails(GetSku(type, quantity));
-            return skuDetails != null ? skuDetails.Price : string.Empty;
+            return skuDetails.Price;
         }
         Debug.Log("Inventory not fetched. Price information not available");
         return string.Empty;

@@ -1,6 +1,6 @@
 // Stand-in for OpenIAB's OnePF billing types (Options, store names, Purchase, SkuDetails,
 // Inventory), a plain stand-in written for this project: plain data holders that the billing
-// stand-in in OpenIAB.cs answers with; an inventory from here holds nothing a test did not put in.
+// stand-in in OpenIAB.cs answers with; an inventory from here holds no purchase a test did not put in.
 using System.Collections.Generic;
 
 namespace OnePF

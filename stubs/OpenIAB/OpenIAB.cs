@@ -1,6 +1,7 @@
 // Stand-in for OpenIAB's OpenIAB calls and OpenIABEventManager events, a plain stand-in written for
-// this project: billing is supported, the inventory query succeeds with nothing bought and no product
-// details, and every purchase fails unpaid; only a test's own TestCompletePurchase call succeeds.
+// this project: billing is supported, the inventory query succeeds with nothing bought and the
+// details of the products asked about (their SKUs only), and every purchase fails unpaid; only a
+// test's own TestCompletePurchase call succeeds.
 using System;
 using UnityEngine;
 using OnePF;
@@ -22,7 +23,13 @@ public static class OpenIAB
 
 	public static void unbindService() { }
 
-	public static void queryInventory(string[] skus) { OpenIABEventManager.RaiseQueryInventorySucceeded(s_store); }
+	// Each product asked about is known by its SKU; no price or title is known here.
+	public static void queryInventory(string[] skus)
+	{
+		foreach (string sku in skus)
+			if (s_store.GetSkuDetails(sku) == null) s_store.details[sku] = new SkuDetails { Sku = sku };
+		OpenIABEventManager.RaiseQueryInventorySucceeded(s_store);
+	}
 
 	public static void purchaseProduct(string sku, string developerPayload = "")
 	{
