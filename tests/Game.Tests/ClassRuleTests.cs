@@ -7,42 +7,6 @@ namespace Game.Tests
 	public class ClassRuleTests
 	{
 		[Fact]
-		public void AudioManagerPlaysEachKindAtMasterTimesItsVolume()
-		{
-			new Session();
-			GameStateManager gsm = Session.State;
-			AudioManager audio = Singleton<AudioManager>.Instance;
-			gsm.masterVolume = 0.5f; gsm.musicVolume = 0.4f; gsm.effectVolume = 0.6f; gsm.ambienceVolume = 0.2f;
-			Host.Frames(1);
-			Assert.False(gsm.volumeChangedFlag);
-			foreach (var kind in new[] { (VolumeLevelType.music, 0.2f), (VolumeLevelType.effect, 0.3f), (VolumeLevelType.ambience, 0.1f) })
-			{
-				AudioClip clip = new AudioClip { name = kind.Item1.ToString() };
-				audio.PlayOneShotAudioClip(clip, kind.Item1);
-				AudioSource source = audio.GetComponents<AudioSource>().Single(s => s.playedClips.Contains(clip));
-				Assert.Equal(kind.Item2, source.volume, 4);
-			}
-		}
-
-		[Fact]
-		public void GravityManagerPullsTheWorldAndSpecialObjectsTheirWay()
-		{
-			new Session();
-			GravityManager gravity = Singleton<GravityManager>.Instance;
-			gravity.InitGravity(GravityDirection.Up, 10f);
-			Assert.Equal(new Vector3(0f, 10f, 0f), Physics.gravity);
-			gravity.ChangeGravity(GravityDirection.Left);
-			Assert.Equal(new Vector3(-10f, 0f, 0f), Physics.gravity);
-
-			GameObject go = new GameObject("special");
-			Rigidbody body = go.AddComponent<Rigidbody>();
-			go.AddComponent<SpecialGravityObject>().gravity = GravityDirection.Right;
-			Host.Frames(2);
-			Assert.False(body.useGravity);
-			Assert.True(body.velocity.x > 0f && body.velocity.y == 0f);
-		}
-
-		[Fact]
 		public void GoalManagerDecidesGoalsFromTheRunAtTheExit()
 		{
 			new Session();

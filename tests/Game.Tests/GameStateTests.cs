@@ -17,7 +17,7 @@ namespace Game.Tests
 			string file = Path.Combine(first.DataPath, "PlayerPrefs.txt");
 			File.WriteAllText(file, File.ReadAllText(file).Replace("i\tapples\t600", "i\tapples\t123").Replace("i\tvehiclevehicle0003fitengine\t5", "i\tvehiclevehicle0003fitengine\t99"));
 
-			new Session(first.DataPath).Run("frames 3");
+			Assert.Contains("GarageUI/Apples: 123", new Session(first.DataPath).Run("frames 101", "show"));
 			Assert.Equal(123, Session.State.apples);
 			Assert.Equal(11, Session.State.GetVehicle("vehicle0003").fitEngine);
 			Assert.Contains("i\tvehiclevehicle0003fitengine\t11\n", File.ReadAllText(file));

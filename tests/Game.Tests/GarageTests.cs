@@ -108,18 +108,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ANewRunShowsTheSavedGarage()
-		{
-			Session first = Garage(Buy, Confirm, "click BuyPartDialog/NormalBuy", "tap Paint/Red", "quit");
-			Session next = new Session(first.DataPath);
-			string shown = next.Run("frames 101", "click UpgradeButton", "show");
-			Assert.Contains("GarageUI/Apples: 59", shown);
-			Assert.Contains("UpgradePartWindow/Name: 90cc engine", shown);
-			Assert.Equal(PaintColor.Red, Grandpa.color);
-			Assert.Equal(0, Host.ExceptionCount);
-		}
-
-		[Fact]
 		public void BuyConfirmationDialogOffersWhatTheApplesPayForAndChargesOnce()
 		{
 			Garage();

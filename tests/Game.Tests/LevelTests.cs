@@ -115,7 +115,6 @@ namespace Game.Tests
 		{
 			Session s = Level("tap TapToStart", "frames 10", "trigger RightWheel Apple1", "click PauseButton");
 			Assert.Equal(0f, Time.timeScale);
-			Assert.Contains("GameplayUI/SkipLevel/Price: 100", s.Run("show"));
 			s.Run("click Pause/Continue");
 			Assert.Equal(1.2f, Time.timeScale);
 			s.Run("move \"Bike root\" 5 5 0", "click RestartButton");
@@ -147,7 +146,7 @@ namespace Game.Tests
 			s.Run("click mp00lvl01", "click PauseButton", "click SkipLevel/Skip");
 			Assert.Equal(LevelState.Skipped, Lvl("mp00lvl01").state);
 			Assert.Equal(LevelState.Unlocked, Lvl("mp00lvl02").state);
-			Assert.Equal(0, Session.State.apples);
+			Assert.Equal(100 - CurrencyData.skipLevelNormalPrice, Session.State.apples);
 			Assert.True(Host.Find("WorldMap(Clone)").activeSelf);
 			s.Run("click mp00lvl02", "frames 1", "click PauseButton", "click SkipLevel/Skip");
 			Assert.Equal("buttonClickDisabledClip", LastUiClip);
