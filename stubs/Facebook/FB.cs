@@ -9,7 +9,7 @@ namespace Facebook
 	public delegate void FBHideCallback(bool isGameShown);
 	public delegate void FBResultCallback(FBResult result);
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public class FBResult
 	{

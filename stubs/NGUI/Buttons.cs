@@ -70,13 +70,11 @@ public class UIButtonColor : MonoBehaviour
 	}
 }
 
-// A button: onClick runs on OnClick while the button is enabled (the behaviour and isEnabled),
-// with UIButton.current set. isEnabled false shows the Disabled state and turns the collider off
+// A button: onClick runs on OnClick while the button is enabled (the behaviour and isEnabled).
+// isEnabled false shows the Disabled state and turns the collider off
 // when there is one; UICamera's taps then no longer reach the object.
 public class UIButton : UIButtonColor
 {
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	[SerializeField] bool mIsEnabled = true;
 
@@ -102,10 +100,7 @@ public class UIButton : UIButtonColor
 	protected virtual void OnClick()
 	{
 		if (!isEnabled) return;
-		UIButton before = current;
-		current = this;
-		try { EventDelegate.Execute(onClick); }
-		finally { current = before; }
+		EventDelegate.Execute(onClick);
 	}
 }
 
@@ -149,63 +144,24 @@ public class UIButtonScale : MonoBehaviour
 	}
 }
 
-// Sends functionName to target (its own object when unset) on the trigger, with this object as
-// the argument.
+// Only holds its place: nothing here gives it a message to send, so it sends none.
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease }
-
-	public GameObject target;
-	public string functionName;
-	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
-
-	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
-	void OnPress(bool isPressed) { if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send(); }
-
-	void Send()
-	{
-		if (string.IsNullOrEmpty(functionName)) return;
-		GameObject go = target == null ? gameObject : target;
-		if (!includeChildren) { go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); return; }
-		foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
-			t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-	}
 }
 
-// Runs its lists on the object's input messages, with UIEventTrigger.current set.
+// Runs its onClick list when the object is clicked.
 public class UIEventTrigger : MonoBehaviour
 {
-	public static UIEventTrigger current;
-
-	public List<EventDelegate> onPress = new List<EventDelegate>();
-	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	void OnPress(bool isPressed) { Run(isPressed ? onPress : onRelease); }
-	void OnClick() { Run(onClick); }
-
-	void Run(List<EventDelegate> list)
-	{
-		if (!enabled) return;
-		UIEventTrigger before = current;
-		current = this;
-		try { EventDelegate.Execute(list); }
-		finally { current = before; }
-	}
+	void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
 }
 
-// A check box or, with a non-zero group, a radio button. startsActive is applied at Start, which
-// counts as a change; onChange runs on every change with UIToggle.current set. A click flips it.
+// A check box. startsActive is applied at Start, which counts as a change; onChange runs on every
+// change. A click flips it.
 public class UIToggle : MonoBehaviour
 {
-	public static UIToggle current;
-	static readonly List<UIToggle> s_active = new List<UIToggle>();
-
-	public int group = 0;
-	public UIWidget activeSprite;
 	public bool startsActive = false;
-	public bool optionCanBeNone = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = true;
@@ -217,12 +173,9 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (!mStarted) startsActive = value;
-			else if (group == 0 || value || optionCanBeNone) Set(value);
+			else Set(value);
 		}
 	}
-
-	void OnEnable() { if (!s_active.Contains(this)) s_active.Add(this); }
-	void OnDisable() { s_active.Remove(this); }
 
 	void Start()
 	{
@@ -236,24 +189,15 @@ public class UIToggle : MonoBehaviour
 	void Set(bool state)
 	{
 		if (mIsActive == state) return;
-		if (state && group != 0)
-			foreach (UIToggle other in s_active.ToArray())
-				if (other != this && other != null && other.group == group && other.mStarted) other.Set(false);
 		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
-		UIToggle before = current;
-		current = this;
-		try { EventDelegate.Execute(onChange); }
-		finally { current = before; }
+		EventDelegate.Execute(onChange);
 	}
 }
 
-// A value from 0 to 1; onChange runs (with UISlider.current set) when it changes while the slider
-// is active and enabled, and once at Start. The arrow keys move it while it is selected.
+// A value from 0 to 1; onChange runs when it changes while the slider is active and enabled, and
+// once at Start. The arrow keys move it while it is selected.
 public class UISlider : MonoBehaviour
 {
-	public static UISlider current;
-
 	[SerializeField] float rawValue = 1f;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -279,11 +223,5 @@ public class UISlider : MonoBehaviour
 		else if (key == KeyCode.RightArrow) value = rawValue + 0.125f;
 	}
 
-	void Changed()
-	{
-		UISlider before = current;
-		current = this;
-		try { EventDelegate.Execute(onChange); }
-		finally { current = before; }
-	}
+	void Changed() { EventDelegate.Execute(onChange); }
 }

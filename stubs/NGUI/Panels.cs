@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class UIDrawCall
 {
-	public enum Clipping { None = 0, SoftClip = 3, ConstrainButDontClip = 4 }
+	public enum Clipping { None = 0, SoftClip = 3 }
 }
 
 public class UIPanel : MonoBehaviour
@@ -71,22 +71,9 @@ public class UIPanel : MonoBehaviour
 // the height of an orthographic camera of size 1.
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
-
-	public Scaling scalingStyle = Scaling.FixedSize;
 	public int manualHeight = 720;
-	public int minimumHeight = 320;
-	public int maximumHeight = 1536;
 
-	public int activeHeight
-	{
-		get
-		{
-			if (scalingStyle == Scaling.FixedSize || (scalingStyle == Scaling.FixedSizeOnMobiles && Application.isMobilePlatform))
-				return Mathf.Max(2, manualHeight);
-			return Mathf.Max(2, Mathf.Clamp(Screen.height, minimumHeight, maximumHeight));
-		}
-	}
+	public int activeHeight { get { return Mathf.Max(2, manualHeight); } }
 
 	void Start() { UpdateScale(); }
 	void Update() { UpdateScale(); }
@@ -101,61 +88,20 @@ public class UIRoot : MonoBehaviour
 // Only records the side it was meant to hold to; the stand-in does not move it.
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
+	public enum Side { Left, Center }
 
 	public Side side = Side.Center;
 }
 
-// Lays its children out in cells (rows of maxPerLine when Horizontal, columns when Vertical;
-// 0 = one line) on Reposition, or on the next frame after repositionNow is set.
+// Only holds its place: nothing here asks it to lay its children out, so it moves none.
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool sorted = false;
-	public bool hideInactive = true;
-	public bool repositionNow = false;
-
-	void Update()
-	{
-		if (!repositionNow) return;
-		repositionNow = false;
-		Reposition();
-	}
-
-	public void Reposition()
-	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		}
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		int x = 0, y = 0;
-		foreach (Transform t in list)
-		{
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (maxPerLine > 0 && ++x >= maxPerLine) { x = 0; y++; }
-			else if (maxPerLine <= 0) x++;
-		}
-	}
 }
 
 // A scrolled panel (the UIPanel on its object). No dragging happens in this player; the view is
 // moved by SpringPanel and UICenterOnChild, and ResetPosition puts it back where it started.
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
-
-	public Movement movement = Movement.Horizontal;
 	public float momentumAmount = 35f;
 	public Vector3 currentMomentum = Vector3.zero;
 
@@ -206,12 +152,9 @@ public class UICenterOnChild : MonoBehaviour
 	public float springStrength = 8f;
 	public SpringPanel.OnFinished onFinished;
 
-	GameObject mCenteredObject;
-
 	public void CenterOn(Transform target)
 	{
 		if (target == null) return;
-		mCenteredObject = target.gameObject;
 		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(gameObject);
 		UIPanel panel = sv != null ? sv.panel : NGUITools.FindInParents<UIPanel>(gameObject);
 		if (panel == null)
@@ -225,8 +168,7 @@ public class UICenterOnChild : MonoBehaviour
 		Vector3 offset = pt.InverseTransformPoint(target.position) - pt.InverseTransformPoint(center);
 		if (sv != null)
 		{
-			if (sv.movement == UIScrollView.Movement.Horizontal) offset.y = 0f;
-			else if (sv.movement == UIScrollView.Movement.Vertical) offset.x = 0f;
+			offset.y = 0f;
 			sv.currentMomentum = Vector3.zero;
 		}
 		offset.z = 0f;
@@ -237,12 +179,10 @@ public class UICenterOnChild : MonoBehaviour
 
 // Moves its object's local position to target, quickly at first and slowing down (the higher the
 // strength, the faster), in real time; a UIPanel on the object has its clip offset moved back by
-// as much. On arrival it disables itself and runs onFinished with SpringPanel.current set.
+// as much. On arrival it disables itself and runs onFinished.
 public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
-
-	public static SpringPanel current;
 
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
@@ -276,9 +216,6 @@ public class SpringPanel : MonoBehaviour
 		if (!done) return;
 		enabled = false;
 		if (onFinished == null) return;
-		SpringPanel previous = current;
-		current = this;
-		try { onFinished(); }
-		finally { current = previous; }
+		onFinished();
 	}
 }

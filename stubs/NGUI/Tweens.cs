@@ -5,26 +5,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace AnimationOrTween
-{
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-	public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse }
-}
-
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
 	public enum Style { Once, Loop, PingPong }
 
-	public static UITweener current;
-
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 	public bool ignoreTimeScale = true;
-	public float delay = 0f;
 	public float duration = 1f;
-	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool mStarted;
@@ -40,7 +27,7 @@ public abstract class UITweener : MonoBehaviour
 	void BeginNow()
 	{
 		mStarted = true;
-		mStartTime = Now + delay;
+		mStartTime = Now;
 	}
 
 	protected virtual void Start() { Advance(0f); }
@@ -72,10 +59,7 @@ public abstract class UITweener : MonoBehaviour
 		mFactor = mReverse ? 0f : 1f;
 		Sample(mFactor, true);
 		int plays = mPlays;
-		UITweener before = current;
-		current = this;
 		EventDelegate.Execute(onFinished);
-		current = before;
 		// A callback that played the tween again keeps it running.
 		if (plays == mPlays && this != null) enabled = false;
 	}
@@ -83,26 +67,7 @@ public abstract class UITweener : MonoBehaviour
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		switch (method)
-		{
-			case Method.EaseIn: val = 1f - Mathf.Cos(val * Mathf.PI * 0.5f); break;
-			case Method.EaseOut: val = Mathf.Sin(val * Mathf.PI * 0.5f); break;
-			case Method.EaseInOut: val = 0.5f - 0.5f * Mathf.Cos(val * Mathf.PI); break;
-			case Method.BounceIn: val = 1f - Bounce(1f - val); break;
-			case Method.BounceOut: val = Bounce(val); break;
-		}
-		if (factor <= 0f) val = 0f; else if (factor >= 1f) val = 1f;
-		if (animationCurve != null && animationCurve.keys != null && animationCurve.keys.Length > 0) val = animationCurve.Evaluate(val);
 		OnUpdate(val, isFinished);
-	}
-
-	static float Bounce(float t)
-	{
-		if (t < 1f / 2.75f) return 7.5625f * t * t;
-		if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-		if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-		t -= 2.625f / 2.75f;
-		return 7.5625f * t * t + 0.984375f;
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
@@ -116,8 +81,6 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 		if (!mStarted) BeginNow();
 	}
-
-	public void Toggle() { Play(mReverse); }
 
 	// Back to the start of the current direction, waiting out the delay again.
 	public void ResetToBeginning()
@@ -137,7 +100,6 @@ public abstract class UITweener : MonoBehaviour
 		if (comp == null) comp = go.AddComponent<T>();
 		comp.style = Style.Once;
 		comp.duration = duration;
-		comp.delay = 0f;
 		comp.mFactor = 0f;
 		comp.mReverse = false;
 		comp.mStarted = false;
@@ -211,51 +173,26 @@ public class TweenColor : UITweener
 	protected override void OnUpdate(float factor, bool isFinished) { value = Lerp(from, to, factor); }
 }
 
-// Plays the tweens of tweenGroup on tweenTarget (its own object when unset, with its children
-// when includeChildren) on Play or on its trigger, and runs onFinished once all of them are done.
+// Plays the tweens on tweenTarget (its own object when unset) on Play or on a click, and runs
+// onFinished once all of them are done.
 public class UIPlayTween : MonoBehaviour
 {
-	public static UIPlayTween current;
-
 	public GameObject tweenTarget;
-	public int tweenGroup = 0;
-	public AnimationOrTween.Trigger trigger = AnimationOrTween.Trigger.OnClick;
-	public AnimationOrTween.Direction playDirection = AnimationOrTween.Direction.Forward;
-	public bool resetOnPlay = false;
-	public bool includeChildren = false;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	int mActive;
 
-	void OnClick() { if (enabled && trigger == AnimationOrTween.Trigger.OnClick) Play(true); }
-	void OnPress(bool isPressed)
-	{
-		if (!enabled) return;
-		if (trigger == AnimationOrTween.Trigger.OnPress || (trigger == AnimationOrTween.Trigger.OnPressTrue && isPressed) || (trigger == AnimationOrTween.Trigger.OnPressFalse && !isPressed))
-			Play(isPressed);
-	}
+	void OnClick() { if (enabled) Play(true); }
 
 	public void Play(bool forward)
 	{
 		GameObject go = tweenTarget == null ? gameObject : tweenTarget;
 		if (!go.activeInHierarchy) return;
-		UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
+		UITweener[] tweens = go.GetComponents<UITweener>();
 		mActive = 0;
 		foreach (UITweener tw in tweens)
 		{
-			if (tw.tweenGroup != tweenGroup) continue;
-			bool fwd = forward;
-			if (playDirection == AnimationOrTween.Direction.Reverse) fwd = !forward;
-			if (playDirection == AnimationOrTween.Direction.Toggle)
-			{
-				if (resetOnPlay) tw.ResetToBeginning();
-				tw.Toggle();
-			}
-			else
-			{
-				if (resetOnPlay) { tw.Play(fwd); tw.ResetToBeginning(); }
-				tw.Play(fwd);
-			}
+			tw.Play(forward);
 			mActive++;
 			EventDelegate.Add(tw.onFinished, OnTweenFinished, true);
 		}
@@ -265,9 +202,6 @@ public class UIPlayTween : MonoBehaviour
 	{
 		if (--mActive > 0) return;
 		mActive = 0;
-		UIPlayTween before = current;
-		current = this;
 		EventDelegate.Execute(onFinished);
-		current = before;
 	}
 }

@@ -6,10 +6,8 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	public static UICamera current;
 	public static Camera currentCamera;
 	public static GameObject selectedObject;
-	public static GameObject hoveredObject;
 
 	Camera mCam;
 	static readonly List<UICamera> s_list = new List<UICamera>();
@@ -44,7 +42,8 @@ public class UICamera : MonoBehaviour
 		return b == null || b.acceptsInput;
 	}
 
-	// The UICamera that would see the object: the nearest enabled one above it, else any enabled one.
+	// The camera of the UICamera that would see the object: the nearest enabled one above it, else
+	// any enabled one.
 	static void SetCurrent(GameObject go)
 	{
 		UICamera cam = null;
@@ -56,7 +55,6 @@ public class UICamera : MonoBehaviour
 		if (cam == null)
 			foreach (UICamera c in FindObjectsOfType<UICamera>())
 				if (c.enabled) { cam = c; break; }
-		current = cam;
 		if (cam != null) currentCamera = cam.cachedCamera;
 	}
 
@@ -65,8 +63,8 @@ public class UICamera : MonoBehaviour
 	// Whether a touch is holding the object down (NGUI's currentTouch.pressed).
 	public static bool IsPressed(GameObject go) { return go != null && s_pressed == go; }
 
-	// A tap on an active object (false when it is not): it becomes the selected and hovered object,
-	// then gets OnPress(true), OnClick and OnPress(false). A tap on a disabled button (see
+	// A tap on an active object (false when it is not): it becomes the selected object, then gets
+	// OnPress(true), OnClick and OnPress(false). A tap on a disabled button (see
 	// TakesInput) lands but nothing happens, as in the game. NGUI reads touches in an Update, so
 	// what the last frame loaded has had its Start (Click and Press).
 	public static bool Click(GameObject go)
@@ -74,21 +72,15 @@ public class UICamera : MonoBehaviour
 		World.RunStarts();
 		if (go == null || !go.activeInHierarchy) return false;
 		if (!TakesInput(go)) return true;
-		UICamera before = current;
 		SetCurrent(go);
-		try
-		{
-			hoveredObject = go;
-			selectedObject = go;
-			Notify(go, "OnPress", true);
-			Notify(go, "OnClick", null);
-			Notify(go, "OnPress", false);
-		}
-		finally { current = before; }
+		selectedObject = go;
+		Notify(go, "OnPress", true);
+		Notify(go, "OnClick", null);
+		Notify(go, "OnPress", false);
 		return true;
 	}
 
-	// A touch going down on an active object (it becomes selected and hovered) or coming up (the
+	// A touch going down on an active object (it becomes selected) or coming up (the
 	// selection is cleared); the object gets OnPress(pressed). False when it is not active. A
 	// release reaches the object that took the press even if it was disabled since.
 	public static bool Press(GameObject go, bool pressed)
@@ -109,12 +101,9 @@ public class UICamera : MonoBehaviour
 			if (!TakesInput(go)) return true;
 			s_pressed = go;
 			selectedObject = go;
-			hoveredObject = go;
 		}
-		UICamera before = current;
 		SetCurrent(go);
-		try { Notify(go, "OnPress", pressed); }
-		finally { current = before; }
+		Notify(go, "OnPress", pressed);
 		return true;
 	}
 }

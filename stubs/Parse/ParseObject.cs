@@ -27,19 +27,16 @@ namespace Parse
 
 		public ParseObject() { }
 
-		string m_className;
 		public string ClassName
 		{
 			get
 			{
-				if (m_className != null) return m_className;
 				ParseClassNameAttribute a = (ParseClassNameAttribute)GetType().GetCustomAttribute(typeof(ParseClassNameAttribute));
 				return a != null ? a.ClassName : GetType().Name;
 			}
 		}
 		public string ObjectId { get; set; }
 		public bool IsDataAvailable { get { return true; } }
-		public bool IsDirty { get; private set; }
 
 		// The field a property is stored under: its [ParseFieldName], else the property's own name.
 		string FieldOf(string propertyName)
@@ -65,7 +62,7 @@ namespace Parse
 				if (!m_fields.TryGetValue(key, out v)) throw new KeyNotFoundException("The given key was not present in the dictionary.");
 				return v;
 			}
-			set { m_fields[key] = value; IsDirty = true; }
+			set { m_fields[key] = value; }
 		}
 		public bool ContainsKey(string key) { return m_fields.ContainsKey(key); }
 	}

@@ -12,7 +12,7 @@ namespace Parse
 {
 	public class ParseException : Exception
 	{
-		public enum ErrorCode { OtherCause = -1, ConnectionFailed = 100 }
+		public enum ErrorCode { ConnectionFailed = 100 }
 
 		public ParseException(ErrorCode code, string message, Exception cause = null) : base(message, cause) { Code = code; }
 		public ErrorCode Code { get; private set; }

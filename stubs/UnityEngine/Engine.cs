@@ -13,14 +13,14 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float s_time, s_deltaTime, s_realtime, s_unscaledDelta, s_fixedTime, s_fixedAccumulator, s_levelLoadTime;
+		internal static float s_time, s_deltaTime, s_realtime, s_unscaledDelta, s_fixedTime, s_fixedAccumulator;
 		internal static int s_frameCount;
 		static float s_timeScale = 1f;
 		static float s_fixedDeltaTime = 0.02f;
 
 		internal static void Reset()
 		{
-			s_time = s_deltaTime = s_realtime = s_unscaledDelta = s_fixedTime = s_fixedAccumulator = s_levelLoadTime = 0f;
+			s_time = s_deltaTime = s_realtime = s_unscaledDelta = s_fixedTime = s_fixedAccumulator = 0f;
 			s_frameCount = 0; s_timeScale = 1f; s_fixedDeltaTime = 0.02f;
 		}
 
@@ -58,7 +58,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_owner;
-		internal readonly IEnumerator m_root;
 		internal readonly string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal object m_wait;
@@ -67,7 +66,7 @@ namespace UnityEngine
 		internal bool m_done;
 		internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
 		{
-			m_owner = owner; m_root = root; m_methodName = methodName;
+			m_owner = owner; m_methodName = methodName;
 			m_stack.Push(root);
 		}
 	}
@@ -142,7 +141,6 @@ namespace UnityEngine
 				return path;
 			}
 		}
-		public static bool isMobilePlatform { get { return false; } }
 
 		// A licence check: this player has no Pro licence, and nothing can change that.
 		public static bool HasProLicense() { return false; }
@@ -182,7 +180,6 @@ namespace UnityEngine
 		internal static void LoadNow(int index)
 		{
 			s_loadedLevel = index;
-			Time.s_levelLoadTime = Time.s_time;
 			World.LoadScene(index, s_scenes[index].Value);
 		}
 

@@ -32,7 +32,7 @@ namespace UnityEngine
 			World.Reset(); Time.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); Application.Reset(); PlayerPrefs.Reset();
 			Application.s_dataPath = dataPath;
 			s_keyRelease.Clear(); s_keyPress.Clear(); s_typed = ""; s_tapTarget = null; s_pressed = null; s_tapReleaseFrame = -1;
-			s_contacts.Clear(); Tapped = null; s_guiClick = null; AudioListener.volume = 1f;
+			s_contacts.Clear(); Tapped = null; s_guiClick = null;
 		}
 
 		public static void RegisterScene(string name, Action build) { Application.s_scenes.Add(new KeyValuePair<string, Action>(name, build)); }
@@ -229,12 +229,11 @@ namespace UnityEngine
 
 		static Collision MakeCollision(Collider other, Vector3 velocity, Collider self)
 		{
-			Vector3 point = (other.transform.position + self.transform.position) * 0.5f;
 			Vector3 normal = (self.transform.position - other.transform.position).normalized;
 			return new Collision
 			{
 				collider = other, rigidbody = other.attachedRigidbody, relativeVelocity = velocity,
-				contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } }
+				contacts = new[] { new ContactPoint { normal = normal } }
 			};
 		}
 

@@ -8,15 +8,14 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum RigidbodyInterpolation { None, Interpolate }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePosition = 14, FreezeRotation = 112
 	}
 	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
-	[Flags] public enum JointDriveMode { None = 0, Position = 1, Velocity = 2, PositionAndVelocity = 3 }
+	[Flags] public enum JointDriveMode { None = 0, Velocity = 2 }
 
 	public class Rigidbody : Component
 	{
@@ -101,10 +100,7 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
 		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	// What OnCollision* receives: the other object as seen from the receiver.
@@ -120,8 +116,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public Vector3 normal;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
@@ -163,7 +157,7 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			Collider c = Host.PressedCollider;
 			if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || (only != null && c != only)) return false;
-			hit.collider = c; hit.point = c.transform.position; hit.normal = Vector3.back;
+			hit.collider = c;
 			return true;
 		}
 		static bool Raycast(out RaycastHit hit, int layerMask)

@@ -34,30 +34,22 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string propertyName) { object v; return propertyName == "_MainTex" ? mainTextureOffset : m_props.TryGetValue(propertyName + "_ST", out v) ? (Vector2)v : Vector2.zero; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
+	public class Texture : Object { }
 
 	// Keeps real pixels; Apply has nothing to upload to.
 	public class Texture2D : Texture
 	{
 		Color[] m_pixels;
 		int m_width, m_height;
-		public TextureFormat format = TextureFormat.RGBA32;
 		public bool readable = true;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		public Texture2D(int width, int height)
 		{
-			m_width = width; m_height = height; this.format = format;
+			m_width = width; m_height = height;
 			m_pixels = Enumerable.Repeat(new Color(1f, 1f, 1f, 1f), width * height).ToArray();
 		}
-		public override int width { get { return m_width; } set { } }
-		public override int height { get { return m_height; } set { } }
+		public int width { get { return m_width; } }
+		public int height { get { return m_height; } }
 		void CheckReadable() { if (!readable) throw new UnityException("Texture '" + name + "' is not readable, the texture memory can not be accessed from scripts."); }
 		public Color[] GetPixels() { CheckReadable(); return (Color[])m_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { CheckReadable(); if (colors.Length != m_pixels.Length) throw new UnityException("SetPixels: wrong size"); m_pixels = (Color[])colors.Clone(); }
@@ -183,27 +175,12 @@ namespace UnityEngine
 	}
 	public class ParticleSystemRenderer : Renderer { }
 
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal }
 
 	public class AnimationEvent
 	{
 		public string stringParameter = "";
 	}
-	[Serializable]
-	public class AnimationCurve
-	{
-		public Keyframe[] keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public float Evaluate(float time)
-		{
-			if (keys == null || keys.Length == 0) return 0f;
-			if (time <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Length; i++)
-				if (time <= keys[i].time) return Mathf.Lerp(keys[i - 1].value, keys[i].value, Mathf.InverseLerp(keys[i - 1].time, keys[i].time, time));
-			return keys[keys.Length - 1].value;
-		}
-	}
-	[Serializable] public struct Keyframe { public float time, value, inTangent, outTangent; public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; } }
 
 	public class Animator : Behaviour
 	{
@@ -255,7 +232,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
 		public static bool pause;
 	}
 

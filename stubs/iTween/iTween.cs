@@ -18,9 +18,9 @@ public class iTween : MonoBehaviour
 		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
 		easeInCirc, easeOutCirc, easeInOutCirc, linear, spring,
 		easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack, easeInOutBack,
-		easeInElastic, easeOutElastic, easeInOutElastic, punch
+		easeInElastic, easeOutElastic, easeInOutElastic
 	}
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	const EaseType DefaultEase = EaseType.easeOutExpo;
 	const float DefaultTime = 1f;
@@ -306,7 +306,6 @@ public class iTween : MonoBehaviour
 		// Looping tweens start their next round at once and call oncomplete at the end of each.
 		m_elapsed = 0f;
 		if (m_loop == LoopType.pingPong) m_reverse = !m_reverse;
-		else if (m_method == "add") m_last = m_start;
 		Callback("oncomplete", m_args["oncompleteparams"]);
 	}
 

@@ -6,12 +6,9 @@ using UnityEngine;
 
 public class iTweenEvent : MonoBehaviour
 {
-	public enum TweenType { MoveTo, RotateTo, RotateAdd, ScaleTo, ValueTo }
+	public enum TweenType { MoveTo, RotateAdd }
 
-	public string tweenName = "";
 	public TweenType type = TweenType.MoveTo;
-	public bool playAutomatically;
-	public float delay;
 	// The tween's arguments as pairs, kept in arrays so Instantiate copies them; set them with Values.
 	public string[] keys = new string[0];
 	public object[] values = new object[0];
@@ -35,23 +32,13 @@ public class iTweenEvent : MonoBehaviour
 		}
 	}
 
-	void Start() { if (playAutomatically) Play(); }
-
 	// Starts the tween (after stopping the one this event started before).
 	public void Play()
 	{
 		Stop();
 		Hashtable args = Values;
-		if (!args.ContainsKey("name") && !string.IsNullOrEmpty(tweenName)) args["name"] = tweenName;
-		if (delay > 0f && !args.ContainsKey("delay")) args["delay"] = delay;
 		string kind = "move", method = "to";
-		switch (type)
-		{
-			case TweenType.RotateTo: kind = "rotate"; break;
-			case TweenType.RotateAdd: kind = "rotate"; method = "add"; break;
-			case TweenType.ScaleTo: kind = "scale"; break;
-			case TweenType.ValueTo: kind = "value"; break;
-		}
+		if (type == TweenType.RotateAdd) { kind = "rotate"; method = "add"; }
 		iTween t = iTween.Launch(gameObject, kind, method, args);
 		if (t != null) m_started.Add(t);
 	}
