@@ -250,17 +250,11 @@ namespace Play
 			Add<BoxCollider>(pad);
 			Add<GarageNumGUI>(pad, g =>
 			{
-				g.numpaper1 = new Texture { name = "numpaper1" };
-				g.numpaper2 = new Texture { name = "numpaper2" };
-				g.numpaper3 = new Texture { name = "numpaper3" };
-				g.numpaper4 = new Texture { name = "numpaper4" };
-				g.numpaper5 = new Texture { name = "numpaper5" };
-				g.numpaper6 = new Texture { name = "numpaper6" };
-				g.numpaper7 = new Texture { name = "numpaper7" };
-				g.numpaper8 = new Texture { name = "numpaper8" };
-				g.numpaper9 = new Texture { name = "numpaper9" };
+				// A blank placeholder for every texture (numpaper1 … numpaper9, buttonBackground),
+				// named after its field.
+				foreach (System.Reflection.FieldInfo f in typeof(GarageNumGUI).GetFields())
+					if (f.FieldType == typeof(Texture)) f.SetValue(g, new Texture { name = f.Name });
 				g.style = new GUIStyle();
-				g.buttonBackground = new Texture { name = "buttonBackground" };
 				g.horizontalOffset = 510f;
 				g.verticalOffset = 150f;
 				g.buttonHorizontalSize = 300f;

@@ -45,17 +45,13 @@ public class InputUIManager : MonoBehaviour
 	/// </summary>
 	public void ShowCurrentControlScheme (bool show)
 	{
-		if (!schemeSet)
-		{
-			SetControlScheme(Singleton<GameStateManager>.Instance.controlScheme);
-		}
+		// Enables the buttons of the current size, which the options may have changed since.
+		SetControlScheme(schemeSet ? currentScheme : Singleton<GameStateManager>.Instance.controlScheme);
 		
-		bool big = Singleton<GameStateManager>.Instance.isBigButtons;
 		foreach (UIButton b in buttons)
 		{
 			if (schemeOf(b) != null)
 			{
-				b.enabled = isInUse(b, big);
 				b.gameObject.SetActive(show && b.enabled);
 			}
 		}
