@@ -17,8 +17,8 @@ namespace Play
 		}
 
 		// ParallaxLayeredBackground takes Camera.main (the level's Camera; a prefab holds no scene
-		// object) and follows it, its layers moving by their share of the camera's movement; its
-		// scale stays (the level camera's zoom is not set up here).
+		// object) and follows it, its layers moving by their share of the camera's movement, and
+		// scales with the camera's zoom.
 		static GameObject Background()
 		{
 			GameObject go = Obj("Background"), parallax = Obj("Parallax", go);
@@ -26,7 +26,7 @@ namespace Play
 			Add<ParallaxingLayer>(far, l => { l.parallaxingAmount = new Vector2(-0.5f, -0.2f); l.xParallaxStyle = ParallaxingLayer.ParallaxStyle.positionOffset; });
 			Textured<MeshRenderer>(clouds, "clouds");
 			Add<ParallaxingLayer>(clouds, l => l.parallaxingAmount = new Vector2(0.05f, 0f));
-			Add<ParallaxLayeredBackground>(parallax, b => { b.zOffset = 50f; b.layerObjects = new[] { far, clouds }; b.scaleRelativeToCameraOrthoSize = false; });
+			Add<ParallaxLayeredBackground>(parallax, b => { b.zOffset = 50f; b.layerObjects = new[] { far, clouds }; });
 			Child<ParallaxMovement>(go, "Hills", m => { m.xAmount = 0.25f; m.yAmount = 0.5f; m.zOffset = 30f; });
 			Child<CenterBackground>(go, "Backdrop", c => c.zOffset = 100f);
 			GameObject stream = Obj("Stream", go);

@@ -54,7 +54,7 @@ namespace Play
 			GameObject cam = Obj("Camera", go);
 			Camera camera = Add<Camera>(cam, c => c.orthographic = true);
 			camera.tag = "MainCamera";
-			Add<CameraMovement>(cam, m => { m.cameras = new[] { camera }; m.cameraTargetPoint = Child<MeshRenderer>(cam, "TargetPoint").transform; });
+			Add<CameraMovement>(cam, m => { m.cameras = new[] { camera }; m.cameraTargetPoint = Child<MeshRenderer>(cam, "TargetPoint").transform; m.idleCameraSize = 20f; m.zoomOutLimit = 10f; m.moveToTargetTime = 1f; });
 			LevelObjects(Child<LevelObjects>(go, "PhysicsObjects").gameObject);
 			lm.ngui = GameplayUIPrefab.Make(go, lm);
 			return go;

@@ -30,10 +30,14 @@ namespace Play
 				s.frozenWindPlayer = Sound(go, "frozenWindPlayer");
 				s.blinkPlayer = Sound(go, "blinkPlayer");
 				s.titlePlayer = Sound(go, "titlePlayer");
+				s.firstBlinkDelay = 0.2f;
+				s.secondBlinkDelay = 0.5f;
+				s.thirdBlinkDelay = 0.8f;
 			});
 			GameObject logo = Obj("KuuttiLogo", go);
-			Add<UISprite>(logo);
-			splash.blinkAnimation = Add<UISpriteAnimation>(logo);
+			// The blink's frames are placeholders; the splash starts the animation for each blink.
+			Add<UISprite>(logo, s => s.atlas = Add<UIAtlas>(logo, a => a.spriteNames.AddRange(new[] { "blink0", "blink1", "blink2", "blink3" })));
+			splash.blinkAnimation = Add<UISpriteAnimation>(logo, a => { a.loop = false; a.enabled = false; });
 			Add<TweenAlpha>(logo, t => t.onFinished.Add(new EventDelegate(splash, "OnKuuttiLogoTweenFinished")));
 			GameObject title = Obj("GameTitle", go);
 			Add<TweenScale>(title, t => t.enabled = false);

@@ -18,7 +18,10 @@ namespace Game.Tests
 		{
 			Level("tap TapToStart", "move \"Bike root\" 10 4 0", "frames 50");
 			Vector3 cam = At("Camera");
-			Assert.True(Near(new Vector3(cam.x - 5f, cam.y - 0.8f, 50f), At("FarLayer")));
+			// The layers scale with the camera's zoom: its size now over its size at their start.
+			float scale = Host.Find("Parallax").transform.localScale.x;
+			Assert.True(scale < 0.5f);
+			Assert.True(Near(new Vector3(cam.x - 5f * scale, cam.y - 0.8f * scale, 50f), At("FarLayer")));
 			Assert.True(Near(new Vector3(cam.x * 0.05f, 0f, 0f), Offset("Clouds")));
 			Assert.True(Near(new Vector3(cam.x * 0.75f, cam.y * 0.5f, 30f), At("Hills")));
 			Assert.Equal(new Vector3(0f, 0f, 100f), At("Backdrop"));
@@ -27,6 +30,21 @@ namespace Game.Tests
 			Assert.True(hued.All(c => c.r == 0f && c.b == 1f));
 			Assert.Equal(new Color(1f, 0.5f, 0f, 1f), ((Texture2D)Host.Prefab("Background").transform.Find("Sun").renderer.sharedMaterial.mainTexture).GetPixels()[0]);
 			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheCameraSettlesAtItsIdleSizeAtRestAndZoomsOutWithTheBikesSpeed()
+		{
+			Session s = Level("tap TapToStart");
+			// The bike held still, as on a ground (the physics stand-in has none), then moving at 30.
+			Rigidbody bike = Find<Rigidbody>("Bike root");
+			bike.isKinematic = true;
+			bike.velocity = Vector3.zero;
+			s.Run("frames 50");
+			Assert.Equal(20f, Find<Camera>("Camera").orthographicSize, 1);
+			bike.velocity = new Vector3(30f, 0f, 0f);
+			s.Run("frames 50");
+			Assert.Equal(25f, Find<Camera>("Camera").orthographicSize, 1);
 		}
 
 		[Fact]
