@@ -13,8 +13,7 @@ namespace Play
 			Host.RegisterPrefab("FacebookManager", FacebookManager);
 		}
 
-		// The overlay's hide fade is instant: after a failed login the logout overlay comes within
-		// 0.1 s, and a hide fade it cuts short would leave the overlay up.
+		// The overlay's fades wait, disabled, until the manager plays them (a second each).
 		static GameObject FacebookManager()
 		{
 			GameObject go = Obj("FacebookManager");
@@ -29,11 +28,11 @@ namespace Play
 				ui.uiRoot = root;
 				ui.loggingPanel = panel;
 				ui.fbLogLabel = Child<UILabel>(panel.gameObject, "Label");
-				ui.showLoggingPanelTween = Add<TweenAlpha>(panel.gameObject);
+				ui.showLoggingPanelTween = Add<TweenAlpha>(panel.gameObject, t => t.enabled = false);
 				ui.hideLoggingPanelTween = Add<TweenAlpha>(panel.gameObject, t =>
 				{
+					t.enabled = false;
 					t.to = 0f;
-					t.duration = 0f;
 					t.onFinished.Add(new EventDelegate(ui, "OnHideLoggingUITweenFinished"));
 				});
 			});

@@ -86,7 +86,7 @@ namespace Play
 			Add<BoxCollider>(Child<SpikeBehaviour>(p, "Spikes").gameObject);
 			GameObject water = Obj("Water", p);
 			Add<MeshRenderer>(water, r => r.sharedMaterial = new Material((Shader)null));
-			Trigger(Add<Water>(water, w => { w.waterDrag = w.waterAngularDrag = 4f; w.upwardsForce = 15f; w.textureFlowingSpeed = new Vector2(0.01f, 0f); }));
+			Trigger(Add<Water>(water, w => { w.waterDrag = w.waterAngularDrag = 4f; w.upwardsForce = 15f; w.textureFlowingSpeed = new Vector2(0.5f, 0f); }));
 			GameObject planet = At(Obj("Planet", p), 200f, 0f);
 			Add<SphereCollider>(planet);
 			Add<Rigidbody>(planet, r => r.isKinematic = true);

@@ -61,7 +61,8 @@ namespace Play
 				case "show": Show(); break;
 				case "inspect": Inspect(Path(Arg(a, 0))); break;
 				case "scene": Scene(Arg(a, 0)); break;
-				case "quit": Application.Quit(); Host.Frames(1); m_out.WriteLine(Host.HasQuit ? "quit" : "quit cancelled"); break;
+				// A handler may hold the quit back (the Facebook manager's cloud save, 10 s at most).
+				case "quit": Application.Quit(); Host.Frames(600); m_out.WriteLine(Host.HasQuit ? "quit" : "quit cancelled"); break;
 				default: m_out.WriteLine("unknown command: " + command); break;
 			}
 		}

@@ -38,7 +38,9 @@ namespace Play
 			// The blink's frames are placeholders; the splash starts the animation for each blink.
 			Add<UISprite>(logo, s => s.atlas = Add<UIAtlas>(logo, a => a.spriteNames.AddRange(new[] { "blink0", "blink1", "blink2", "blink3" })));
 			splash.blinkAnimation = Add<UISpriteAnimation>(logo, a => { a.loop = false; a.enabled = false; });
-			Add<TweenAlpha>(logo, t => t.onFinished.Add(new EventDelegate(splash, "OnKuuttiLogoTweenFinished")));
+			// The logo fades in 0.9 s and the title in 1 s; the controller, polling every 0.1 s, then
+			// loads the garage at 2 s.
+			Add<TweenAlpha>(logo, t => { t.duration = 0.9f; t.onFinished.Add(new EventDelegate(splash, "OnKuuttiLogoTweenFinished")); });
 			GameObject title = Obj("GameTitle", go);
 			Add<TweenScale>(title, t => t.enabled = false);
 			splash.gameTitlePlayer = Add<UIPlayTween>(go, p =>

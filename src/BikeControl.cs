@@ -96,6 +96,8 @@ public class BikeControl : MonoBehaviour {
 	
 	//Offset position for the mass center of the bike
 	public Vector3 centerOfMassOffset;
+	//The center set in Awake (computed center plus offset), put back by Reset
+	private Vector3 centerOfMassAtAwake;
 	
 	//Is the bike turned to the right?
 	public bool turned;
@@ -247,6 +249,7 @@ public class BikeControl : MonoBehaviour {
 		root.rigidbody.maxAngularVelocity = 10000f;
 		//set the mc's center of gravity
         rigidbody.centerOfMass += centerOfMassOffset;
+        centerOfMassAtAwake = rigidbody.centerOfMass;
 
         //JointDrive describes the configuration of how angular velocity motor drives the bike
         leftDriveJoint = leftWheel.GetComponent<ConfigurableJoint>();
@@ -422,9 +425,7 @@ public class BikeControl : MonoBehaviour {
 		// lower than the 10000 set in Awake.
 		root.rigidbody.maxAngularVelocity = maxAngularVelocity;
         
-		// This assigns the offset where Awake adds it to the computed center, so the two can give
-		// different centers.
-		rigidbody.centerOfMass = centerOfMassOffset;
+		rigidbody.centerOfMass = centerOfMassAtAwake;
 		
 		leftDriveJoint = leftWheel.GetComponent<ConfigurableJoint>();
         rightDriveJoint = rightWheel.GetComponent<ConfigurableJoint>();

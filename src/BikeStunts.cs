@@ -204,8 +204,8 @@ public class BikeStunts : MonoBehaviour {
 							AudioManager.Instance.playBackflip();
 							backflips++;
 						}
-						//handle the overturn
-						twistCounter = Mathf.Abs(twistCounter) - TWISTNEEDEDTOFIRSTFLIP;
+						//handle the overturn, keeping its direction
+						twistCounter -= Mathf.Sign(twistCounter) * TWISTNEEDEDTOFIRSTFLIP;
 						firstFlip = false;
 					}
 					
@@ -213,17 +213,17 @@ public class BikeStunts : MonoBehaviour {
 					if (!firstFlip && Mathf.Abs(twistCounter) > TWISTNEEDEDTOFLIP) {
 						//call the animation for a frontflip or a backflip
 						flipNumber++;
-						// Flips after the first are shown and heard but not added to frontflips or
-						// backflips.
 						if ((bike.turned && twistCounter < -TWISTNEEDEDTOFLIP) || (!bike.turned && twistCounter > TWISTNEEDEDTOFLIP)) {
 							showFlipText(false);
 							AudioManager.Instance.playFrontflip();
+							frontflips++;
 						} else {
 							showFlipText(true);
 							AudioManager.Instance.playBackflip();
+							backflips++;
 						}
-						//handle the overturn
-						twistCounter = Mathf.Abs(twistCounter) - TWISTNEEDEDTOFLIP;
+						//handle the overturn, keeping its direction
+						twistCounter -= Mathf.Sign(twistCounter) * TWISTNEEDEDTOFLIP;
 					}
 				} else {
 					// Landing with both wheels resets the flip chain.
@@ -246,9 +246,8 @@ public class BikeStunts : MonoBehaviour {
 				
 				//both wheels in the air
 				if (!leftWheelScript.inCollision && !rightWheelScript.inCollision) {
-					// Fully airborne is not a wheelie but does not cancel one either; the timer is
-					// held at zero.
-					wheelieTimer = 0;
+					// Fully airborne is not a wheelie and does not cancel one at once; the timer runs
+					// on, so a landing after more than the time window cancels it below.
 				}
 				//both wheels in collision or time window exceeded, cancel the wheelie
 				else if ((leftWheelScript.inCollision && rightWheelScript.inCollision) || wheelieTimer > wheelieTimeWindow) {

@@ -137,8 +137,8 @@ public class ButtonFunctionObject : MonoBehaviour
 						Destroy(tweenScale);
 						Destroy(tweenColor);
 
-						//stop blinking working
-						nguiButtonTarget.transform.localScale = new Vector3(1, 1, 1);
+						//stop blinking working, back at the scale the blink started from
+						nguiButtonTarget.transform.localScale = tweenScale.from;
 
 						if (buttonsUIButtonScale != null)
 							buttonsUIButtonScale.enabled = true;

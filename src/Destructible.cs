@@ -107,9 +107,9 @@ public class Destructible : MonoBehaviour, IResettable
 
         if (breakParticleSystemObject == null)
         {
-            breakParticleSystemObject = new GameObject("breakParticleSystemObject");
-            breakParticleSystemObject = Resources.Load("breakParticleSystem") as GameObject;
-            breakParticleSystemObject.AddComponent("ParticleSystem");
+            // An instance of the loaded prefab, so each destructible owns its own particle object
+            // and the asset itself is left untouched.
+            breakParticleSystemObject = (GameObject)Instantiate(Resources.Load("breakParticleSystem"));
         }
         else
         {
@@ -269,18 +269,16 @@ public class Destructible : MonoBehaviour, IResettable
 		if(collisions_m.Count < 2)
 			return;
 		
-		// The loop repeats the same check once per tracked object, so the time is added and damage
-		// dealt collisions_m.Count times per call.
-		for(int i = 0; i < collisions_m.Count; i++)
+		if(CollisionHelper.IsSpecialCollision(hit))
 		{
-			if(CollisionHelper.IsSpecialCollision(hit))
+			collisionTime_m += Time.deltaTime;
+			
+			// Damage every x seconds
+			// In other case, we don't want any damage because we just scratched the container..
+			if(collisionTime_m > collisionInterval || hit.relativeVelocity.magnitude > damageThreshold_m)
 			{
-				collisionTime_m += Time.deltaTime;
-				
-				// Damage every x seconds
-				// In other case, we don't want any damage because we just scratched the container..
-				if(collisionTime_m > collisionInterval || hit.relativeVelocity.magnitude > damageThreshold_m)
-					Damage(currentHealth * collisionTime_m * damageMultiplier * 10);
+				Damage(currentHealth * collisionTime_m * damageMultiplier * 10);
+				collisionTime_m = 0;
 			}
 		}
 	}

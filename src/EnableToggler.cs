@@ -98,6 +98,7 @@ public class EnableToggler : MonoBehaviour, IResettable
 		{
 			monoBehaviorsEnabledInReset[i] = monoBehaviors[i].enabled;
 		}
+		resetValuesStored = true;
 	}
 	public void Reset()
 	{

@@ -190,8 +190,7 @@ public class FacebookManager : Singleton<FacebookManager>
     private void stopLoginControl()
     {
         loginControlRunning = false;
-        // StopCoroutine by name only stops coroutines started by name; loginControl is started
-        // with an IEnumerator, so clearing loginControlRunning is the part that takes effect here.
+        // loginControl is started by name, so it can be stopped by name.
         StopCoroutine("loginControl");
     }
 
@@ -414,7 +413,7 @@ public class FacebookManager : Singleton<FacebookManager>
         stopLoginControl();
         if(!loginControlRunning)
         {
-            StartCoroutine(loginControl());
+            StartCoroutine("loginControl");
         }
     
 
@@ -565,11 +564,13 @@ public class FacebookManager : Singleton<FacebookManager>
                 if(task.IsCanceled)
                 {
                     isSaveGameFetchFailed = true;
+                    loginFailed();
                     Debug.Log("Task was canceled :fetchSaveGame()");
                 }
                 else if (task.IsFaulted)
                 {
                     isSaveGameFetchFailed = true;
+                    loginFailed();
                     Debug.Log("Task was faulted :fetchSaveGame()");
                     LogException(task.Exception);
                 }
@@ -652,9 +653,9 @@ public class FacebookManager : Singleton<FacebookManager>
                             Debug.Log("Error fetching facebook picture to user:" + facebookId);
 
                             // With profilePicRetryCount 2, one call plus up to two retries are
-                            // made: the counter goes 1, 2, then gives up and resets. The id is
-                            // still in the in-flight list while a retry runs, so the retry returns
-                            // early without fetching.
+                            // made: the counter goes 1, 2, then gives up and resets. The id leaves
+                            // the in-flight list first, so a retry fetches again.
+                            currentlyFetchingPictures.Remove(facebookId);
                             if (profilePicRetryCount > 0)
                             {
 
@@ -1055,9 +1056,8 @@ public class FacebookManager : Singleton<FacebookManager>
                         if(setCloudSaveToNullAfterSaving)
                         {
                             Debug.Log("Set cloudsave to null");
-                            // Only cloudSave being null lets LogoutProcess move on, so this
-                            // success branch with the flag set is what releases it. On a failed
-                            // save cloudSave stays non-null.
+                            // Only cloudSave being null lets LogoutProcess move on; on a failed
+                            // save at logout CloudSavingFailedAtLogout clears it.
                             cloudSave = new GameState();
                             cloudSave = null;
                         }
@@ -1083,6 +1083,8 @@ public class FacebookManager : Singleton<FacebookManager>
     public void CloudSavingFailedAtLogout()
     {
         Debug.Log("Cloud saving failed at logout");
+        // Releases LogoutProcess, which waits for cloudSave to be null.
+        cloudSave = null;
     }
 
     public void CloudSavingFailedAtSyncing()
@@ -1145,12 +1147,12 @@ public class FacebookManager : Singleton<FacebookManager>
 
         if (!isLoggedIn)
         {
-            Debug.Log("Tried to form top list for level:" + lvl.id + " but user wasn't logged into Facebook");
+            Debug.Log("Tried to form top list for level:" + (lvl != null ? lvl.id : null) + " but user wasn't logged into Facebook");
             return null;
         }
         if (!friendTimesFetched)
         {
-            Debug.Log("Tried to form top list for level:" + lvl.id + " but friend times haven't been fetched");
+            Debug.Log("Tried to form top list for level:" + (lvl != null ? lvl.id : null) + " but friend times haven't been fetched");
             return null;
         }
         if (friendTimes == null)
@@ -1233,6 +1235,7 @@ public class FacebookManager : Singleton<FacebookManager>
     }
 
     private bool applicationQuitSuspended = false;
+    private bool quitAfterOperationsComplete = false;
 
     private void LogException(Exception e)
     {
@@ -1264,12 +1267,18 @@ public class FacebookManager : Singleton<FacebookManager>
             yield return new WaitForSeconds(0.1f);
         }
 
+        quitAfterOperationsComplete = true;
         Application.Quit();
     }
 
     void OnApplicationQuit()
     {
         base.OnApplicationQuit();
+        // The quit that QuitAfterOperationsComplete asks for goes through.
+        if (quitAfterOperationsComplete)
+        {
+            return;
+        }
         // Cancelling the quit keeps the app alive long enough for the cloud save below;
         // QuitAfterOperationsComplete calls Application.Quit itself once saving ends or 10 seconds
         // pass.

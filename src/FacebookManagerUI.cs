@@ -33,7 +33,11 @@ public class FacebookManagerUI : MonoBehaviour {
 
     public void showLoggingUI(LoggingType lt)
     {
-        OnWindowOpened();
+        // A show that cuts a running hide short keeps the window that hide would have closed.
+        if (!hideLoggingPanelTween.enabled)
+        {
+            OnWindowOpened();
+        }
 
         fbLogLabel.text = (lt == LoggingType.LogIn) ? fbLogInText : fbLogOutText;
         // The opposite tween is disabled first so the two fades never run at once.
@@ -64,7 +68,10 @@ public class FacebookManagerUI : MonoBehaviour {
 
     public void showSyncUI()
     {
-        OnWindowOpened();
+        if (!hideSyncWarningTween.enabled)
+        {
+            OnWindowOpened();
+        }
         hideSyncWarningTween.enabled=false;
 		showSyncWarningTween.enabled=true;
         showSyncWarningTween.from = syncPanel.alpha;
@@ -118,7 +125,7 @@ public class FacebookManagerUI : MonoBehaviour {
 
     /// <summary>
     /// Every open must be paired with exactly one finished hide tween, or uiRoot will never be
-    /// hidden again.
+    /// hidden again; a show during a running hide therefore opens nothing.
     /// </summary>
     private void OnWindowOpened()
     {

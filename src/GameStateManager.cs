@@ -1075,9 +1075,7 @@ public class GameStateManager : Singleton<GameStateManager>
 
     public int GetNextVehicleIndex(int vehicleIndex)
     {
-        // The check lets vehicleIndex == vehicleCount through, and that value then wraps to 0
-        // below.
-        if (0 > vehicleIndex || vehicleIndex > vehicleCount)
+        if (0 > vehicleIndex || vehicleIndex >= vehicleCount)
         {
             Debug.Log("Can't determine next vehicle index, vehicleIndex out of range");
             return 0;
@@ -1094,7 +1092,7 @@ public class GameStateManager : Singleton<GameStateManager>
 
     public int GetPreviousVehicleIndex(int vehicleIndex)
     {
-        if (0 > vehicleIndex || vehicleIndex > vehicleCount)
+        if (0 > vehicleIndex || vehicleIndex >= vehicleCount)
         {
             Debug.Log("Can't determine next vehicle index, vehicleIndex out of range");
             return 0;

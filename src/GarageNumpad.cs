@@ -22,8 +22,8 @@ public class GarageNumpad : MonoBehaviour
 
 		// Cells are 300 pixels with a 50-pixel shift, so cellX + 3 * cellY gives 0 to 8 for a 3x3
 		// grid.
-		int cellX = (int)Mathf.Round((posX + 50) / 300);
-		int cellY = (int)Mathf.Round((posY + 50) / 300);
+		int cellX = (int)Mathf.Floor((posX + 50) / 300);
+		int cellY = (int)Mathf.Floor((posY + 50) / 300);
 
 		int digit = cellX + 3 * cellY;
 

@@ -59,6 +59,9 @@ public class Hovering : Resettable {
     /// </summary>
     public override void reset()
     {
+        // The running move is stopped and the next one starts in the next frame.
+        iTween.Stop(gameObject);
+        time = 0;
         gameObject.transform.position = center;
         directionUp = startingDirectionUp;
     }

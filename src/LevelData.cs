@@ -43,7 +43,7 @@ public static class LevelData
         new MapPack("mappack0002", "Explosive Esplanade", MapPackState.Unlocked, new List<Level>()
         {
         new Level("mp02lvl01", "Uphill fight", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }),
-        new Level("mp02lvl02", "Two directions", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp02lvl02" }),
+        new Level("mp02lvl02", "Two directions", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp02lvl01" }),
         new Level("mp02lvl03", "Illusion of choice", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp02lvl02" }),
         new Level("mp02lvl04", "Topsy Turvy", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp02lvl03" }),
         new Level("mp02lvl05", "Going down?", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp02lvl04" }),
@@ -72,8 +72,8 @@ public static class LevelData
         }),
         new MapPack("mappack0004", "Spelunkers' Sorrow", MapPackState.Unlocked, new List<Level>()
         {
-        new Level("mp03lvl01", "Uphill fight", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp05lvl00" }),
-        new Level("mp04lvl02", "Two directions", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp05lvl00" }),
+        new Level("mp04lvl01", "Uphill fight", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp05lvl00" }),
+        new Level("mp04lvl02", "Two directions", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp04lvl01" }),
         new Level("mp04lvl03", "Illusion of choice", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp04lvl02" }),
         new Level("mp04lvl04", "Topsy Turvy", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp04lvl03" }),
         new Level("mp04lvl05", "Going down?", "1.00", new Goal[] {new Goal(LevelGoal.HitExitPoint), new Goal(LevelGoal.CollectGoldenApple, 1), new Goal(LevelGoal.Time, 1), }, new List<string>() { "mp04lvl04" }),

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Editor helper that clears a preview ground object left on a disabled object.
+/// Editor helper that clears the preview ground object when the level starts.
 /// </summary>
 public class LevelEditUtility : MonoBehaviour 
 {
@@ -11,8 +11,7 @@ public class LevelEditUtility : MonoBehaviour
     
     private void Awake()
     {
-        // Only runs the cleanup when this object is inactive in the hierarchy.
-        if (editorGround != null && !gameObject.activeInHierarchy)
+        if (editorGround != null)
         {
             // DestroyImmediate removes the object at once rather than at the end of the frame.
             DestroyImmediate(editorGround);

@@ -242,7 +242,9 @@ public class LevelManager : MonoBehaviour
 		//Stop game:
 		StopAllCoroutines();
 		// Stopping coroutines and tweens first keeps a pending delayed restart or time tween from
-		// firing again after this reset.
+		// firing again after this reset; a delayed restart stopped here is no longer pending.
+		restarting = false;
+		timeLeftToRestart = -1f;
 		iTween.Stop(gameObject);
 		Singleton<TimeManager>.Instance.StopTime();
 		

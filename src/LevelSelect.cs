@@ -186,6 +186,7 @@ public class LevelSelect : Singleton<LevelSelect>
 		if(Singleton<GameStateManager>.Instance.GetLevelState(levelId) != LevelState.Locked) {
 			Singleton<AudioManager>.Instance.playButtonClickEnabled();
 			Hide();
+			Singleton<GameStateManager>.Instance.LoadLevel("mappack0001", levelId);
 		}
 		
 		else {

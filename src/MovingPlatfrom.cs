@@ -56,7 +56,7 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 	
 	private void Start(){
 		nextPoint = 0;
-		float distance = Vector3.Distance(movingObject.position, pointPositions[nextPoint]);
+		float distance = Vector3.Distance(movingObject.position, new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset));
 		// Tween time comes from distance over speed, e.g. 6 units at movingSpeed 2 gives 3
 		// seconds; a movingSpeed of 0 yields an infinite or NaN time.
 		float tweenTime = distance / movingSpeed;
@@ -89,7 +89,7 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 		if(nextPoint == pointPositions.Length){
 			nextPoint = 0;
 		}
-		float distance = Vector3.Distance(movingObject.position, pointPositions[nextPoint]);
+		float distance = Vector3.Distance(movingObject.position, new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset));
 		float tweenTime = distance / movingSpeed;
 		
 		iTween.MoveTo(movingObject.gameObject, iTween.Hash(
@@ -123,7 +123,8 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 		}
 		movingObject.position = initPos;
 		movingObject.rotation = initRot;
-		if(tweenEnabledAtStart)
+		// With the tween switched off, setting enableTween below starts the tweens itself.
+		if(tweenEnabledAtStart && enableTween_m)
 		{
 			StartCoroutine(addTweensAfterDestroy());
 		}
@@ -143,7 +144,7 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 		nextPoint = 0;
 		// Distance is measured from initPos, since the coroutine runs only after the object was
 		// put back there.
-		float distance = Mathf.Abs(Vector3.Distance(initPos, pointPositions[nextPoint]));
+		float distance = Mathf.Abs(Vector3.Distance(initPos, new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset)));
 		float tweenTime = distance / movingSpeed;
 		iTween.MoveTo(movingObject.gameObject, iTween.Hash(
 				"position", new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset),

@@ -22,7 +22,7 @@ public class Planet : MonoBehaviour {
 	}
 
 	void Update() {
-		Quaternion deltaRotation = Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime * Time.timeScale);
+		Quaternion deltaRotation = Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime);
 		rigidbody.MoveRotation(deltaRotation);
 	}
 

@@ -119,9 +119,13 @@ public class Pool {
     {
         if (m_pooledObjects != null && m_pooledObjects.Count > 0)
         {
-            // Empties the pool without applying returnAsActive to the objects.
+            // Empties the pool, handing each object out in the asked state.
             GameObject[] array = m_pooledObjects.ToArray();
             m_pooledObjects.Clear();
+            foreach (GameObject go in array)
+            {
+                go.SetActive(returnAsActive);
+            }
             return array;
         }
         return new GameObject[0];

@@ -25,7 +25,7 @@ public class PoolManager : Singleton<PoolManager>{
     {
         if (!m_pools.ContainsKey(poolId))
         {
-            Pool pool = new Pool(poolId, go, poolSize);
+            Pool pool = new Pool(poolId, go, poolSize, initialisAsActive);
             // The given object becomes the pool's template and its first element.
             go.SetActive(initialisAsActive);
             m_pools.Add(poolId, pool);

@@ -6,10 +6,11 @@ public class RotateKinematic : MonoBehaviour {
 	void Start(){
 	}
 	
-	void Update() {
-		// Adds rotateVelocity, in degrees, to the current Euler angles each frame. The extra
-		// timeScale factor stops the rotation while paused.
-		Quaternion deltaRotation = Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime * Time.timeScale);
+	void FixedUpdate() {
+		// Adds rotateVelocity, in degrees a second, to the current Euler angles each physics step,
+		// after the last MoveRotation has taken effect. The step time is already scaled, so the
+		// rotation stops while paused.
+		Quaternion deltaRotation = Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime);
 		rigidbody.MoveRotation(deltaRotation);
 	}
 

@@ -21,6 +21,11 @@ public class ScaleTest : MonoBehaviour
 		gesture.Scaled += OnScaled;
 	}
 
+	void OnDisable ()
+	{
+		GetComponent<ScaleGesture> ().Scaled -= OnScaled;
+	}
+
 	void OnScaled (object sender, System.EventArgs args)
 	{
 		Debug.Log ("Scaled");

@@ -16,7 +16,8 @@ public class PrefabAttribute : Attribute
 /// <summary>
 /// One instance per class, kept across scene loads. Instance finds the scene's instance or creates
 /// it from its [Prefab] (a new GameObject when there is none), and runs PreInitialize and
-/// Initialize once before it is handed out. Once the application is quitting Instance is null.
+/// Initialize once before it is handed out. Once the application is quitting (a quit that a handler
+/// cancels included) Instance hands out only a live instance and creates none.
 /// </summary>
 public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
@@ -28,16 +29,16 @@ public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
 	{
 		get
 		{
-			if (s_applicationIsQuitting)
-			{
-				return null;
-			}
 			if (s_instance == null)
 			{
 				s_instance = (T)FindObjectOfType(typeof(T));
 			}
 			if (s_instance == null)
 			{
+				if (s_applicationIsQuitting)
+				{
+					return null;
+				}
 				s_instance = Create();
 			}
 			s_instance.InitializeOnce();

@@ -70,7 +70,8 @@ public class Slidedoor : MonoBehaviour, IResettable
         if (door.gameObject.GetComponent<iTween>() != null)
         {
             iTween[] its = door.gameObject.GetComponents<iTween>();
-            foreach (iTween it in its) { Object.Destroy(it); }
+            // Removed at once, so the slide below does not see them and skip.
+            foreach (iTween it in its) { Object.DestroyImmediate(it); }
         }
         door.position = initialPosition;
         door.rotation = Quaternion.Euler(initialRotation);

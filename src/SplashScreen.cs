@@ -83,9 +83,8 @@ public class SplashScreen : MonoBehaviour
 
     public void OnGameTitleTweenFinished()
     {
-        // Set before loading so the controller's polling sees the end of the intro.
+        // The controller polls this and loads the next scene once its login stages are done.
         isFinished = true;
-        loadNextScene();
     }
 
     public void loadNextScene()

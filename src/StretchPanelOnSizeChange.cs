@@ -36,7 +36,10 @@ public class StretchPanelOnSizeChange : MonoBehaviour {
 
     void Start()
     {
-        CalculateNewClipping();
+        if (m_active)
+        {
+            CalculateNewClipping();
+        }
     }
 
     // Update is called once per frame

@@ -132,14 +132,14 @@ public class TextureHue : MonoBehaviour
                                 {
                                     hsl[0] += tilthue;
                                     // Example: hue 350 plus tilthue 30 gives 380, which wraps to
-                                    // 21.
+                                    // 20.
                                     while(hsl[0] < 0)
                                     {
-                                        hsl[0] += 359;
+                                        hsl[0] += 360;
                                     }
                                     while (hsl[0] > 359)
                                     {
-                                        hsl[0] -= 359;
+                                        hsl[0] -= 360;
                                     }
                                 }
                                 if (applyHue)
@@ -206,7 +206,8 @@ public class TextureHue : MonoBehaviour
             {
                 hsl[0] = (int)Mathf.Round(60f * (color.g - color.b) / (color.r - color.g));
             }
-            else
+            // A grey (all channels equal) keeps hue 0 rather than dividing zero by zero.
+            else if (color.r > color.b)
             {
                 hsl[0] = (int)Mathf.Round(60f * (color.g - color.b) / (color.r - color.b));
             }
@@ -278,7 +279,8 @@ public class TextureHue : MonoBehaviour
                     hsl[1] = (int)Mathf.Round((maxLightness * color.r - maxLightness * color.g) / (2f - 2f * hsl[2] / (maxLightness)));
                 }
             }
-            else
+            // A grey keeps saturation 0; for white the divisor below would be zero.
+            else if (color.r > color.b)
             {
                 if (hsl[2] <= maxLightness / 2)
                 {

@@ -121,7 +121,8 @@ public class TimeManager : Singleton<TimeManager> {
 	
 	public void SetTimeScaleForDuration(float timescale, float duration) {
 		StopCoroutine("SetTimeScaleForDurationIEnumerator");
-		StartCoroutine(SetTimeScaleForDurationIEnumerator(timescale,duration, timescale));
+		StopAllCoroutines();
+		StartCoroutine(SetTimeScaleForDurationIEnumerator(timescale, timeScale, duration));
 	}
 	
 	//Function to set new timescale for the set duration

@@ -78,6 +78,8 @@ public class TriggerCondition : ScriptableObject {
 		shallow.isDirty = false;
 		shallow.triggerType = triggerType;
 		shallow.isDirty = false;
+		shallow.triggererType = triggererType;
+		shallow.isDirty = false;
 		shallow.timeOrig = timeOrig;
 		shallow.isDirty = false;
 		
@@ -160,9 +162,9 @@ public class TriggerCondition : ScriptableObject {
 	
 	public void Update() {
 		if(triggerType == TriggerEvent.TRIGGERTYPE.TIME) {
-			// Counts down in scaled frame time; once it reaches zero the parent is notified on
-			// every later frame.
-			time -= Time.deltaTime;
+			// Counts down in scaled frame time, stopping at zero; once it reaches zero the parent is
+			// notified on every later frame.
+			time = Mathf.Max(time - Time.deltaTime, 0.0f);
 			if(time <= 0.0f){
 				parent.OnTriggerEvent();
 			}
@@ -172,7 +174,7 @@ public class TriggerCondition : ScriptableObject {
 		if(triggerType == TriggerEvent.TRIGGERTYPE.FIXEDTIME) {
 			// Unlike Update, this path goes through OnTriggerEvent, which also sets condition
 			// before notifying the parent.
-			time -= Time.fixedDeltaTime;
+			time = Mathf.Max(time - Time.fixedDeltaTime, 0.0f);
 			if(time <= 0.0f) {
 				OnTriggerEvent();
 			}

@@ -158,14 +158,15 @@ public class TriggerConditionContainer : ScriptableObject {
 	}
 	/** Returns a shadow copy of this TriggerConditionContainer **/
 	public TriggerConditionContainer shallowCopy(){
-		// The copy keeps the same parent links as this node. Copied children are made by each
-		// child's own shallowCopy, so their parent is the original node, not the copy.
+		// The copy keeps the same parent links as this node. Its condition and copied children
+		// are parented to the copy.
 		TriggerConditionContainer copy = CreateInstance<TriggerConditionContainer>();
 		copy.init(this.TEParent, this.parent);
 		copy.boolOperator = boolOperator;
 		copy.isDirty = false;
 		if(condition!=null){
 			copy.condition = condition.shallowCopy();
+			copy.condition.parent = copy;
 			copy.isDirty = false;
 		}
 		copy.count = count;
@@ -173,7 +174,9 @@ public class TriggerConditionContainer : ScriptableObject {
 		if(triggerConditionContainers.Count>0){
 			List<TriggerConditionContainer> copyList = new List<TriggerConditionContainer>();
 			foreach(TriggerConditionContainer tcc in triggerConditionContainers){
-				copyList.Add(tcc.shallowCopy());
+				TriggerConditionContainer childCopy = tcc.shallowCopy();
+				childCopy.parent = copy;
+				copyList.Add(childCopy);
 			}
 			copy.triggerConditionContainers = copyList;
 			copy.isDirty = false;
@@ -183,13 +186,14 @@ public class TriggerConditionContainer : ScriptableObject {
 	
 	/// <summary>
 	/// The condition is copied, but the child list is taken by reference and stays shared with the
-	/// pasted node.
+	/// pasted node. Both are parented to this node.
 	/// </summary>
 	public void pasteCopy(TriggerConditionContainer pasted){
 		boolOperator = pasted.boolOperator;
 		isDirty = false;
 		if(pasted.condition!=null){
 			condition = pasted.condition.shallowCopy();
+			condition.parent = this;
 		}else{
 			condition = null;
 		}
@@ -197,6 +201,9 @@ public class TriggerConditionContainer : ScriptableObject {
 		count = pasted.count;
 		isDirty = false;
 		triggerConditionContainers = pasted.triggerConditionContainers;
+		foreach(TriggerConditionContainer tcc in triggerConditionContainers){
+			tcc.parent = this;
+		}
 		isDirty = true;
 	}
 	
@@ -278,13 +285,14 @@ public class TriggerConditionContainer : ScriptableObject {
 	}
 	
 	/// <summary>
-	/// Called by a condition or child node when it fires. NONE passes the signal straight up. AND
-	/// passes it up only when every child has conditionIsTrue, and stops checking at the first
-	/// false one.
+	/// Called by a condition or child node when it fires. NONE marks this node true and passes the
+	/// signal straight up. AND passes it up only when every child has conditionIsTrue, and stops
+	/// checking at the first false one.
 	/// </summary>
 	public void OnTriggerEvent(){
 		switch(boolOperator){
 			case TriggerEvent.OPERATOR.NONE:
+				conditionIsTrue = true;
 				if(parent!=null){
 					parent.OnTriggerEvent();
 				}else if(TEParent!=null){
@@ -337,6 +345,7 @@ public class TriggerConditionContainer : ScriptableObject {
 		foreach(TriggerConditionContainer tcc in triggerConditionContainers){
 			tcc.reset();
 		}
+		conditionIsTrue = false;
 		try{
 			if(condition!=null){
 				condition.reset();

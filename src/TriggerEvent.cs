@@ -186,6 +186,8 @@ public class TriggerEvent : MonoBehaviour, IResettable  {
 		}
 			
 		TETriggered = false;
+		// Firing disabled the component; time conditions need Update and FixedUpdate again.
+		this.enabled = true;
 	}
 	
 	/// <summary>

@@ -331,7 +331,9 @@ public class TriggeredEvent : ScriptableObject
 
                         if (methodInfo != null)
                         {
-                            return (bool)methodInfo.Invoke(eventTargetComponent, new object[] { });
+                            // isKinematic is the inverse of enabled, as in setTargetEnabled.
+                            bool value = (bool)methodInfo.Invoke(eventTargetComponent, new object[] { });
+                            return methodName == "get_isKinematic" ? !value : value;
                         }
                     }
                 }
@@ -476,9 +478,9 @@ public class TriggeredEvent : ScriptableObject
                         		v.reset();
                     		}
 						}
-						catch (Exception)
+						catch (Exception ex)
 						{
-							Debug.Log("TriggerEvent: StackOverflowException");
+							Debug.Log("TriggerEvent: Resettable reset failed: " + ex);
 						}
                     }
                 }

@@ -25,8 +25,8 @@ public class UILabelChange : MonoBehaviour
 			cachedLabel = this.gameObject.AddComponent<UILabel>();
 		}
 		
-		// Falls back to a single empty text so indexing never fails on an unset array.
-		if(texts == null)
+		// Falls back to a single empty text so indexing never fails on an unset or empty array.
+		if(texts == null || texts.Length == 0)
 		{
 			texts = new String[]{String.Empty};
 		}

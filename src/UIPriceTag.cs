@@ -24,6 +24,11 @@ public class UIPriceTag : MonoBehaviour
 	
 	public void SetPrice (int applePrice, int goldenApplePrice)
 	{
+		// Start may not have run yet (just instantiated, or inactive).
+		if (priceTagRoot == null)
+		{
+			priceTagRoot = this.gameObject;
+		}
 		if (applePrice <= 0 && goldenApplePrice <= 0)
 		{
 			priceTagRoot.SetActive (false);

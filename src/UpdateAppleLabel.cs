@@ -55,15 +55,18 @@ public class UpdateAppleLabel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The animation always restarts; the animated flag is not consulted.
+	/// The animation restarts only when animated is set.
 	/// </summary>
 	public void UpdateCurrentValueInstantly (int newValue, bool animated = true)
 	{
 		currentValue_m = newValue;
 		valueLabel.text = currentValue_m.ToString ();
 		
-		updateAnimationTweener.ResetToBeginning ();
-		updateAnimationTweener.PlayForward ();
+		if (animated)
+		{
+			updateAnimationTweener.ResetToBeginning ();
+			updateAnimationTweener.PlayForward ();
+		}
 	}
 
     void OnEnable()

@@ -622,8 +622,7 @@ public static class UpgradePartData
         GEARSTAGE[18] = 45.95f;
 
         ENGINESTAGE[19] = 5.2f;
-        // The last brake stage is float.MaxValue, not the next value in the 2..3.89 progression.
-        BRAKESTAGE[19] = float.MaxValue;
+        BRAKESTAGE[19] = 4f;
         GEARSTAGE[19] = 47f;
 
         //SUSPENSION

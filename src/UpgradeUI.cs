@@ -767,9 +767,12 @@ public class UpgradeUI : MonoBehaviour
                 {
                     NGUIButtonUtil.ButtonFunction(levelselectButton, levelselectButton, ButtonFunctionObject.BUTTONFUNCTION.BLINK, ButtonFunctionObject.DOUNTILEVENT.NONE, 1.0f);
                 }
-                foreach (Collider c in garageInit.disableCollidersForTutorial)
+                if (garageInit != null)
                 {
-                    c.enabled = true;
+                    foreach (Collider c in garageInit.disableCollidersForTutorial)
+                    {
+                        c.enabled = true;
+                    }
                 }
                 
             }

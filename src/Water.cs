@@ -9,8 +9,8 @@ public class Water : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// The offset is added every frame, so the flow speed scales with frame rate.
-		gameObject.renderer.material.mainTextureOffset += textureFlowingSpeed;
+		// textureFlowingSpeed is per second.
+		gameObject.renderer.material.mainTextureOffset += textureFlowingSpeed * Time.deltaTime;
 	}
 
 	void OnTriggerEnter (Collider other)

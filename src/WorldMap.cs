@@ -50,11 +50,10 @@ public class WorldMap : Singleton<WorldMap>
 	}
     public void UpdateInfo() 
 	{
-		// Stops by name, which only halts coroutines started by name; the one started below is
-		// started from an IEnumerator, so an earlier pass may keep running alongside it.
+		// Started by name, so an earlier pass still running is stopped by name.
 		StopCoroutine("UpdateInfoEnumerator");
 		
-		StartCoroutine(UpdateInfoEnumerator());
+		StartCoroutine("UpdateInfoEnumerator");
 	}
 	
 	public Color GetLevelStateColor(LevelState state) 

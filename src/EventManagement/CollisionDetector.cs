@@ -63,6 +63,7 @@ namespace EventManagement
 				{
 					activatableScripts_m = null;
 					activatableComponents_m = null;
+					return;
 				}
 				activatableScripts_m = value;
 				ActivatableScriptsUpdated();

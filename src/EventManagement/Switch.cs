@@ -138,8 +138,8 @@ namespace EventManagement
             if (activatable)
             {
                 isActive = true;
-                // Raising while handling an event can chain into other sub switches; a group loop
-                // between switches can recurse without end.
+                // Raising while handling an event can chain into other sub switches, which follow
+                // only a value they do not hold yet.
                 EventHub.SwitchToggled(this, SwitchID, EffectGroupID, isActive);
             }
             
@@ -182,8 +182,9 @@ namespace EventManagement
         {
 			Debug.Log("Switch ("+SwitchID+") receiving SwitchToggleEvent...");
             // Skips events carrying its own SwitchID, so a switch sharing OwnGroupID and
-            // EffectGroupID does not react to itself.
-            if (IsASubSwitch && args.SwitchID != SwitchID  && args.SwitchGroupID == OwnGroupID )
+            // EffectGroupID does not react to itself, and events that match its state already, so
+            // two sub switches effecting each other's group stop after one round.
+            if (IsASubSwitch && args.SwitchID != SwitchID  && args.SwitchGroupID == OwnGroupID && args.Value != isActive)
             {
                 Toggle(args.Value);
             }
@@ -203,7 +204,7 @@ namespace EventManagement
         {
             activatableResetValue = activatable;
             isActiveResetValue = isActive;
-
+            resetValuesStored = true;
         }
         /// <summary>
         /// Restores the fields only; no event is raised, so listeners keep their current state.

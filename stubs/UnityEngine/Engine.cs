@@ -122,13 +122,13 @@ namespace UnityEngine
 		static int s_loadedLevel = -1;
 		static int s_pendingLevel = -1;
 		static AsyncOperation s_pendingOp;
-		static bool s_cancelQuit, s_quitting, s_quitAgain, s_cancelledOnce, s_quitAsked;
+		static bool s_cancelQuit, s_quitAsked;
 		internal static bool s_hasQuit;
 		internal static string s_dataPath;
 
 		internal static void Reset()
 		{
-			s_scenes.Clear(); s_loadedLevel = -1; s_pendingLevel = -1; s_pendingOp = null; s_cancelQuit = s_quitting = s_quitAgain = s_cancelledOnce = s_quitAsked = false; s_hasQuit = false;
+			s_scenes.Clear(); s_loadedLevel = -1; s_pendingLevel = -1; s_pendingOp = null; s_cancelQuit = s_quitAsked = false; s_hasQuit = false;
 		}
 
 		public static string persistentDataPath
@@ -184,22 +184,17 @@ namespace UnityEngine
 		}
 
 		// As in the player, the code after Quit runs on and the quit comes at the end of the frame:
-		// OnApplicationQuit goes to every behaviour; a handler's CancelQuit keeps the application
-		// running once, and a Quit asked for from inside a handler ends it.
-		public static void Quit()
-		{
-			if (s_quitting) s_quitAgain = true;
-			else s_quitAsked = true;
-		}
+		// OnApplicationQuit goes to every behaviour, and a handler's CancelQuit keeps the application
+		// running; a Quit asked for meanwhile comes at the end of the next frame the same way.
+		public static void Quit() { s_quitAsked = true; }
 
 		internal static void RunPendingQuit()
 		{
 			if (!s_quitAsked) return;
 			s_quitAsked = false;
-			s_quitting = true; s_cancelQuit = false; s_quitAgain = false;
-			try { World.SendToAll("OnApplicationQuit", null); }
-			finally { s_quitting = false; }
-			if (s_cancelQuit && !s_quitAgain && !s_cancelledOnce) { s_cancelledOnce = true; return; }
+			s_cancelQuit = false;
+			World.SendToAll("OnApplicationQuit", null);
+			if (s_cancelQuit) return;
 			s_hasQuit = true;
 			PlayerPrefs.Save();
 		}

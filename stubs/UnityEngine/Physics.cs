@@ -25,7 +25,9 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public bool useGravity = true;
-		public bool isKinematic;
+		// A property, as in the engine (TriggeredEvent reaches it through get_ and set_isKinematic).
+		public bool isKinematic { get { return m_isKinematic; } set { m_isKinematic = value; } }
+		bool m_isKinematic;
 		public float maxAngularVelocity = 7f;
 		public Vector3 centerOfMass;
 		public Vector3 inertiaTensor = Vector3.one;

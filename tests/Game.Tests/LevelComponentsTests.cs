@@ -52,7 +52,9 @@ namespace Game.Tests
 		{
 			Session s = Level("tap TapToStart", "frames 50");
 			Assert.True(At("Mover").x > -19f);
-			Assert.True(Host.Find("Windmill").transform.eulerAngles.z > 70f && Host.Find("Gear").transform.eulerAngles.z > 40f);
+			// The gear turns 30 degrees a second of game time, 1.2 seconds a real one.
+			Assert.True(Host.Find("Windmill").transform.eulerAngles.z > 70f);
+			Assert.InRange(Host.Find("Gear").transform.eulerAngles.z, 36f, 38f);
 			s.Run("move Pinned -32 5 5", "frames 1");
 			Assert.Equal(new Vector3(-32f, 5f, 0f), At("Pinned"));
 			Assert.Equal(0, Host.ExceptionCount);

@@ -71,6 +71,7 @@ namespace Game.Tests
 			Assert.False(crate.renderer.enabled || crate.collider.enabled);
 			ParticleSystem bits = crate.breakParticleSystemObject.particleSystem;
 			Assert.True(bits.renderer.enabled && bits.particleCount == 12);
+			Assert.True(bits.transform.parent == crate.transform && bits.gameObject != Host.Prefab("breakParticleSystem"));
 			Assert.True(Played("destructibleDieClips0"));
 			s.Run("trigger RightWheel ExitPoint");
 			Assert.Equal(new[] { true, true, true }, Session.State.currentLevel.getCompletedGoals());
@@ -127,6 +128,8 @@ namespace Game.Tests
 		{
 			Session s = Level("tap TapToStart", "trigger RightWheel Detector", "move ButtonTop 0 0.5 0", "frames 30", "move Crate 70 3 0 45");
 			Assert.True(At("Door").y > 0f && At("MovingPlatform").y > 0f);
+			Host.Find("Switch").SetActive(false);
+			Host.Find("Switch").SetActive(true);
 			s.Run("click RestartButton");
 			Destructible crate = Find<Destructible>("Crate");
 			Assert.Equal(new Vector3(62f, 0f, 0f), crate.transform.position);
@@ -260,6 +263,10 @@ namespace Game.Tests
 			a.conditionIsTrue = b.conditionIsTrue = true;
 			te.OnTriggerEnter(other);
 			Assert.False(te.enabled);
+			// Two leaves that fire under an AND fire it.
+			TriggerEvent both = Zone(TriggerEvent.TRIGGERTYPE.ENTER, TriggerEvent.TIGGERERTYPE.ANY, c => c.parent.boolOperator = TriggerEvent.OPERATOR.AND);
+			both.OnTriggerEnter(other);
+			Assert.False(both.enabled);
 		}
 
 		[Fact]
@@ -284,11 +291,22 @@ namespace Game.Tests
 			exit.OnTriggerExit(headCollider);
 			Assert.False(exit.enabled);
 
-			TriggerEvent timed = Zone(TriggerEvent.TRIGGERTYPE.TIME, TriggerEvent.TIGGERERTYPE.ANY, c => c.time = 0.1f);
-			Host.Frames(4);
+			TriggerEvent timed = Zone(TriggerEvent.TRIGGERTYPE.TIME, TriggerEvent.TIGGERERTYPE.ANY, c => c.time = 0.11f);
+			Host.Frames(5);
 			Assert.True(timed.enabled);
 			Host.Frames(2);
 			Assert.False(timed.enabled);
+			timed.Reset();
+			Assert.True(timed.enabled);
+
+			// A body's kinematic flag is its disabled state, read as it is set.
+			Rigidbody body = new GameObject("body").AddComponent<Rigidbody>();
+			TriggeredEvent ev = ScriptableObject.CreateInstance<TriggeredEvent>();
+			ev.eventTargetType = TriggerEvent.EVENTTARGETTYPE.COMPONENT;
+			ev.eventTargetComponent = body;
+			Assert.True(ev.isTargetEnabled());
+			ev.setTargetEnabled(false);
+			Assert.True(body.isKinematic && !ev.isTargetEnabled());
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 

@@ -48,7 +48,10 @@ namespace Game.Tests
 		[Fact]
 		public void ATapStartsTheClockAndTheControlsReachTheBike()
 		{
-			Session s = Level();
+			Session s = new Session();
+			Session.State.currentVehicle.fitBrake = 19;
+			s.Run("scene mp00lvl01", "frames 1");
+			Assert.Equal(4f, Bike.brakingTorque);
 			Assert.Contains("GameplayUI/TapToStart: Tap to start", s.Run("show"));
 			Assert.Equal(0f, Time.timeScale);
 			s.Run("press FiveButtonsAccelerate 50");
@@ -165,6 +168,8 @@ namespace Game.Tests
 			s.Run("scene mp00lvl01", "frames 1", "tap TapToStart");
 			Assert.Contains("Following Text (BikesStunts/Flip): Backflip!", s.Run(Flip.Concat(new[] { "show" }).ToArray()));
 			Assert.Equal(1, Find<BikeStunts>("Bike root").flips);
+			s.Run(Flip);
+			Assert.Equal(2, Find<BikeStunts>("Bike root").flips);
 			s.Run("trigger RightWheel ExitPoint");
 			Assert.Equal(new[] { true, true, true }, Lvl("mp00lvl01").getCompletedGoals());
 			Assert.Equal(0, Host.ExceptionCount);
@@ -187,6 +192,11 @@ namespace Game.Tests
 			gsm.OnLevelWasCompleted("mp00lvl08", 12f, new bool[3], false);
 			Assert.Equal(12f, l.allTime.time);
 			Assert.Equal(1, l.isGoldenAppleCollected);
+			gsm.OnLevelWasCompleted("mp02lvl01", 20f, new bool[3], false);
+			gsm.OnLevelWasCompleted("mp04lvl01", 20f, new bool[3], false);
+			Assert.Equal(LevelState.Unlocked, gsm.GetLevelState("mp02lvl02"));
+			Assert.Equal(LevelState.Unlocked, gsm.GetLevelState("mp04lvl02"));
+			Assert.Equal(LevelState.Locked, gsm.GetLevelState("mp03lvl02"));
 		}
 
 		[Fact]

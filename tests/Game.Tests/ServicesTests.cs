@@ -71,6 +71,9 @@ namespace Game.Tests
 			Assert.Equal(0f, Time.timeScale);
 			Session.State.apples = 42;
 			s.Run("key Escape", "click YesButton");
+			Assert.False(Host.HasQuit);
+			// The Facebook manager holds the quit back for its cloud save, then quits.
+			s.Run("frames 10");
 			Assert.True(Host.HasQuit);
 			Assert.Contains("i\tapples\t42\n", s.Save);
 			Assert.Equal(0, Host.ExceptionCount);
@@ -137,7 +140,8 @@ namespace Game.Tests
 			s.Run("click LoginButton");
 			Assert.Contains("FB Login button clicked", Log);
 			Assert.Equal("Logging in, wait a moment", fb.fbUI.fbLogLabel.text);
-			s.Run("frames 10");
+			// The logout's overlay cuts the failed login's hide fade short; its own fade takes a second.
+			s.Run("frames 60");
 			Assert.Contains("FB.Login(email,publish_actions): No Facebook account", Log);
 			Assert.Contains("Login failed, try again?", Log);
 			Assert.Contains("Logged out from FB and parse", Log);
