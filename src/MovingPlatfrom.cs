@@ -56,14 +56,16 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 	
 	private void Start(){
 		nextPoint = 0;
-		float distance = Vector3.Distance(movingObject.position, new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset));
+		// The point flattened to the platform's depth plane.
+		Vector3 target = new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset);
+		float distance = Vector3.Distance(movingObject.position, target);
 		// Tween time comes from distance over speed, e.g. 6 units at movingSpeed 2 gives 3
 		// seconds; a movingSpeed of 0 yields an infinite or NaN time.
 		float tweenTime = distance / movingSpeed;
 		if(tweenEnabledAtStart){
 			
 			iTween.MoveTo(movingObject.gameObject, iTween.Hash(
-					"position", new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset),
+					"position", target,
 					"oncomplete", "moveToNextPoint",
 					"oncompletetarget", gameObject,
 					"time", tweenTime,
@@ -89,11 +91,12 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 		if(nextPoint == pointPositions.Length){
 			nextPoint = 0;
 		}
-		float distance = Vector3.Distance(movingObject.position, new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset));
+		Vector3 target = new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset);
+		float distance = Vector3.Distance(movingObject.position, target);
 		float tweenTime = distance / movingSpeed;
 		
 		iTween.MoveTo(movingObject.gameObject, iTween.Hash(
-					"position", new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset),
+					"position", target,
 					"oncomplete", "moveToNextPoint",
 					"oncompletetarget", gameObject,
 					"time", tweenTime,
@@ -144,10 +147,11 @@ public class MovingPlatfrom : MonoBehaviour, IResettable {
 		nextPoint = 0;
 		// Distance is measured from initPos, since the coroutine runs only after the object was
 		// put back there.
-		float distance = Mathf.Abs(Vector3.Distance(initPos, new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset)));
+		Vector3 target = new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset);
+		float distance = Mathf.Abs(Vector3.Distance(initPos, target));
 		float tweenTime = distance / movingSpeed;
 		iTween.MoveTo(movingObject.gameObject, iTween.Hash(
-				"position", new Vector3(pointPositions[nextPoint].x, pointPositions[nextPoint].y, platformZOffset),
+				"position", target,
 				"oncomplete", "moveToNextPoint",
 				"oncompletetarget", gameObject,
 				"time", tweenTime,
