@@ -27,7 +27,7 @@ public class BikeStunts : MonoBehaviour {
 		/// </summary>
 		public float wheelieTimeWindow = 1;					//in seconds
 		public float distanceCoeffiecient = 1;
-		private const int WHEELISEFONTSIZE = 50;
+		private const int WHEELIEFONTSIZE = 50;
 		private const float WHEELIECHARSIZE = 0.5f;
 		private Vector2 SHADOWOFFSET = new Vector2(0.3f, -0.3f);
 		private Vector2 OUTLINEOFFSET = new Vector2(0.1f, 0.1f);
@@ -62,7 +62,7 @@ public class BikeStunts : MonoBehaviour {
 		/// Filled from the wheel radius in Start, so the distance formula uses radius, not
 		/// diameter.
 		/// </summary>
-		private float wheelDiameter;				//for calculating the distance of the wheelie
+		private float wheelRadius;				//for calculating the distance of the wheelie
 		private bool wheelieOnGoing = false;		//if we are currently doing a wheelie
 		private bool wheelieLeftOnGoing = false;	//for determining which wheel is doing the wheelie
 		private bool wheelieRightOnGoing = false;	//for determining which wheel is doing the wheelie
@@ -139,7 +139,7 @@ public class BikeStunts : MonoBehaviour {
 			wheelieRightOnGoing = false;
 			wheelieLeftOnGoing = false;
 			wheelieTimer = 0;
-			wheelDiameter = rightWheelScript.radius;
+			wheelRadius = rightWheelScript.radius;
 			lastWheelRotation = Quaternion.identity;
 
 			// Seeds the previous angle so the first frame does not count a spurious twist.
@@ -149,7 +149,7 @@ public class BikeStunts : MonoBehaviour {
 			// wheelie.
 			wheelieText = Instantiate(followingTextPrefab, Vector3.zero, Quaternion.identity) as FollowingText;
 			wheelieText.gameObject.name = "Following Text (BikesStunts/Wheelie)";
-			wheelieText.dynamicText.setFontSize(WHEELISEFONTSIZE);
+			wheelieText.dynamicText.setFontSize(WHEELIEFONTSIZE);
 			wheelieText.dynamicText.setCharacterSize(WHEELIECHARSIZE);
 			wheelieText.dynamicText.setShadowOffset(SHADOWOFFSET);
 			wheelieText.dynamicText.setOutlineOffset(OUTLINEOFFSET);
@@ -288,7 +288,7 @@ public class BikeStunts : MonoBehaviour {
 						lastWheelRotation = bike.leftWheel.rotation;
 						// Example: 720 degrees with radius 0.5 and coefficient 1 gives
 						// 720/360*0.5*1 = 1.
-						wheelieDistance = wheelTwistCounter/360 * wheelDiameter * distanceCoeffiecient;
+						wheelieDistance = wheelTwistCounter/360 * wheelRadius * distanceCoeffiecient;
 						
 					}
 					//some other wheel doing wheelie, failed
@@ -323,7 +323,7 @@ public class BikeStunts : MonoBehaviour {
 								wheelTwistCounter -= Quaternion.Angle(lastWheelRotation, bike.rightWheel.rotation);
 							}
 							lastWheelRotation = bike.rightWheel.rotation;
-							wheelieDistance = wheelTwistCounter/360 * wheelDiameter * distanceCoeffiecient;
+							wheelieDistance = wheelTwistCounter/360 * wheelRadius * distanceCoeffiecient;
 					
 						}
 						//some other wheel doing wheelie, failed
