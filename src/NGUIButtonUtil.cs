@@ -8,7 +8,7 @@ public static class NGUIButtonUtil
 {
 
 	public static GameObject go;
-	static List<ButtonFunctionObject> buttonFucntionObjects; 
+	static List<ButtonFunctionObject> buttonFunctionObjects; 
 
 	//use to provide a button (target button) functionality that will not be halted by UIButton's internals. The Button functionality is specified in args.
 	public static void ButtonFunction(UIButton nguiFunctionTargetButton, UIButton nguiConditionButton, ButtonFunctionObject.BUTTONFUNCTION func = ButtonFunctionObject.BUTTONFUNCTION.BLINK, ButtonFunctionObject.DOUNTILEVENT until=ButtonFunctionObject.DOUNTILEVENT.CLICKED, float time = 1.0f)
@@ -26,19 +26,19 @@ public static class NGUIButtonUtil
 
 		// The list is created after initialize, so a TIME handler firing early still finds
 		// removeBFO tolerant of a null list.
-		if (buttonFucntionObjects == null)
-			buttonFucntionObjects = new List<ButtonFunctionObject>();
+		if (buttonFunctionObjects == null)
+			buttonFunctionObjects = new List<ButtonFunctionObject>();
 
-		buttonFucntionObjects.Add(bfo);
+		buttonFunctionObjects.Add(bfo);
 		
 	}
 
 
-	public static void removeBFO(ButtonFunctionObject obj)
+	public static void removeBFO(ButtonFunctionObject bfo)
 	{
-		if (buttonFucntionObjects != null)
+		if (buttonFunctionObjects != null)
 		{
-			buttonFucntionObjects.Remove(obj);
+			buttonFunctionObjects.Remove(bfo);
 		}
 	}
 }
