@@ -76,18 +76,18 @@ public class WorldMap : Singleton<WorldMap>
 	{
 		// Reads whatever NGUI last selected; the click is ignored unless that object carries a
 		// SelectLevelButton.
-		var objGameObject = UICamera.selectedObject.transform;
-		if(objGameObject != null) {
-			var button = objGameObject.GetComponent<SelectLevelButton>();
+		var selectedTransform = UICamera.selectedObject.transform;
+		if(selectedTransform != null) {
+			var button = selectedTransform.GetComponent<SelectLevelButton>();
 			if(button != null) {
 				var levelId = button.levelId;
-				var pack = Singleton<GameStateManager>.Instance.GetLevel(
+				var level = Singleton<GameStateManager>.Instance.GetLevel(
 					button.mapPackId, 
 					levelId);
-				if(pack != null) {
+				if(level != null) {
 					// LoadLevel runs only for levels that are not locked, and the map closes only
 					// if it reports success; otherwise the disabled click sound plays.
-					if(pack.state != LevelState.Locked
+					if(level.state != LevelState.Locked
 						&& Singleton<GameStateManager>.Instance.LoadLevel(button.mapPackId, levelId)) 
 					{
 						Singleton<AudioManager>.Instance.playButtonClickEnabled();
