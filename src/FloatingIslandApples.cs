@@ -18,7 +18,7 @@ public class FloatingIslandApples : MonoBehaviour
 
 	private float applePeriodInHours = 24f;		// in hours
 	private int applesInPeriod = 10000;			// amount of apples in one period
-	private int ultimateMaxApples = 100;
+	private int maxRandomPicks = 100;
 	private int maxApples = 10;
 	private float checkPeriod = 1f;			// in seconds
 	public bool functionEnabled
@@ -126,9 +126,9 @@ public class FloatingIslandApples : MonoBehaviour
 	{
 		for (int i = count; i > 0 && currentApples < maxApples; i--)
 		{
-			// Random picks are tried up to ultimateMaxApples times, then the first inactive apple
+			// Random picks are tried up to maxRandomPicks times, then the first inactive apple
 			// is used, so a slot is found whenever one is free.
-			int attempts = ultimateMaxApples;
+			int attempts = maxRandomPicks;
 			bool appleAdded = false;
 			for(; attempts>0 && !appleAdded; attempts--)
 			{
