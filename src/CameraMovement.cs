@@ -244,8 +244,7 @@ public class CameraMovement : MonoBehaviour {
 			if (target != null && target.rigidbody != null && !float.IsNaN(target.rigidbody.velocity.magnitude)){
 				// Goal size is idleCameraSize plus zoomOutLimit per 60 units/s, e.g. idle 20,
 				// limit 10, speed 30 gives 25.
-				float cameraZoomSize = Mathf.SmoothDamp(camOrthoSize, idleCameraSize + target.rigidbody.velocity.magnitude/60f * zoomOutLimit, ref zoomSmoothDampRefVelocity, zoomDamping);
-				camOrthoSize = cameraZoomSize;
+				camOrthoSize = Mathf.SmoothDamp(camOrthoSize, idleCameraSize + target.rigidbody.velocity.magnitude/60f * zoomOutLimit, ref zoomSmoothDampRefVelocity, zoomDamping);
 				
 			}
 		
@@ -303,8 +302,7 @@ public class CameraMovement : MonoBehaviour {
 	
 	public void tweenRotationToValue(Quaternion q, bool ignoreTimeScale = true)
 	{
-		Vector3 euler = q.eulerAngles;
-		tweenRotationToValue(euler, ignoreTimeScale);
+		tweenRotationToValue(q.eulerAngles, ignoreTimeScale);
 	}
 	
 	public void tweenRotationToValue(Vector3 v, bool ignoreTimeScale = true)

@@ -249,10 +249,10 @@ public class DynamicText : MonoBehaviour {
 		}
 	}
 
-	public void setShadowOffset(Vector2 f)
+	public void setShadowOffset(Vector2 v)
 	{
 		if(shadowText != null){
-				shadowText.transform.localPosition = new Vector3 (f.x, f.y, SHADOWZPOS);
+				shadowText.transform.localPosition = new Vector3 (v.x, v.y, SHADOWZPOS);
 		}
 	}
 

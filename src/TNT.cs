@@ -104,8 +104,7 @@ public class TNT : MonoBehaviour, IActivatable, IResettable {
 			foreach(Destructible dest in affectedDestructibles) {
 				float distance = Vector3.Distance(cachedPhysObject.cachedTransform.position, dest.cachedPhysicsObject.cachedTransform.position);
 				// Damage falls off as 1/distance, so nearer destructibles take more.
-				float damage = destructibleDamage/distance;
-				dest.Damage(damage);
+				dest.Damage(destructibleDamage/distance);
 			}
 			
 			

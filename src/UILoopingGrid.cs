@@ -60,8 +60,7 @@ public class UILoopingGrid : MonoBehaviour
 
     private void addToLeftSideOfGrid(Transform t)
     {
-        Collider currentColliderComponent = t.collider;
-        Vector3 currentColliderSize = ((BoxCollider)currentColliderComponent).size;
+        Vector3 currentColliderSize = ((BoxCollider)t.collider).size;
 
         t.parent = grid.transform;
 
@@ -73,8 +72,7 @@ public class UILoopingGrid : MonoBehaviour
 
     private void addToRightSideOfGrid(Transform t)
     {
-        Collider currentColliderComponent = t.collider;
-        Vector3 currentColliderSize = ((BoxCollider)currentColliderComponent).size;
+        Vector3 currentColliderSize = ((BoxCollider)t.collider).size;
 
         t.parent = grid.transform;
 
