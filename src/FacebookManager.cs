@@ -859,11 +859,11 @@ public class FacebookManager : Singleton<FacebookManager>
             {
                 foreach (var friend in facebookFriendsWithInstall)
                 {
-                    string tempName = FacebookUtil.UserId(friend);
+                    string friendId = FacebookUtil.UserId(friend);
 
-                    if (!String.IsNullOrEmpty(tempName))
+                    if (!String.IsNullOrEmpty(friendId))
                     {
-                        fbIds.Add(tempName);
+                        fbIds.Add(friendId);
                     }
                 }
 

@@ -91,14 +91,14 @@ public class FacebookUtil : ScriptableObject
     {
         // Text that is not a JSON object yields null here, and the lookups below then throw.
         var responseObject = Json.Deserialize(response) as Dictionary<string, object>;
-        object nameH;
+        object fieldValue;
         Dictionary<string, string> profile = new Dictionary<string, string>();
         foreach (string field in fields)
         {
-            nameH = (string)UserValue(responseObject, field);
-            if (nameH!= null)
+            fieldValue = (string)UserValue(responseObject, field);
+            if (fieldValue!= null)
             {
-                profile[field] = (string)nameH;
+                profile[field] = (string)fieldValue;
             }
         }
         return profile;
@@ -110,11 +110,11 @@ public class FacebookUtil : ScriptableObject
     public static List<object> DeserializeScores(string response)
     {
         var responseObject = Json.Deserialize(response) as Dictionary<string, object>;
-        object scoresh;
+        object scoresData;
         List<object> scoresList = new List<object>();
-        if (responseObject.TryGetValue("data", out scoresh))
+        if (responseObject.TryGetValue("data", out scoresData))
         {
-            scoresList = (List<object>)scoresh;
+            scoresList = (List<object>)scoresData;
         }
         return scoresList;
     }
@@ -126,11 +126,11 @@ public class FacebookUtil : ScriptableObject
     public static List<object> DeserializeJSONFriends(string response)
     {
         var responseObject = Json.Deserialize(response) as Dictionary<string, object>;
-        object friendsh;
+        object friendsData;
         List<object> friendsList = new List<object>();
-        if (responseObject.TryGetValue("friends", out friendsh))
+        if (responseObject.TryGetValue("friends", out friendsData))
         {
-            friendsList = (List<object>)(((Dictionary<string, object>)(friendsh))["data"]);
+            friendsList = (List<object>)(((Dictionary<string, object>)(friendsData))["data"]);
         }
         return friendsList;
     }
