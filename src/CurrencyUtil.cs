@@ -16,8 +16,7 @@ public static class CurrencyUtil
 
 	public static int[] PremiumToNormalApprox(float[] premium)
 	{
-		int[] array = Array.ConvertAll(premium, PremiumToNormalApprox);
-		return array;
+		return Array.ConvertAll(premium, PremiumToNormalApprox);
 	}
 
 	public static int PremiumToNormalApprox(int premium)
@@ -27,8 +26,7 @@ public static class CurrencyUtil
 
 	public static int[] PremiumToNormalApprox(int[] premium)
 	{
-		int[] array = Array.ConvertAll(premium, PremiumToNormalApprox);
-		return array;
+		return Array.ConvertAll(premium, PremiumToNormalApprox);
 	}
 	
 	public static float PremiumToNormal(float premium)
@@ -49,8 +47,7 @@ public static class CurrencyUtil
 
 	public static int[] NormalToPremiumApprox(float[] normals)
 	{
-		int[] array = Array.ConvertAll(normals, NormalToPremiumApprox);
-		return array;
+		return Array.ConvertAll(normals, NormalToPremiumApprox);
 	}
 
 	public static int NormalToPremiumApprox(int normal)
@@ -60,8 +57,7 @@ public static class CurrencyUtil
 
 	public static int[] NormalToPremiumApprox(int[] normals)
 	{
-		int[] array = Array.ConvertAll(normals, NormalToPremiumApprox);
-		return array;
+		return Array.ConvertAll(normals, NormalToPremiumApprox);
 	}
 
 	public static float NormalToPremium(float normal)
