@@ -62,11 +62,11 @@ public class LevelManager : MonoBehaviour
 		gm = GameObject.FindWithTag("GoalManager").GetComponent<GoalManager>();
 		
 		//Main camera
-		var camero = GameObject.Find("Camera");
-		cameraMovement = camero.GetComponent<CameraMovement>();
+		var cameraObject = GameObject.Find("Camera");
+		cameraMovement = cameraObject.GetComponent<CameraMovement>();
 		// Every camera under the "Camera" object is collected so callers can act on all gameplay
 		// views together.
-		m_gamePlayCameras = camero.GetAllComponentsInChildren<Camera>().ToList();
+		m_gamePlayCameras = cameraObject.GetAllComponentsInChildren<Camera>().ToList();
 			
 		//Bike
 		bikeRoot = GameObject.Find("/Bike root").transform;
@@ -105,13 +105,13 @@ public class LevelManager : MonoBehaviour
 	void Start () {
 		GameStateManager gsm = Singleton<GameStateManager>.Instance;
 		
-		CollectableApple a = collectables.goldenApple;
+		CollectableApple goldenApple = collectables.goldenApple;
 		
-		if(a != null) {
+		if(goldenApple != null) {
 			if(gsm.currentLevel.isGoldenAppleCollected.ToBool()) 
-				a.SetEnabled(false);
+				goldenApple.SetEnabled(false);
 			else
-				a.SetEnabled(true);
+				goldenApple.SetEnabled(true);
 		}		
 			
 		Singleton<GravityManager>.Instance.InitGravity(Singleton<GameStateManager>.Instance.DefaultGravity, Singleton<GameStateManager>.Instance.DefaultGravityMagnitude);
@@ -290,12 +290,12 @@ public class LevelManager : MonoBehaviour
 		
 		
 		//collectables
-		CollectableApple a = collectables.goldenApple;
-		if(a != null) {
+		CollectableApple goldenApple = collectables.goldenApple;
+		if(goldenApple != null) {
 			if(gsm.currentLevel.isGoldenAppleCollected.ToBool()) 
-				a.SetEnabled(false);
+				goldenApple.SetEnabled(false);
 			else
-				a.SetEnabled(true);
+				goldenApple.SetEnabled(true);
 		}
 		
 	}

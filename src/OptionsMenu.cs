@@ -103,12 +103,12 @@ public class OptionsMenu : Singleton<OptionsMenu>
 		// Selecting the already active submenu leaves colors and visibility untouched.
 		if(m_currentSubMenu != nextSubMenu)
 		{
-			OptionsSubMenuButton m_currentSubMenuButton = (m_currentSubMenu != null) ? GetOptionsSubMenuButton(m_currentSubMenu.type) : null;
+			OptionsSubMenuButton currentSubMenuButton = (m_currentSubMenu != null) ? GetOptionsSubMenuButton(m_currentSubMenu.type) : null;
 			OptionsSubMenuButton nextSubMenuButton = (nextSubMenu != null) ? GetOptionsSubMenuButton(m) : null;
 
 			//change newtral button color
-			if(m_currentSubMenuButton)
-				m_currentSubMenuButton.SetColor(false, activeMenuButtonColor, inActiveMenuButtonColor, hoverMenuButtonColor, pressedMenuButtonColor);
+			if(currentSubMenuButton)
+				currentSubMenuButton.SetColor(false, activeMenuButtonColor, inActiveMenuButtonColor, hoverMenuButtonColor, pressedMenuButtonColor);
 
 			//change active button color
 			if(nextSubMenuButton)

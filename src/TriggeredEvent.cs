@@ -421,10 +421,10 @@ public class TriggeredEvent : ScriptableObject
             // undone.
             if (TriggerEvent.isResponsibleOfTargetsReset && eventTarget != null)
             {
-				var gos = Radical.GetInterfaces<IResettable>(this.eventTarget);
-				foreach (var go in gos)
+				var targetResettables = Radical.GetInterfaces<IResettable>(this.eventTarget);
+				foreach (var resettable in targetResettables)
 				{
-					go.Reset();
+					resettable.Reset();
 				}
             }
     
