@@ -123,7 +123,7 @@ public class Level : ParseObject{
 		isGoldenAppleCollected = 0;
 	}
 	
-	public Level(string id, string name, string version, Goal[] goals, List<string> prerequieties){
+	public Level(string id, string name, string version, Goal[] goals, List<string> prerequisites){
 		this.id = id;
 		this.name = name;
 		this.version = version;
@@ -134,7 +134,7 @@ public class Level : ParseObject{
 		daily = new BestTime (BestTimeType.Daily, id, version);
 		completedGoals = new List<int>(new int[3]);
 		// The caller's list is kept as is, not copied, so later changes to it show up here.
-		completedLevelPrerequisites = prerequieties;
+		completedLevelPrerequisites = prerequisites;
 		isGoldenAppleCollected = 0;
 	}
 	
@@ -199,8 +199,7 @@ public class Level : ParseObject{
 		// A missing or wrongly sized list yields all false, so stars is then 0.
 		if(completedGoals!=null && completedGoals.Count == 3){
 			for(int i=0;i<completedGoals.Count;i++){
-				bool goal = completedGoals[i] == 0 ? false : true;
-				goals[i] = goal;
+				goals[i] = completedGoals[i] == 0 ? false : true;
 			}
 		}
 		return goals;

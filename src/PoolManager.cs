@@ -21,13 +21,13 @@ public class PoolManager : Singleton<PoolManager>{
         return InitializePool(poolId, go, poolSize, true);
     }
 
-    public Pool InitializePool(string poolId, GameObject go, int poolSize, bool initialisAsActive)
+    public Pool InitializePool(string poolId, GameObject go, int poolSize, bool initializeAsActive)
     {
         if (!m_pools.ContainsKey(poolId))
         {
-            Pool pool = new Pool(poolId, go, poolSize, initialisAsActive);
+            Pool pool = new Pool(poolId, go, poolSize, initializeAsActive);
             // The given object becomes the pool's template and its first element.
-            go.SetActive(initialisAsActive);
+            go.SetActive(initializeAsActive);
             m_pools.Add(poolId, pool);
             return pool;
         }
