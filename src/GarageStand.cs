@@ -268,7 +268,7 @@ public class GarageStand : MonoBehaviour {
     public void setDisabledColor()
     {
         // Material slot 8 is paired with PaintColor.Gray and stored on the vehicle.
-        currentVehicleBikeControl.SetMaterial(GameStateManager.Instance.bikePaintMaterials[8]);
+        currentVehicleBikeControl.SetMaterial(GameStateManager.Instance.bikePaintMaterials[(int)PaintColor.Gray]);
         currentVehicle.color = PaintColor.Gray;
     }
 

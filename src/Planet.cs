@@ -54,7 +54,7 @@ public class Planet : MonoBehaviour {
 
 	void OnDrawGizmos() {
 		// Colour goes from red at a magnitude of −15 (pull) to blue at +15 (push).
-		Color color = Color.Lerp(PULLGRAVITY, PUSHGRAVITY, (gravityMagnitude + MAXGRAVITYMAGNITUDE) / (MAXGRAVITYMAGNITUDE + 15));
+		Color color = Color.Lerp(PULLGRAVITY, PUSHGRAVITY, (gravityMagnitude + MAXGRAVITYMAGNITUDE) / (MAXGRAVITYMAGNITUDE + MAXGRAVITYMAGNITUDE));
 		
 		color.a = Mathf.Abs(gravityMagnitude) / MAXGRAVITYMAGNITUDE;
 		Gizmos.color = color;
