@@ -101,22 +101,20 @@ public class LocalSaveService : Singleton<LocalSaveService>, ISaveService
 	/// </summary>
 	public GameState GetNew()
 	{
-		// The volume, golden apple and id literals here repeat the default constants below; keep
-		// both in step or a fresh game and a load with missing keys will differ.
 		GameState state = new GameState
 		{
 			vehicles = VehicleData.vehicles,
 			mapPacks = LevelData.mapPacks,
 			controlScheme = defaultControlScheme,
-			masterVolume = 1f,
-			musicVolume = 0.5f,
-			effectVolume = 0.8f,
-			ambienceVolume = 0.3f,
+			masterVolume = defaultMasterVolume,
+			musicVolume = defaultMusicVolume,
+			effectVolume = defaultEffectVolume,
+			ambienceVolume = defaultAmbienceVolume,
 			apples = defaultAppleQuantity,
-			goldenApples = 5,
-			currentMapPackId = "mappack0000",
-			currentLevelId = "mp00lvl01",
-			currentVehicleId = "vehicle0003",
+			goldenApples = defaultGoldenAppleQuantity,
+			currentMapPackId = defaultMapPackId,
+			currentLevelId = defaultLevelId,
+			currentVehicleId = defaultVehicleId,
 			bigButtons = !DeviceInfo.isTablet,
 			isMinimapVisible = DeviceInfo.isTablet,
 			showAds = true,
@@ -156,7 +154,7 @@ public class LocalSaveService : Singleton<LocalSaveService>, ISaveService
 			foreach (Level level in mapPack.levels)
 			{
 				PlayerPrefs.SetInt(mapPackKey + mapPack.id + levelKey + level.id + stateKey, (int)level.state);
-				PlayerPrefs.SetFloat(mapPackKey + mapPack.id + levelKey + level.id + timeKey, (float)level.allTime.time);
+				PlayerPrefs.SetFloat(mapPackKey + mapPack.id + levelKey + level.id + timeKey, level.allTime.time);
 				PlayerPrefs.SetInt(mapPackKey + mapPack.id + levelKey + level.id + goldenAppleCollectedKey, level.isGoldenAppleCollected);
 
 				// Goals are written for as many entries as completedGoals holds, while loading
