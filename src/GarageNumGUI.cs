@@ -39,7 +39,7 @@ public class GarageNumGUI : MonoBehaviour {
 	
 	private GameObject paper;
 	
-	private SaveBikeChanges savb;
+	private SaveBikeChanges saveBikeChanges;
 	
 	
 	// Use this for initialization

@@ -35,9 +35,9 @@ public class LevelInit : MonoBehaviour
 				// The level parent is activated before the spline is parented to it, so the spline
 				// object does not start out under an inactive parent.
 				levelParent.SetActive(true);
-				GameObject go =  Instantiate(rageSplinePrefab) as GameObject;
-				go.SetActive(true);
-				go.SetParent(levelParent);
+				GameObject spline =  Instantiate(rageSplinePrefab) as GameObject;
+				spline.SetActive(true);
+				spline.SetParent(levelParent);
 			
 			//Find the spawnpoint and disable its renderers (they aren't needed in the actual level).
 				spawnpoint = GameObject.Find("spawnpoint").transform;
@@ -79,8 +79,8 @@ public class LevelInit : MonoBehaviour
 		#endregion
 		
 		
-		void InstantiateVehicle(int i) {
-			 InstantiateVehicle(i, Singleton<GameStateManager>.Instance.currentVehicle.fitEngine,
+		void InstantiateVehicle(int vehicleIndex) {
+			 InstantiateVehicle(vehicleIndex, Singleton<GameStateManager>.Instance.currentVehicle.fitEngine,
                                 Singleton<GameStateManager>.Instance.currentVehicle.fitBrake,
                                 Singleton<GameStateManager>.Instance.currentVehicle.fitGear,
                                 Singleton<GameStateManager>.Instance.currentVehicle.fitSpring,
@@ -92,8 +92,8 @@ public class LevelInit : MonoBehaviour
 		/// Each stage value indexes an UpgradePartData table, so it must lie within that table's
 		/// bounds. The chassis stage drives body rotation through the agility table.
 		/// </summary>
-		void InstantiateVehicle(int i, int engineStage, int brakeStage, int gearStage, int springStage, int damperStage, int chassisStage) {
-			instantiatedVehicle = Instantiate(Singleton<GameStateManager>.Instance.VEHICLEPREFABS[i], spawnpoint.position, spawnpoint.rotation)  as Transform;
+		void InstantiateVehicle(int vehicleIndex, int engineStage, int brakeStage, int gearStage, int springStage, int damperStage, int chassisStage) {
+			instantiatedVehicle = Instantiate(Singleton<GameStateManager>.Instance.VEHICLEPREFABS[vehicleIndex], spawnpoint.position, spawnpoint.rotation)  as Transform;
 			
 			// The vehicle setup is skipped if the prefab could not be instantiated as a Transform.
 			// Awake still uses the vehicle afterwards, so a null here only moves the failure

@@ -39,8 +39,8 @@ public class LevelSelect : Singleton<LevelSelect>
 	
 	void updateData() {
 		
-		var stars = Singleton<GameStateManager>.Instance.currentMapPackStars;				
-		var levels = Singleton<GameStateManager>.Instance.currentMapPackLevelStates;
+		var starCounts = Singleton<GameStateManager>.Instance.currentMapPackStars;				
+		var levelStates = Singleton<GameStateManager>.Instance.currentMapPackLevelStates;
 		var times = Singleton<GameStateManager>.Instance.currentMapPackBestTimes;
 		var names = Singleton<GameStateManager>.Instance.currentMapPackLevelNames;
 		
@@ -48,8 +48,8 @@ public class LevelSelect : Singleton<LevelSelect>
 		// Each map-pack array must be at least as long as selectLevelButtons.
 		for (int i = 0; i < selectLevelButtons.Length; i++) {
 			
-			selectLevelButtons[i].levelStars = stars[i];
-			selectLevelButtons[i].levelLocked = (levels[i] == LevelState.Locked) ? true : false;
+			selectLevelButtons[i].levelStars = starCounts[i];
+			selectLevelButtons[i].levelLocked = (levelStates[i] == LevelState.Locked) ? true : false;
 			selectLevelButtons[i].levelTime = times[i];
 			selectLevelButtons[i].levelName = names[i];
 		}	
@@ -216,7 +216,7 @@ public class LevelSelect : Singleton<LevelSelect>
 	/// Children 0 to 2 are the lit stars and 3 to 5 are the plates. Plates are enabled in order 5,
 	/// 4, 3 for a count of 1 to 3; any other count only logs a message.
 	/// </summary>
-	void SetStars(GameObject starParent, int i) {
+	void SetStars(GameObject starParent, int starCount) {
 		
 		var onStars = new System.Collections.Generic.List<GameObject>();
 		onStars.Add(starParent.transform.GetChild(1).gameObject);
@@ -233,7 +233,7 @@ public class LevelSelect : Singleton<LevelSelect>
 		foreach(var g in onStars) {
 			g.SetActive(true);
 		}
-		switch(i) {
+		switch(starCount) {
 		case 0:
 			starPlates[0].SetActive(false);
 			starPlates[1].SetActive(false);

@@ -60,8 +60,8 @@ public class StretchPanelOnSizeChange : MonoBehaviour {
 		// Width is manualHeight scaled by the screen aspect, then both sides are scaled by
 		// orthographicSize. E.g. manualHeight 640 on 1136x640 with size 1 gives 1136x640. The clip
 		// x and y are kept.
-		float ratio = ( (float)uiRoot.manualHeight / (float)Screen.height ) * Screen.width;
-        float newWidth = ratio * camera.orthographicSize;
+		float unscaledWidth = ( (float)uiRoot.manualHeight / (float)Screen.height ) * Screen.width;
+        float newWidth = unscaledWidth * camera.orthographicSize;
 		float newHeight = uiRoot.manualHeight * camera.orthographicSize;
         scrollView.panel.baseClipRegion = new Vector4( scrollView.panel.baseClipRegion.x, scrollView.panel.baseClipRegion.y, newWidth, newHeight );
     }
