@@ -67,7 +67,7 @@ public class Destructible : MonoBehaviour, IResettable
 
         if (calculateHealth)
         {
-            health_m = Mathf.Sqrt(sizeFactor) * DestructibleMaterialInfo.HEALTH((MATERIAL)cachedPhysicsObject.materialType);
+            health_m = Mathf.Sqrt(sizeFactor) * DestructibleMaterialInfo.HEALTH(cachedPhysicsObject.materialType);
             currentHealth = health_m;
         }
         else
@@ -77,7 +77,7 @@ public class Destructible : MonoBehaviour, IResettable
             health_m = currentHealth;
         }
 
-        damageThreshold_m = DestructibleMaterialInfo.THRESHOLD((MATERIAL)cachedPhysicsObject.materialType) * Mathf.Pow(sizeFactor, 0.25f);
+        damageThreshold_m = DestructibleMaterialInfo.THRESHOLD(cachedPhysicsObject.materialType) * Mathf.Pow(sizeFactor, 0.25f);
     }
 
 	// Use this for initialization

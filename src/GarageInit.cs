@@ -50,9 +50,8 @@ public class GarageInit : MonoBehaviour {
 
 	private void BuyBikeTutorialCheck()
 	{
-		// The cast assumes currentState.vehicles is a List<Vehicle>; any other IList throws an
-		// InvalidCastException. The tutorial runs only when no vehicle is owned.
-		if (!((List<Vehicle>)Singleton<GameStateManager>.Instance.currentState.vehicles).Exists(v => v.owned)) {
+		// The tutorial runs only when no vehicle is owned.
+		if (!Singleton<GameStateManager>.Instance.currentState.vehicles.Exists(v => v.owned)) {
 			if (buyButton != null) {
 				foreach (UIButton b in buyTutorialDiabledButtons) {
 					// Each listed button stays disabled until buyButton is clicked, leaving buying
@@ -98,7 +97,7 @@ public class GarageInit : MonoBehaviour {
 
 		Singleton<TimeManager>.Instance.SetTimeScale(garageTimeScale);
 
-		if (!((List<Vehicle>)Singleton<GameStateManager>.Instance.currentState.vehicles).Exists (v => v.owned) && newton != null) {
+		if (!Singleton<GameStateManager>.Instance.currentState.vehicles.Exists (v => v.owned) && newton != null) {
 			StartCoroutine(MakeNewtonWave(1.0f));
 		}
 	}
