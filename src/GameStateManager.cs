@@ -293,8 +293,8 @@ public class GameStateManager : Singleton<GameStateManager>
     public void UpdateSaveGame(GameState sg)
     {
         // Filter those vehicles model (and its upgrades, health, etc) that are not in the save file.
-        IEnumerable<Vehicle> differenceQuery1 = VehicleData.vehicles.Where(t => sg.vehicles.FirstOrDefault(item => item.id == t.id) == null);
-        foreach (Vehicle t in differenceQuery1)
+        IEnumerable<Vehicle> missingVehicles = VehicleData.vehicles.Where(t => sg.vehicles.FirstOrDefault(item => item.id == t.id) == null);
+        foreach (Vehicle t in missingVehicles)
         {
             sg.vehicles.Add(t);
         }
@@ -435,8 +435,8 @@ public class GameStateManager : Singleton<GameStateManager>
     /// </summary>
     public void CheckLevelUnlocks(string levelId)
     {
-        Level bLevel = currentState.getLevel(levelId);
-        if (bLevel == null || (bLevel.state != LevelState.Passed && bLevel.state != LevelState.Skipped)) { return; }
+        Level level = currentState.getLevel(levelId);
+        if (level == null || (level.state != LevelState.Passed && level.state != LevelState.Skipped)) { return; }
 
         foreach (Level l in currentState.mapPacks.SelectMany(mp => mp.levels))
         {
@@ -701,17 +701,17 @@ public class GameStateManager : Singleton<GameStateManager>
 
     #region paint&colors
 
-    public void SetVehicleColor(PaintColor m)
+    public void SetVehicleColor(PaintColor color)
     {
-        currentVehicle.color = m;
+        currentVehicle.color = color;
     }
-    public void SetVehicleColor(PaintColor m, int vehicleIndex)
+    public void SetVehicleColor(PaintColor color, int vehicleIndex)
     {
         if (currentState != null)
         {
             if (vehicleIndex >= 0 && vehicleIndex < vehicleCount)
             {
-                currentState.vehicles[vehicleIndex].color = m;
+                currentState.vehicles[vehicleIndex].color = color;
             }
             else
             {
@@ -745,11 +745,11 @@ public class GameStateManager : Singleton<GameStateManager>
         }
     }
 
-    public Material GetMaterial(PaintColor m)
+    public Material GetMaterial(PaintColor color)
     {
         // The PaintColor's integer value is used as the index, so the enum order must match
         // bikePaintMaterials; this overload does no bounds check.
-        return bikePaintMaterials[(int)m];
+        return bikePaintMaterials[(int)color];
     }
 
     public Material GetMaterial(int i)
@@ -793,14 +793,14 @@ public class GameStateManager : Singleton<GameStateManager>
         currentState.getVehicle(vehicleId).SetFitStage(part, stage);
     }
 
-    public int GetMaxPartStage(string vehicleId, UPGRADEPART p)
+    public int GetMaxPartStage(string vehicleId, UPGRADEPART part)
     {
-        return currentState.getVehicle(vehicleId).GetMaxStage(p);
+        return currentState.getVehicle(vehicleId).GetMaxStage(part);
     }
 
-    public int GetMaxPartStage(UPGRADEPART p)
+    public int GetMaxPartStage(UPGRADEPART part)
     {
-        return currentState.getVehicle(currentVehicleId).GetMaxStage(p);
+        return currentState.getVehicle(currentVehicleId).GetMaxStage(part);
     }
 
     /// <summary>
