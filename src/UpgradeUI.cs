@@ -306,8 +306,8 @@ public class UpgradeUI : MonoBehaviour
         // as the y value.
         if (t != null)
         {
-            Vector3 push = selectUpgradePartPanel.transform.worldToLocalMatrix.MultiplyPoint3x4(t.position);
-            Vector3 centeringWorldPosition = new Vector3(push.x, selectUpgradePartPanel.transform.position.y, 0);
+            Vector3 selectorLocalPosition = selectUpgradePartPanel.transform.worldToLocalMatrix.MultiplyPoint3x4(t.position);
+            Vector3 centeringWorldPosition = new Vector3(selectorLocalPosition.x, selectUpgradePartPanel.transform.position.y, 0);
             SpringPanel.Begin(selectUpgradePartPanel.gameObject, -centeringWorldPosition, selectorCenteringSpringForce).onFinished = centeringFinishedDelegate;
         }
         else
@@ -400,8 +400,7 @@ public class UpgradeUI : MonoBehaviour
         garageStand.ChangeParticleSystemLayer("NGUI");
         // Owned vehicles get the part window. Unowned vehicles get the price window, and the
         // confirmation dialog is re-armed for the current vehicle.
-        bool ownedVehicle = GameStateManager.Instance.IsOwnedVehicle(currentVehicle);
-        if (ownedVehicle)
+        if (GameStateManager.Instance.IsOwnedVehicle(currentVehicle))
         {
             upgradePartWindow.show(true);
             upgradePartWindow.UpdateInfo(currentVehicle, currentPart, currentStage);
@@ -576,9 +575,9 @@ public class UpgradeUI : MonoBehaviour
 
             uiRootGo.SetActive(false);
 
-            UpgradeUIEventArgs ee = new UpgradeUIEventArgs();
-            ee.sceneNumber = Application.loadedLevel;
-            OnUpgradeUIClosed(ee);
+            UpgradeUIEventArgs e = new UpgradeUIEventArgs();
+            e.sceneNumber = Application.loadedLevel;
+            OnUpgradeUIClosed(e);
         }
     }
 
@@ -747,8 +746,7 @@ public class UpgradeUI : MonoBehaviour
             // The check runs before this vehicle is marked owned, so it is false only for the
             // first vehicle ever bought. That path makes the exit and level select buttons blink
             // and re-enables the tutorial colliders.
-            bool full = Singleton<GameStateManager>.Instance.currentState.vehicles.Exists(v => v.owned);
-            if(!full){
+            if(!Singleton<GameStateManager>.Instance.currentState.vehicles.Exists(v => v.owned)){
                 try
                 {
                     if (upgradeUIExitButton == null)
