@@ -6,7 +6,7 @@ public class GarageNumber : MonoBehaviour {
 	private bool show;
 	private bool hideNext;
 	
-	private GarageNumGUI guit;
+	private GarageNumGUI numpad;
 	
 	// Use this for initialization
 	void Start () {
@@ -14,8 +14,8 @@ public class GarageNumber : MonoBehaviour {
 		
 		
 		// Throws if no "Numpad" object exists or it lacks GarageNumGUI.
-		guit = (GarageNumGUI) GameObject.Find("Numpad").GetComponent("GarageNumGUI");
-		guit.numpadActive(false);
+		numpad = (GarageNumGUI) GameObject.Find("Numpad").GetComponent("GarageNumGUI");
+		numpad.numpadActive(false);
 		
 		
 	}
@@ -54,7 +54,7 @@ public class GarageNumber : MonoBehaviour {
 		
 		
 		// The pad's visibility is written every frame from this flag.
-		guit.numpadActive(show);
+		numpad.numpadActive(show);
 		
 	}
 }

@@ -13,7 +13,7 @@ public class NewtonBehavior : MonoBehaviour {
 
 	public bool ragdollTEST = false;
 	public bool reviveTEST = false;
-	Quaternion rotation;
+	Quaternion groinRotation;
 
 	public Transform groin;
 	public Transform head;
@@ -47,7 +47,7 @@ public class NewtonBehavior : MonoBehaviour {
 		colliders = getColliders();
 
 		// The groin's rest rotation, put back on every revive.
-		rotation = groin.localRotation;
+		groinRotation = groin.localRotation;
 
 		newton.updateMode = AnimatorUpdateMode.Normal;
 		newton.applyRootMotion = false;
@@ -140,7 +140,7 @@ public class NewtonBehavior : MonoBehaviour {
 
 		newton.enabled = true;
 
-		groin.localRotation = rotation;
+		groin.localRotation = groinRotation;
 
 		// Must not detect collision with collectables
 		Physics.IgnoreLayerCollision(13, 14, true);

@@ -97,17 +97,17 @@ public class UIWindowManager : Singleton<UIWindowManager>
 	private int IncrementTopMostWindowDepth()
 	{
 		// Depth goes -1 to 0, 0 to 1, 3 to 4.
-		int incrementTopMostFrontLayer = m_currentTopMostWindowDepth < 0 ? 0 : m_currentTopMostWindowDepth + 1;
-		m_currentTopMostWindowDepth = incrementTopMostFrontLayer;
-		return incrementTopMostFrontLayer;
+		int newDepth = m_currentTopMostWindowDepth < 0 ? 0 : m_currentTopMostWindowDepth + 1;
+		m_currentTopMostWindowDepth = newDepth;
+		return newDepth;
 	}
 
 	private int DecrementTopMostWindowDepth()
 	{
 		// Depth goes 3 to 2 and 0 to -1, and stays -1 once empty.
-		int decrementTopMostFrontLayer = m_currentTopMostWindowDepth > 0 ? m_currentTopMostWindowDepth - 1 : -1;
-		m_currentTopMostWindowDepth = decrementTopMostFrontLayer;
-		return decrementTopMostFrontLayer;
+		int newDepth = m_currentTopMostWindowDepth > 0 ? m_currentTopMostWindowDepth - 1 : -1;
+		m_currentTopMostWindowDepth = newDepth;
+		return newDepth;
 	}
 
 	private void OnUIWindowClosed()
