@@ -167,7 +167,7 @@ namespace EventManagement
             {
                 for (int i = 0; i < activatableScripts.Count; i++)
 				{
-                    int index = mi.FindIndex(pred => pred.Name.Equals(methodNames[i]));
+                    int index = mi.FindIndex(method => method.Name.Equals(methodNames[i]));
                     if(index >= 0 && activatableScripts[i] != null && mi[index] != null)
                     {
                         methodInfos.Add(mi[index]);
