@@ -246,7 +246,7 @@ public class Destructible : MonoBehaviour, IResettable
             else
             {
                 // Unstoppable object which deals default damage
-                damageAmount = (hit.relativeVelocity.magnitude * damageMultiplier / sizeFactor) * tdeForceMultiplier * 2.0f;
+                damageAmount = (hit.relativeVelocity.magnitude * damageMultiplier / sizeFactor) * tdeForceMultiplier * terrainDamageMultiplier;
             }
 
             Damage(damageAmount);
