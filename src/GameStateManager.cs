@@ -142,8 +142,8 @@ public class GameStateManager : Singleton<GameStateManager>
     {
         // Throws if the current level id matches no level, because getCurrentLevel's result is
         // used without a null check.
-        set { Level current = currentState.getCurrentLevel(); current.state = value; }
-        get { Level current = currentState.getCurrentLevel(); return current.state; }
+        set { currentState.getCurrentLevel().state = value; }
+        get { return currentState.getCurrentLevel().state; }
     }
 
     public float currentLevelBestTime
