@@ -58,9 +58,8 @@ public class UpgradePartWindow : MonoBehaviour
 		/// Refreshes the window for one part and stage. A null or empty vehicle id, part NULL, or
 		/// stage -1 only logs a message and leaves the previous contents in place.
 		/// </summary>
-		public void UpdateInfo(string currentVehicle, UPGRADEPART part, int currentStage)
+		public void UpdateInfo(string currentVehicle, UPGRADEPART upgradePart, int currentStage)
 		{
-				UPGRADEPART upgradePart = part;
 				if( !(String.IsNullOrEmpty(currentVehicle)) &&
 				    upgradePart != UPGRADEPART.NULL &&
 				    currentStage != -1)
