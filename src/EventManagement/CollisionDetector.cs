@@ -162,15 +162,15 @@ namespace EventManagement
             methodInfos = new List<MethodInfo> ();
             // Only methods declared on IActivatable can be picked; a name not found there yields a
             // null slot.
-            MethodInfo[] mi = typeof(IActivatable).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
-			if(mi.Length > 0)
+            MethodInfo[] interfaceMethods = typeof(IActivatable).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+			if(interfaceMethods.Length > 0)
             {
                 for (int i = 0; i < activatableScripts.Count; i++)
 				{
-                    int index = mi.FindIndex(method => method.Name.Equals(methodNames[i]));
-                    if(index >= 0 && activatableScripts[i] != null && mi[index] != null)
+                    int index = interfaceMethods.FindIndex(method => method.Name.Equals(methodNames[i]));
+                    if(index >= 0 && activatableScripts[i] != null && interfaceMethods[index] != null)
                     {
-                        methodInfos.Add(mi[index]);
+                        methodInfos.Add(interfaceMethods[index]);
                     }
 					else
                     {
