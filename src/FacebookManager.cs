@@ -893,8 +893,8 @@ public class FacebookManager : Singleton<FacebookManager>
 
                             foreach (var friend in friendsWithApp)
                             {
-                                string tempName = friend.ContainsKey(FIRSTNAMEKEY) ? (string)friend[FIRSTNAMEKEY] : "noName";
-                                Debug.Log("Parse friend: " + tempName);
+                                string friendName = friend.ContainsKey(FIRSTNAMEKEY) ? (string)friend[FIRSTNAMEKEY] : "noName";
+                                Debug.Log("Parse friend: " + friendName);
 
                                 if (friend.IsDataAvailable)
                                 {
@@ -1000,9 +1000,9 @@ public class FacebookManager : Singleton<FacebookManager>
 
                             if(friendTime.user != null)
                             {
-                                string userTempName = friendTime.user.ContainsKey(FIRSTNAMEKEY) ?  (string)friendTime.user[FIRSTNAMEKEY] : "noName";
+                                string friendName = friendTime.user.ContainsKey(FIRSTNAMEKEY) ?  (string)friendTime.user[FIRSTNAMEKEY] : "noName";
 
-                                Debug.Log("User name: " + userTempName + " levelID:" + friendTime.levelId + " time:" +  friendTime.time + "type:" + friendTime.type);
+                                Debug.Log("User name: " + friendName + " levelID:" + friendTime.levelId + " time:" +  friendTime.time + "type:" + friendTime.type);
                                 Debug.Log("Is user data available: " + friendTime.user.IsDataAvailable);
                             }
                         }
