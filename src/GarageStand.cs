@@ -235,16 +235,16 @@ public class GarageStand : MonoBehaviour {
     /// <summary>
     /// Sets the one vehicle's color.
     /// </summary>
-    /// <param name="m">Paint color.</param>
-    public void SetVehicleColor(PaintColor m)
+    /// <param name="color">Paint color.</param>
+    public void SetVehicleColor(PaintColor color)
     {
         if (isOwnedBikeSelected())
         {
             // The PaintColor value is used directly as an index into bikePaintMaterials, so the
             // enum order has to match the material array.
-            currentVehicleBikeControl.SetMaterial(GameStateManager.Instance.bikePaintMaterials[((int)m)]);
+            currentVehicleBikeControl.SetMaterial(GameStateManager.Instance.bikePaintMaterials[((int)color)]);
             // Does nothing for vehicles the player does not own, so they stay gray.
-            currentVehicle.color = m;
+            currentVehicle.color = color;
         }
     }
 

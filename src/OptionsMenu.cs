@@ -96,15 +96,15 @@ public class OptionsMenu : Singleton<OptionsMenu>
         }
 	}
 
-	void SetActiveSubMenu(OptionsSubMenuType m)
+	void SetActiveSubMenu(OptionsSubMenuType menuType)
 	{
-		OptionsSubMenu nextSubMenu = GetOptionsSubMenu(m);
+		OptionsSubMenu nextSubMenu = GetOptionsSubMenu(menuType);
 
 		// Selecting the already active submenu leaves colors and visibility untouched.
 		if(m_currentSubMenu != nextSubMenu)
 		{
 			OptionsSubMenuButton currentSubMenuButton = (m_currentSubMenu != null) ? GetOptionsSubMenuButton(m_currentSubMenu.type) : null;
-			OptionsSubMenuButton nextSubMenuButton = (nextSubMenu != null) ? GetOptionsSubMenuButton(m) : null;
+			OptionsSubMenuButton nextSubMenuButton = (nextSubMenu != null) ? GetOptionsSubMenuButton(menuType) : null;
 
 			//change newtral button color
 			if(currentSubMenuButton)
@@ -170,21 +170,21 @@ public class OptionsMenu : Singleton<OptionsMenu>
 	/// </summary>
 	void OnLevelWasLoaded(int i)
 	{
-		List<EventDelegate> l = new List<EventDelegate>();
+		List<EventDelegate> nonNullDelegates = new List<EventDelegate>();
 
 		foreach (EventDelegate d in onOpened)
 		{
 			if (d != null)
-				l.Add(d);
+				nonNullDelegates.Add(d);
 		}
-		onOpened = l;
-		l = new List<EventDelegate>();
+		onOpened = nonNullDelegates;
+		nonNullDelegates = new List<EventDelegate>();
 
 		foreach (EventDelegate d in onClosed)
 		{
 			if (d != null)
-				l.Add(d);
+				nonNullDelegates.Add(d);
 		}
-		onClosed = l;
+		onClosed = nonNullDelegates;
 	}
 }
