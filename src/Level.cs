@@ -195,14 +195,14 @@ public class Level : ParseObject{
 	}
 	//returns completed goals as bool array
 	public bool[] getCompletedGoals(){
-		bool[] goals = new bool[3];
+		bool[] completed = new bool[3];
 		// A missing or wrongly sized list yields all false, so stars is then 0.
 		if(completedGoals!=null && completedGoals.Count == 3){
 			for(int i=0;i<completedGoals.Count;i++){
-				goals[i] = completedGoals[i] == 0 ? false : true;
+				completed[i] = completedGoals[i] == 0 ? false : true;
 			}
 		}
-		return goals;
+		return completed;
 	}
 	
 	public void registerCompletionTime(float time){
@@ -243,11 +243,11 @@ public class Level : ParseObject{
 	/// </summary>
 	public int stars {
 		get{
-			bool[] goals = getCompletedGoals();
-			if(goals != null && goals.Length==3){
+			bool[] completed = getCompletedGoals();
+			if(completed != null && completed.Length==3){
 				int starsAmount = 0;
-				foreach( bool goal in goals){
-					if(goal)
+				foreach( bool goalCompleted in completed){
+					if(goalCompleted)
 						starsAmount++;
 				}
 				return starsAmount;

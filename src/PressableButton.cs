@@ -51,19 +51,19 @@ public class PressableButton : MonoBehaviour, IResettable {
 				buttonRigidbody.constraints = RigidbodyConstraints.FreezePosition | RigidbodyConstraints.FreezeRotation;
 				buttonRigidbody.isKinematic = true;
 				pressed = true;
-				foreach(MonoBehaviour obj in objectsToActivate) {
+				foreach(MonoBehaviour target in objectsToActivate) {
 					// Only IActivatable targets are messaged. SendMessage calls Activate on every
 					// component of that GameObject.
-					if(obj != null && obj is IActivatable) {
-						obj.SendMessage("Activate");
+					if(target != null && target is IActivatable) {
+						target.SendMessage("Activate");
 					}
 				}
 			} else if(timeCounter <= 0) {
 				// A button held down keeps firing, once every newPressTimeThreshold seconds.
 				timeCounter = newPressTimeThreshold;
-				foreach(MonoBehaviour obj in objectsToActivate) {
-					if(obj != null && obj is IActivatable) {
-						obj.SendMessage("Activate");
+				foreach(MonoBehaviour target in objectsToActivate) {
+					if(target != null && target is IActivatable) {
+						target.SendMessage("Activate");
 					}
 				}
 			}

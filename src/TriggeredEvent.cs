@@ -466,16 +466,16 @@ public class TriggeredEvent : ScriptableObject
 
                 if (componentsToReset != null)
                 {
-                    foreach (var v in componentsToReset)
+                    foreach (var component in componentsToReset)
                     {
 						try
 						{
 							// Components listed in the parent's subResettables are skipped, since
 							// the parent resets those itself. Any exception here is swallowed and
 							// logged.
-							if (Array.IndexOf(TEParent.subResettables, v) < 0)
+							if (Array.IndexOf(TEParent.subResettables, component) < 0)
                     		{
-                        		v.reset();
+                        		component.reset();
                     		}
 						}
 						catch (Exception ex)
