@@ -45,8 +45,7 @@ public class EnableToggler : MonoBehaviour, IResettable
 	{
 		// A new delegate on the same target and method compares equal, so OnDisable can remove it
 		// with a fresh instance.
-		EventHub.SwitchEventHandler switchEvent = new EventHub.SwitchEventHandler(SwitchEventHandler);
-		EventHub.SubscribeToEvent(switchEvent);
+		EventHub.SubscribeToEvent(new EventHub.SwitchEventHandler(SwitchEventHandler));
 		
 		if(!resetValuesStored)
 		{
@@ -56,8 +55,7 @@ public class EnableToggler : MonoBehaviour, IResettable
 	
 	void OnDisable()
 	{
-		EventHub.SwitchEventHandler switchEvent = new EventHub.SwitchEventHandler(SwitchEventHandler);
-		EventHub.ResignFromEvent(switchEvent);
+		EventHub.ResignFromEvent(new EventHub.SwitchEventHandler(SwitchEventHandler));
 	}
 	
 	public void SwitchEventHandler(System.Object sender, SwitchToggleEventArgs args)

@@ -22,8 +22,7 @@ public class Planet : MonoBehaviour {
 	}
 
 	void Update() {
-		Quaternion deltaRotation = Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime);
-		rigidbody.MoveRotation(deltaRotation);
+		rigidbody.MoveRotation(Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime));
 	}
 
 	void FixedUpdate () {

@@ -10,8 +10,7 @@ public class RotateKinematic : MonoBehaviour {
 		// Adds rotateVelocity, in degrees a second, to the current Euler angles each physics step,
 		// after the last MoveRotation has taken effect. The step time is already scaled, so the
 		// rotation stops while paused.
-		Quaternion deltaRotation = Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime);
-		rigidbody.MoveRotation(deltaRotation);
+		rigidbody.MoveRotation(Quaternion.Euler(rigidbody.rotation.eulerAngles + rotateVelocity * Time.deltaTime));
 	}
 
 }
