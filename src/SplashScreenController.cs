@@ -12,7 +12,7 @@ public class SplashScreenController : MonoBehaviour
     public UILabelChange labelAnimation;
 
     private readonly string[] CONNECTINGTEXTS = new string[] { "Connecting.", "Connecting..", "Connecting..." };
-    private readonly string[] LOGGINGINGTEXTS = new string[] { "Logging in.", "Logging in..", "Logging in..." };
+    private readonly string[] LOGGINGINTEXTS = new string[] { "Logging in.", "Logging in..", "Logging in..." };
     private readonly string[] LOADINGTEXTS = new string[] { "Loading.", "Loading..", "Loading..." };
 
     private float timeOutCounter = 0.0f;
@@ -55,7 +55,7 @@ public class SplashScreenController : MonoBehaviour
         {
 
             progressSlider.gameObject.SetActive(true);
-            labelAnimation.texts = LOGGINGINGTEXTS;
+            labelAnimation.texts = LOGGINGINTEXTS;
             // Each 0.1 s tick adds 0.007 to 0.015, so the bar moves even without real progress
             // data.
             Vector2 progressBarIncreaseRange = new Vector2(0.007f, 0.015f);
