@@ -69,8 +69,7 @@ public class TriggerConditionContainer : ScriptableObject {
 				triggerConditionContainers_m = new List<TriggerConditionContainer>();
 				if(count==TriggerEvent.COUNT.MULTIPLE){
 					while(triggerConditionContainers_m.Count<2){
-						TriggerConditionContainer tempTCC = CreateInstance<TriggerConditionContainer>();
-						triggerConditionContainers_m.Add(tempTCC.init(null, this));
+						triggerConditionContainers_m.Add(CreateInstance<TriggerConditionContainer>().init(null, this));
 					}
 				}
 			}
